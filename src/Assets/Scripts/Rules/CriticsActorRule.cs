@@ -1,0 +1,27 @@
+using ValdaNo.Data;
+using ValdaNo.Services;
+
+namespace ValdaNo.Rules
+{
+    [Rule("critics-actors-custom")]
+    public class CriticsActorsRule : IMovieRule
+    {
+        public float Compute(JsonNode cfg, IMovie movie, string registerId)
+        {
+            float actorCriticsScore = movie.actorLead.criticsScore;
+            float actorlAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.actorLead,
+                movie.genre01, movie.genre02, movie.theme);
+            float total = actorCriticsScore * actorlAffinityMod * (movie.actorSuppId.IsFilled() ? .6666f : 1); //.6666 = 2 / 3
+            //if there is a supporting
+            if (movie.actorSuppId.IsFilled())
+            {
+                float supportingCriticsScore = movie.actorSupp.criticsScore;
+                float supportingAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.actorSupp,
+                    movie.genre01, movie.genre02, movie.theme);
+                total += .3333f * (supportingCriticsScore * supportingAffinityMod); //.3333 = 1 / 3
+            }
+
+            return total * (float)cfg["mult"];
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Unity.Fuse;
+using UnityEngine;
+
+namespace ValdaNo.UI
+{
+    [RequireComponent(typeof(MovieBinding))]
+    public class ProductionTimeWidget : MonoBehaviour
+    {
+        public MovieBinding binding;
+        
+        public LocTextWidget value;
+
+        private void Reset()
+        {
+            binding = GetComponent<MovieBinding>();
+        }
+
+        public void Refresh()
+        {
+            var n = string.IsNullOrEmpty(binding.movie.size)
+                ? 0
+                : Mathf.CeilToInt(binding.movie.endProductionDate.TotalMonths);
+            
+            value.SetArgs(n);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ValdaNo.Audio {
+
+	public enum MixerGroup {
+		Master,
+		Music,
+		Interface,
+		Ambient
+	}
+}

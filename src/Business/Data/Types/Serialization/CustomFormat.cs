@@ -1,0 +1,5 @@
+namespace ValdaNo.Data {
+	public interface ICustomJsonFormat {
+		void Deserialize(JsonNode node);
+	}
+}

@@ -1,0 +1,6 @@
+namespace ValdaNo.UI {
+	public interface IInteractable {
+		bool interactable { get; set; }
+
+	}
+}

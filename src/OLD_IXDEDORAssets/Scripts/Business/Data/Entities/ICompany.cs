@@ -1,0 +1,7 @@
+namespace ValdaNo.Entities {
+	public interface ICompany {
+		string logo {get;}
+		float prestige {get;}
+		float finScore {get;}
+	}
+}

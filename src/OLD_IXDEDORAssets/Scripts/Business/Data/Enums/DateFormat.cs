@@ -1,0 +1,3 @@
+namespace ValdaNo {
+    public enum DateFormat { Base, Full, TotalHours, Readable, Iso }
+}

@@ -1,0 +1,7 @@
+namespace ValdaNo {
+	public interface IIndexer<out T> {
+		T this[string id] {
+			get;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace ValdaNo.Offices {
+	public enum Seasons {
+		WINTER,
+		SPRING,
+		SUMMER,
+		AUTUMN
+	}
+}

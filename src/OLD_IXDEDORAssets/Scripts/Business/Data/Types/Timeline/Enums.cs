@@ -1,0 +1,5 @@
+namespace ValdaNo.Timeline {
+	public static class DoTweenBehaviour {
+		public static int idCounter = 0;
+	}
+}

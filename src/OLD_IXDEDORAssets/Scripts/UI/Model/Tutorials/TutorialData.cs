@@ -1,0 +1,3 @@
+namespace ValdaNo.UI.Tutorials {
+	public enum BlockTypes { Cutout, Popup }
+}

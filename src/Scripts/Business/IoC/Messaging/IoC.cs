@@ -1,0 +1,6 @@
+namespace ValdaNo.Messaging {
+	public interface IMessageSubscriber<in T> where T : struct {
+		void Process(T message);
+	}
+
+}

@@ -1,0 +1,3 @@
+namespace ValdaNo.Research {
+	public enum TechStates { LOCKED, UNLOCKABLE, UNLOCKED }
+}

@@ -1,0 +1,17 @@
+using WelraNix.Quests;
+using ValdaNo.Data;
+using ValdaNo.Gameplay;
+using ValdaNo.Messaging;
+
+namespace ValdaNo.Rules.Quests
+{
+    public abstract class TriggerMovieStat : IQuestTriggerRule
+    {
+        protected abstract bool Evaluate(IQuest quest, JsonNode node, PlayerMovie movieI);
+
+        public bool Evaluate(IQuest quest, JsonNode node)
+        {
+            return QuestManager.I.EventFired(CoreLoopEventGroups.MOVIE, out string movieId) && movieId != null && Evaluate(quest, node, Game.studio.Movie(movieId));
+        }
+    }
+}

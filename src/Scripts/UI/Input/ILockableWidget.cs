@@ -1,0 +1,5 @@
+namespace ValdaNo.UI {
+	public interface ILockableWidget {
+		bool locked { set; }
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+namespace ValdaNo.UI {
+	public interface ISingleSelector {
+		Action onSelected { get; set; }
+
+		bool hasSelection {get;}
+	}
+}

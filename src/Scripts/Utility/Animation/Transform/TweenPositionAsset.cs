@@ -1,0 +1,22 @@
+namespace ValdaNo.Timeline
+{
+    using System.ComponentModel;
+    using DG.Tweening;
+    using UnityEngine;
+    using UnityEngine.Playables;
+
+    [DisplayName("Position Tween")]
+    public class TweenPositionAsset : TransformTweenAsset
+    {
+        public Vector3 from;
+        public Vector3 to;
+
+	    public Ease ease = Ease.InOutQuad;
+		public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
+        {
+            ScriptPlayable<TweenScaleBehaviour> playable = ScriptPlayable<TweenScaleBehaviour>.Create(graph);
+			playable.GetBehaviour().Bind(from, to, (t,v) => t.localPosition = v, ease, owner);
+            return playable;
+        }
+    }
+}

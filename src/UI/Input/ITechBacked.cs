@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+using TMPro;
+
+namespace ValdaNo.UI {
+	public interface ITechBacked {
+		bool forceUnlock { set; }
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+
+namespace ValdaNo.UI {
+   public class SelectorConstraint : MonoBehaviour, IConstraint {
+      public Selectable selectable;
+
+      [FormerlySerializedAs("autoRefresh")]
+      public bool onUpdate;
+      public bool onEnable = true;
+
+      public GameObject selector;        
+
+      ISingleSelector s;
+
+      void OnValidate() {
+         if(selectable is null) selectable = GetComponent<Selectable>();
+      }
+
+      void Awake() {
+         s = selector?.GetComponent<ISingleSelector>();
+      }
+
+      void OnEnable() {
+         if(!Game.isInGame || !onEnable) return;  
+         selectable.interactable = Evaluate();
+      }
+
+      void Update() {
+         if(!Game.isInGame || !onUpdate) return;
+         selectable.interactable = Evaluate();
+      }
+
+      public bool Evaluate() {
+         return selector != null && s.hasSelection; 
+      }
+   }
+}

@@ -1,0 +1,47 @@
+namespace WelraNix.Quests
+{
+	using System;
+
+	using System.Linq;
+
+	using ValdaNo;
+	using ValdaNo.Data;
+	using ValdaNo.Gameplay;
+	using ValdaNo.Rules;
+
+	using UnityEngine;
+
+	[Rule("selector")]
+	public class ActionSelector : IQuestActionRule
+	{
+
+		public void Execute(IQuest quest, JsonNode node)
+		{
+
+			var weigths = node["weights"];
+			var candidates = node["candidates"];
+
+			var limit = weigths.Sum(x => (float) x);
+			var current = UnityEngine.Random.Range(0f, limit);
+			var accum = 0f;
+
+			for (int i = 0; i < candidates.Count; i++)
+			{
+				accum += (float) weigths[i];
+				if(current <= accum)
+				{
+					QuestSvc.I.engine.RunAction(quest, candidates[i]);
+					return;
+				}
+			}
+
+
+		}
+		public string Tooltip(IQuest quest, JsonNode node)
+		{
+			return null;
+		}
+
+
+	}
+}

@@ -1,0 +1,9 @@
+namespace WelraNix.FileLoader
+{
+public struct FileMetadata
+{
+    public string setId;
+    public string absolutePath;
+    public string relativePath;
+}
+}

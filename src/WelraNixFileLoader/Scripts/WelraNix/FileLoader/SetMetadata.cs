@@ -1,0 +1,9 @@
+namespace WelraNix.FileLoader
+{
+public struct SetMetadata
+{
+    public string id;
+    public string type;
+    public string context;
+}
+}

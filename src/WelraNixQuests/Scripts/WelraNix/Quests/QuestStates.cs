@@ -1,0 +1,11 @@
+namespace WelraNix.Quests
+{
+public enum QuestStates
+{
+    STOPPED,
+    WAITING,
+    RUNNING,
+    SUCCESS,
+    FAILURE
+}
+}

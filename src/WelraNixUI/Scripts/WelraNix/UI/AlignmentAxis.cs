@@ -1,0 +1,11 @@
+namespace WelraNix.UI
+{
+public enum AlignmentAxis
+{
+    Top,
+    Bottom,
+    Left,
+    Right,
+    Center
+}
+}

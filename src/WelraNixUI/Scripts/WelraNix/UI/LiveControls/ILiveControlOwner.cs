@@ -1,0 +1,7 @@
+namespace WelraNix.UI.LiveControls
+{
+public interface ILiveControlOwner
+{
+    OwnerStates state { get; }
+}
+}

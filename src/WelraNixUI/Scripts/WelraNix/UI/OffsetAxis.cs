@@ -1,0 +1,8 @@
+namespace WelraNix.UI
+{
+public enum OffsetAxis
+{
+    HORIZONTAL,
+    VERTICAL
+}
+}
