@@ -14,21 +14,21 @@ namespace ValdaNo.Rules
 
         public const string DEFAULT = "default";
         
-        public static float BracketLerp(JsonNode cfg, float value, string rowId = DEFAULT)
+        public static float BracketLerp(this JsonNode cfg, float value, string rowId = DEFAULT)
         {
             if (!cfg.Contains(BRACKETS))
                 return value;
             return cfg[BRACKETS].BracketLerp(value, HEADER, rowId);
         }
 
-        public static float BucketStep(JsonNode cfg, float value, string rowId = DEFAULT)
+        public static float BucketStep(this JsonNode cfg, float value, string rowId = DEFAULT)
         {
             if (!cfg.Contains(BUCKETS))
                 return value;
             return cfg[BUCKETS].BucketStep(value, HEADER, rowId);
         }
 
-        public static float Pmo(JsonNode cfg, float value)
+        public static float Pmo(this JsonNode cfg, float value)
         {
             if (!cfg.Contains("base"))
                 return value;
@@ -38,7 +38,7 @@ namespace ValdaNo.Rules
             return block.Transform(value);
         }
 
-        public static float Pmo(JsonNode cfg, float value, string name)
+        public static float Pmo(this JsonNode cfg, float value, string name)
         {
             if (!cfg.Contains(name))
                 return value;
@@ -48,7 +48,7 @@ namespace ValdaNo.Rules
             return block.Transform(value);
         }
 
-        public static float YearMod(JsonNode cfg, float value, Date at)
+        public static float YearMod(this JsonNode cfg, float value, Date at)
         {
             if (!cfg.Contains("year"))
                 return value;
@@ -57,7 +57,7 @@ namespace ValdaNo.Rules
             return value * block.Transform(year);
         }
 
-        public static float MonthSpread(JsonNode cfg, float value, Date from)
+        public static float MonthSpread(this JsonNode cfg, float value, Date from)
         {
             if (!cfg.Contains("spread"))
                 return value;
@@ -74,7 +74,7 @@ namespace ValdaNo.Rules
             return value * divider;
         }
 
-        public static float FinalMult(JsonNode cfg, float value, IMovie movie, string registerId)
+        public static float FinalMult(this JsonNode cfg, float value, IMovie movie, string registerId)
         {
             if (!cfg.Contains("mult"))
                 return value;
@@ -84,7 +84,7 @@ namespace ValdaNo.Rules
             return value * mult;
         }
 
-        public static void CreditAccount(JsonNode cfg, float value, IMovie movie)
+        public static void CreditAccount(this JsonNode cfg, float value, IMovie movie)
         {
             if (!cfg.Contains("account") || movie is not PlayerMovie player)
                 return;

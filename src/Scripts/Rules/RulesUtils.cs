@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using ValdaNo.Accounting;
+using ValdaNo.Data;
 using ValdaNo.Services;
 using RunningTask = ValdaNo.Tasks.RunningTask;
 using UnityEngine;
@@ -83,7 +84,7 @@ namespace ValdaNo.Rules
 
         // --------------------------------------------------------------------
 
-        public static float GetMetric(IMovie movie, string reference, string registerId)
+        public static float GetMetric(IMovie movie, string reference, string registerId = null)
         {
             switch (reference)
             {

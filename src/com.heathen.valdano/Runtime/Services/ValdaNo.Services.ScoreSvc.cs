@@ -4,6 +4,7 @@ using System.Linq;
 using ValdaNo.Data;
 using ValdaNo.Entities;
 using ValdaNo.Research;
+using ValdaNo.Rules;
 using ValdaNo.UI;
 
 using UnityEngine;

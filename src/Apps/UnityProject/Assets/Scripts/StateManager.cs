@@ -124,7 +124,7 @@ public class GameStateManager : MonoBehaviour {
         StaffSvc.I.AddStaff("ceo", "junior", Game.newGameAvatarName, Game.newGameAvatarId, (int)DB.staff["ceo-start-bonus"]);
 
         // Kick off video
-        CutsceneSvc.I.Play("intro", onFinish: () => ShowWelcome());
+        CutsceneSvc.I.Play("intro", onComplete: () => ShowWelcome());
     }
 
     public void StartGame() {

@@ -6,7 +6,6 @@ using ValdaNo.Services;
 using ValdaNo.Sounds;
 using UnityEngine;
 using UnityEngine.UI;
-using NaughtyAttributes;
 using TMPro;
 
 namespace ValdaNo.UI {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ValdaNo.Services;
-using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 

@@ -9,7 +9,6 @@ using ValdaNo.Data;
 using ValdaNo.Localization;
 using ValdaNo.Research;
 using ValdaNo.UI.Tooltips;
-using NaughtyAttributes;
 
 namespace ValdaNo.UI {
 	public class TechWidget : MonoBehaviour, ITechBacked, ITooltipSource {

@@ -2,7 +2,6 @@ using System;
 using ValdaNo.Data;
 using ValdaNo.UI.Research;
 using ValdaNo.UI.Tooltips;
-using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 

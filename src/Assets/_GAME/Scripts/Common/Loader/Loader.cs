@@ -10,7 +10,7 @@ namespace WelraNix.GameFlow {
 		public static ILoadingFader fader;
 		public static ILoadingScreen defaultScreen;
 
-		public static async Awaitable LoadAsync(List<AsyncLoadOp> sequence, Action onReady = null, Action onEnd = null, ILoadingScreen screen = null, bool chained = false, float minDelay = 0) {
+		public static async Awaitable LoadAsync(List<AsyncLoadOp> sequence, Action onFinish = null, Action onExit = null, ILoadingScreen screen = null, bool chained = false, float minDelay = 0) {
 			Debug.Log($"[LOADER] Starting sequence");
 			var start = Time.realtimeSinceStartup;
 
@@ -48,7 +48,7 @@ namespace WelraNix.GameFlow {
 			}
 
 			Debug.Log($"[LOADER] Publishing READY event");
-			onReady?.Invoke();
+			onFinish?.Invoke();
 
 			if (!chained) {
 				screen?.gameObject.SetActive(false);
@@ -60,7 +60,7 @@ namespace WelraNix.GameFlow {
 			}
 			Debug.Log($"[LOADER] Ending sequence");
 
-			onEnd?.Invoke();
+			onExit?.Invoke();
 		}
 	}
 }

@@ -29,6 +29,7 @@ namespace ValdaNo
 		[SerializeField]private float timestamp;
 
 		public static readonly Date MinValue = new Date(0);
+		public static readonly Date StartOfTime = new Date(0);
 		public static readonly Date MaxValue = new Date(int.MaxValue);
 
 		private static readonly string[] MonthNames =
@@ -197,7 +198,7 @@ namespace ValdaNo
 			    day    = 1,
 			    hour   = 0;
 			int ptr = 0;
-			foreach (ReadOnlySpan<char> token in s.SplitNoAlloc('/'))
+			foreach (ReadOnlySpan<char> token in s.Split('/'))
 				{
 				if (!int.TryParse(token, out int val)) return false;
 				switch (ptr++)

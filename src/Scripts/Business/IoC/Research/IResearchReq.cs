@@ -1,0 +1,7 @@
+namespace ValdaNo.Research
+{
+    public interface IResearchReq
+    {
+        bool open { get; }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using ValdaNo.Data;
+using UnityEngine;
+
+namespace ValdaNo.Rules
+{
+    // Power, multiplier, offset: x => x^power * multiplier + offset.
+    [Serializable]
+    public struct PmoBlock
+    {
+        public float power;
+        public float multiplier;
+        public float offset;
+
+        public float Transform(float value) => Mathf.Pow(value, power) * multiplier + offset;
+
+        public static implicit operator PmoBlock(JsonNode n) => new PmoBlock
+        {
+            power = n.Get("power", 1f),
+            multiplier = n.Get("multiplier", 1f),
+            offset = n.Get("offset", 0f)
+        };
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Assertions: the game imports the namespace but calls none of Assert's members.
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for UnityEngine.UI (Unity's uGUI module): Graphic, MaskableGraphic, Image.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public RectTransform rectTransform => (RectTransform)transform;
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField] private float m_FillAmount = 1f;
+
+        public Sprite sprite { get; set; }
+        public Type type;
+        public FillMethod fillMethod;
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+    }
+}
