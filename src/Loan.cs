@@ -1,6 +1,4 @@
-using ValdaNo.FuseUI;
 using ValdaNo.Data;
-using DataManager = ValdaNo.Data.DataManager;
 
 #nullable enable
 

@@ -2,8 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using ValdaNo.Data;
-using ValdaNo.Ui;
-using ValdaNo.Utils;
 using ValdaNo.Localization;
 
 namespace ValdaNo.Services

@@ -17,7 +17,7 @@ namespace TMPro
     {
     }
 
-    public abstract class TMP_Text : MaskableGraphic
+    public class TMP_Text : MaskableGraphic
     {
         [SerializeField] private string m_text = "";
         [SerializeField] private float m_fontSize = 36f;

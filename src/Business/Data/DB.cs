@@ -48,6 +48,7 @@ namespace ValdaNo.Data
         public static JsonNode entryTypes => Section("entry-types");
         public static JsonNode ipLicenses => Section("ip-licenses");
         public static JsonNode ancillaries => Section("ancillaries");
+        public static JsonNode offices => Section("offices");
 
         public static bool Append(JsonNode root)
         {

@@ -5,12 +5,10 @@ using UnityEngine;
 using ValdaNo.Extensions;
 using ValdaNo.Data;
 using ValdaNo.Rules;
-using ValdaNo.AI;
 using ValdaNo.Messaging;
 using ValdaNo.Tasks;
 using ValdaNo.Accounting;
 using ValdaNo.Localization;
-using ValdaNo.Pooling;
 using ValdaNo.Offices;
 
 namespace ValdaNo.Services

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System;
 using System.Linq;
+using ValdaNo.Data;
 using ValdaNo.Messaging;
 
 namespace ValdaNo.Services

@@ -164,7 +164,7 @@ namespace WelraNix.Quests
 
 		public (int, int) GetProgress(Stage part) => (part.quest.progress[part.selfPath], part.template.Get<int>(TAG_COUNT, 0));
 
-		public (int, int) GetProgress(IQuest quest, string path) => (quest.progress[path], GetTemplate(quest, path).Get<int>(TAG_COUNT, 0));
+		public (int current, int maximum) GetProgress(IQuest quest, string path) => (quest.progress[path], GetTemplate(quest, path).Get<int>(TAG_COUNT, 0));
 
 
 		public void SetContext(IQuest quest, string key, string value)

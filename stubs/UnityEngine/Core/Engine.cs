@@ -15,6 +15,9 @@ namespace UnityEngine
     {
         public static float frameDelta = 1f / 60;
         public static bool realTime;
+        // Prefab layout: a field of one of these types, on a component whose object the wiring made, is filled with a
+        // component on that same object (as a window's controller sits beside its panel), not on a new child.
+        public static readonly List<Type> besideTypes = new List<Type>();
         public static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 
         internal enum Message

@@ -11,6 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal SceneData sceneData;
         internal bool activeSelfFlag = true;
+        internal bool fromWiring;
 
         public GameObject() : this("New Game Object")
         {

@@ -100,6 +100,8 @@ namespace UnityEngine
             set => localRot = value;
         }
 
+        public bool hasChanged { get; set; }
+
         public Vector3 localScale
         {
             get => localScl;

@@ -92,7 +92,11 @@ namespace UnityEngine
                         }
                     }
                 }
-                var child = new GameObject(name);
+                if (owner.fromWiring && Engine.besideTypes.Any(b => b.IsAssignableFrom(type)))
+                {
+                    return owner.AddComponent(type);
+                }
+                var child = new GameObject(name) { fromWiring = true };
                 child.transform.SetParent(owner.transform, false);
                 return type == typeof(GameObject) ? (object)child : child.AddComponent(type);
             }

@@ -55,7 +55,7 @@ namespace ValdaNo.Services
 
             if(!franchiseId.IsFilled() || !entryTypeId.IsFilled()) return false;
 
-            var entryType = DB.entryTypes[entryTypeId] as EntryType;
+            var entryType = (EntryType)DB.entryTypes[entryTypeId];
             var candidate = I.GetCandidate(franchiseId);
 
             switch(req)
@@ -157,7 +157,7 @@ namespace ValdaNo.Services
 
         public bool CheckEntryReqs(string entryTypeId, string candidateId)
         {
-            var entryType = DB.entryTypes[entryTypeId] as EntryType;
+            var entryType = (EntryType)DB.entryTypes[entryTypeId];
             var candidate = I.GetCandidate(candidateId);
 
             var movieCount = I.GetMovieCount(candidateId);
@@ -178,7 +178,7 @@ namespace ValdaNo.Services
             if(!candidateId.IsFilled() || !entryId.IsFilled()) return ("", true, "", true);
 
             var candidate = GetCandidate(candidateId);
-            var entryType = DB.entryTypes[entryId] as EntryType;
+            var entryType = (EntryType)DB.entryTypes[entryId];
 
             return candidate is PlayerMovie ? 
                 (candidate.ipTitle, false, candidate.franchiseTitle, false) : 
@@ -192,7 +192,7 @@ namespace ValdaNo.Services
             if (!candidateId.IsFilled() || !entryId.IsFilled()) return null;
 
             var candidate = GetCandidate(candidateId);
-            var entryType = DB.entryTypes[entryId] as EntryType;
+            var entryType = (EntryType)DB.entryTypes[entryId];
 
             string franchiseId;
             if(candidate is PlayerMovie)
@@ -221,7 +221,7 @@ namespace ValdaNo.Services
             if(!franchiseId.IsFilled() || !entryId.IsFilled()) return;
 
             var franchise = this[franchiseId];
-            var entryType = DB.entryTypes[entryId] as EntryType;
+            var entryType = (EntryType)DB.entryTypes[entryId];
 
             franchise.popularity = Mathf.Clamp01(franchise.popularity * entryType.popularityMod);
             franchise.fatigue = Mathf.Clamp01(franchise.fatigue * entryType.fatigueMod);

@@ -5,7 +5,6 @@ using ValdaNo.Data;
 
 namespace ValdaNo.Services
 {
-    public enum IconSizes { SMALL_24, MEDIUM_60, LARGE_90, NONE, CUSTOM };
 
     public class ImagesSvc : MonoBehaviour
     {

@@ -6,8 +6,6 @@ using ValdaNo.Localization;
 using ValdaNo.Research;
 using ValdaNo.Rules;
 using ValdaNo.Services;
-using ValdaNo.Systems;
-using ValdaNo.Systems.Finances;
 using UnityEngine;
 
 namespace ValdaNo.UI

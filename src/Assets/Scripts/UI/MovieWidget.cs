@@ -3,7 +3,6 @@ using DG.Tweening;
 using ValdaNo.Data;
 using ValdaNo.Localization;
 using ValdaNo.Services;
-using ValdaNo.Systems.Production;
 using ValdaNo.UI.UStyles;
 using TMPro;
 using UnityEngine;

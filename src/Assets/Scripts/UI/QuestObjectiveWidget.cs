@@ -1,11 +1,7 @@
 using WelraNix.Quests;
 using DG.Tweening;
-using ValdaNo.Constants;
 using ValdaNo.Data;
 using ValdaNo.Localization;
-using ValdaNo.Systems;
-using ValdaNo.Systems.Finances;
-using ValdaNo.Systems.Marketing;
 using ValdaNo.Messaging;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 namespace ValdaNo.UI {
     using System.Collections.Generic;
     using System.Linq;
-    using FuseCore;
-    using FuseCore.ECS;
     using FuseBox;
     using UnityEngine;
     using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.IO;
 using UnityEngine;
 using ValdaNo;
 using ValdaNo.Data;
-using ValdaNo.Persistence;
 using ValdaNo.Services;
 using ValdaNo.UI;
 

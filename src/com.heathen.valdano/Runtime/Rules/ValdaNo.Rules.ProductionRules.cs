@@ -1,11 +1,9 @@
 using System.Linq;
 using System.Text;
-using Heathen.Random;
 using ValdaNo.Accounting;
 using ValdaNo.Data;
 using ValdaNo.Entities;
 using ValdaNo.Messaging;
-using ValdaNo.Progression;
 using ValdaNo.Research;
 using ValdaNo.Services;
 using ValdaNo.Tasks;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using Heathen.Random;
 
 using ValdaNo.Data;
 using ValdaNo.Localization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using ValdaNo;
 using ValdaNo.Services;
-using ValdaNo.Sounds;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -1,4 +1,3 @@
-using ValdaNo.Sounds;
 using UnityEngine;
 using UnityEngine.UI;
 

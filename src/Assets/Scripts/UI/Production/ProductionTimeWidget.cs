@@ -1,4 +1,3 @@
-using Unity.Fuse;
 using UnityEngine;
 
 namespace ValdaNo.UI

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ValdaNo.Research;
-using Unity.Fuse;
 using UnityEngine;
 
 namespace ValdaNo.UI

@@ -7,7 +7,6 @@ using ValdaNo;
 using ValdaNo.Data;
 using ValdaNo.Localization;
 using ValdaNo.Research;
-using ValdaNo.UI.Notifications;
 using ValdaNo.UI.UStyles;
 using Notification = ValdaNo.Research.Notification;
 

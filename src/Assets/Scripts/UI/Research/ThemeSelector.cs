@@ -1,6 +1,5 @@
 using System;
 using ValdaNo.Data;
-using ValdaNo.UI.Research;
 using ValdaNo.UI.Tooltips;
 using TMPro;
 using UnityEngine;

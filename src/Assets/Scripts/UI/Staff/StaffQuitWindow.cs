@@ -1,5 +1,4 @@
 using FuseBox;
-using ValdaNo.Input;
 using ValdaNo.Messaging;
 using ValdaNo.Services;
 using UnityEngine;

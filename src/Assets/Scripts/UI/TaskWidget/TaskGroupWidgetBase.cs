@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FuseBox;
 using ValdaNo.Data;
-using ValdaNo.Input;
 using ValdaNo.Tasks;
 using UnityEngine;
 

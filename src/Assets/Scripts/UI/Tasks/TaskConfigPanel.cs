@@ -136,7 +136,7 @@ namespace ValdaNo.UI
             
             slotIdx = idx;
             idBuffer.ForceFill(TaskSvc.GetStaffReqs(templateId).Select(n => n.role));
-            staff.selector.SetSource(Game.studio.staffIds, fillContent: false);
+            staff.selector.SetSource(Game.studio.staffIds, notify: false);
             staff.selector.SetRoles(idBuffer);
             staff.selector.SetDisabled(slots.selected.Where(x => x != slots.Get(idx)), false);
 

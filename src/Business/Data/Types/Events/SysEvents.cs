@@ -4,6 +4,7 @@ namespace ValdaNo.Messaging {
 		LANGUAGE_CHANGE,
 		HUD_RESET,
 		DATA_RESET,
-		MAIN_MENU
+		MAIN_MENU,
+		DEMO
 	}
 }

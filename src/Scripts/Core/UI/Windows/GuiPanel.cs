@@ -160,7 +160,7 @@ public class GuiPanel : MonoBehaviour, ILiveControlOwner
     }
 
 
-    public void SetTargetState(bool open, bool instant)
+    public void SetTargetState(bool open, bool instant = false)
     {
         if (showLifecycle)
             Debug.Log($"[UI] [{gameObject.name}] GuiPanel: {(open ? "Open" : "Close")}{(instant ? " - instant" : "")}");

@@ -1,5 +1,4 @@
 using ValdaNo.Data;
-using ValdaNo.Popup;
 using UnityEngine;
 
 namespace ValdaNo.UI

@@ -20,6 +20,9 @@ namespace ValdaNo
 
         public float TotalHours => hours;
         public float TotalMonths => hours / (Date.HoursPerDay * Date.DaysPerMonth);
+        // The whole weeks and days left over past the whole months.
+        public int Week => (int)(hours / Date.HoursPerDay) % Date.DaysPerMonth / Date.DaysPerWeek;
+        public int Day => (int)(hours / Date.HoursPerDay) % Date.DaysPerWeek;
 
         // "Y/M/W/D/H", missing trailing pieces count as 0.
         public static Duration Parse(string s)

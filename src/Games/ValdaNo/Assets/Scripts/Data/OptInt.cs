@@ -9,8 +9,6 @@ namespace ValdaNo
         public bool active;
         public int value;
 
-        public int Get(int defaultValue) => active ? value : defaultValue;
-
         public static implicit operator OptInt(int value) => new OptInt { active = true, value = value };
         public static implicit operator int(OptInt opt) => opt.value;
     }

@@ -1,3 +1,3 @@
 namespace ValdaNo.UI.Tutorials {
-	public enum BlockTypes { Cutout, Popup }
+	public enum BlockTypes { Cutout, Popup, GUI }
 }

@@ -3,11 +3,9 @@ using ValdaNo.Accounting;
 using ValdaNo.Data;
 using ValdaNo.Extensions;
 using ValdaNo.Gameplay;
-using ValdaNo.Reel;
 using ValdaNo.Rules;
 using ValdaNo.Services;
 using ValdaNo.Tasks;
-using ValdaNo.TV;
 using UnityEngine;
 
 namespace WelraNix.Quests {

@@ -1,7 +1,6 @@
 using ValdaNo.Data;
 using ValdaNo.Extensions;
 using ValdaNo.Gameplay;
-using ValdaNo.GUI;
 using ValdaNo.Rules;
 using ValdaNo.Services;
 using UnityEngine;

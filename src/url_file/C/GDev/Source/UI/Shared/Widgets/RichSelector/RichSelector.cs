@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ValdaNo.Data;
 using ValdaNo.Research;
-using ValdaNo.UI.Widgets.RichSelector;
-using ValdaNo.UI.Widgets.RichSelector.Widgets;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
@@ -255,7 +253,7 @@ namespace ValdaNo.UI
             InternalSetup(index, w);
         }
 
-        public void Refresh(bool enforcePolicy = true, bool notify = true)
+        public void Refresh(bool fillContent = true, bool notify = true)
         {
             source ??= nullSource;
 
@@ -274,7 +272,7 @@ namespace ValdaNo.UI
                 }
             }
 
-            if (enforcePolicy)
+            if (fillContent)
             {
                 for (int i = selection.Count - 1; i >= 0; i--)
                 {
@@ -286,7 +284,7 @@ namespace ValdaNo.UI
             filtered.AddRange(source.Where(filter ?? (x => true)));
             if (sorter != null) filtered.Sort((a, b) => sorter(a, b));
 
-            if (enforcePolicy && policy == Policies.ONE_TO_ONE && selection.Count == 0)
+            if (fillContent && policy == Policies.ONE_TO_ONE && selection.Count == 0)
                 selection.Add(GetFirstAvailable());
 
             suspendEvents = true;

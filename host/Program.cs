@@ -1,0 +1,225 @@
+// The start: does Unity's part for the game and no more. It creates the objects that the game's scenes would hold,
+// runs the frame loop, and reads typed commands on standard input:
+//   wait N | show [path] | call <object path or component type> <method> [args…] | quit
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace ValdaNo.Host
+{
+    public static class Program
+    {
+        static readonly Assembly game = typeof(ValdaNo.Messaging.GameStateBus).Assembly;
+
+        // The boot scene's objects.
+        static readonly string[] bootScene = { "GameInitialization" };
+
+        // "Core - Main Loop": every component that the code reaches through a static I; these first, for their Awake.
+        static readonly string[] mainLoopFirst = { "GameCameras" };
+
+        // The window component that sits beside a GuiWindow that a manager references.
+        static readonly string[,] besideWindows =
+        {
+            { "MainMenuUiManager", "mainMenu", "MainMenuWindow" },
+            { "MainMenuUiManager", "dataCollection", "DataCollectionWindow" },
+        };
+
+        public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
+
+        public static int Main()
+        {
+            Engine.realTime = true;
+            Boot();
+            string line;
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (!Run(line))
+                    break;
+            }
+            return 0;
+        }
+
+        public static void Boot()
+        {
+            foreach (var name in bootScene)
+                Create(name);
+            Engine.sceneBuilders["Core - Main Loop"] = BuildMainLoop;
+        }
+
+        static void BuildMainLoop()
+        {
+            Engine.besideTypes.Add(GameType("GuiPanel"));
+            var singletons = game.GetTypes()
+                .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && t.GetProperty("I", BindingFlags.Public | BindingFlags.Static)?.PropertyType == t)
+                .Select(t => t.Name).Except(bootScene).OrderBy(n => Array.IndexOf(mainLoopFirst, n) is var i && i < 0 ? int.MaxValue : i).ThenBy(n => n);
+            foreach (var name in singletons)
+            {
+                var component = Create(name);
+                if (component != null && name == "GameStateManager")
+                    Set(component, "scenes", scenes.ToList());
+                if (component != null && name == "DataSvc")
+                    Set(component, "source", DataLibrary());
+            }
+            for (int i = 0; i < besideWindows.GetLength(0); i++)
+            {
+                var manager = Find(besideWindows[i, 0]);
+                var window = manager?.GetType().GetField(besideWindows[i, 1])?.GetValue(manager) as Component;
+                var type = GameType(besideWindows[i, 2]);
+                if (window != null && type != null)
+                    window.gameObject.AddComponent(type);
+            }
+        }
+
+        // The FileLibrary asset: one packaged source a set folder under data/.
+        static ScriptableObject DataLibrary()
+        {
+            var library = ScriptableObject.CreateInstance(GameType("FileLibrary"));
+            var sources = (System.Collections.IList)Activator.CreateInstance(library.GetType().GetField("sources").FieldType);
+            foreach (var dir in Directory.GetDirectories(Application.dataPath).OrderBy(d => d))
+            {
+                if (!File.Exists(Path.Combine(dir, "set.json")))
+                    continue;
+                var source = ScriptableObject.CreateInstance(GameType("PackagedFileSource"));
+                Set(source, "setId", Path.GetFileName(dir));
+                Set(source, "relativePath", Path.GetRelativePath(AppDomain.CurrentDomain.BaseDirectory, dir));
+                sources.Add(source);
+            }
+            Set(library, "sources", sources);
+            return library;
+        }
+
+        public static bool Run(string line)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                return true;
+            switch (words[0])
+            {
+                case "wait":
+                    for (int n = words.Length > 1 ? int.Parse(words[1]) : 1; n > 0 && !Application.quitRequested; n--)
+                        Engine.Frame();
+                    return !Application.quitRequested;
+                case "show":
+                    Show(words.Length > 1 ? words[1] : null);
+                    return true;
+                case "call":
+                    Call(words.Skip(1).ToArray());
+                    return !Application.quitRequested;
+                case "quit":
+                    return false;
+            }
+            Console.WriteLine("commands: wait N | show [path] | call <object path or component type> <method> [args…] | quit");
+            return true;
+        }
+
+        static Component Create(string typeName)
+        {
+            var type = GameType(typeName);
+            if (type == null)
+            {
+                Console.WriteLine($"[HOST] no component {typeName} in the game");
+                return null;
+            }
+            return new GameObject(typeName).AddComponent(type);
+        }
+
+        static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
+
+        static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
+
+        static IEnumerable<Component> AllComponents() =>
+            Engine.AllObjects.SelectMany(g => g.GetComponentsInChildren<Component>(true));
+
+        static bool Is(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+                if (type.Name == name)
+                    return true;
+            return false;
+        }
+
+        static Component Find(string typeName) =>
+            AllComponents().Where(c => Is(c.GetType(), typeName)).OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
+
+        static GameObject FindPath(string path)
+        {
+            var parts = path.Split('/', 2);
+            var root = Engine.AllObjects.FirstOrDefault(g => g.name == parts[0]);
+            return parts.Length == 1 || root == null ? root : root.transform.Find(parts[1])?.gameObject;
+        }
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        // The text stand-in for the screen: active windows and panels with their texts, toggles and buttons.
+        static void Show(string path)
+        {
+            var roots = path == null ? Engine.AllObjects : new[] { FindPath(path) }.Where(g => g != null);
+            foreach (var root in roots)
+                Show(root.transform, 0);
+        }
+
+        static void Show(Transform t, int depth)
+        {
+            if (!t.gameObject.activeInHierarchy)
+                return;
+            var pad = new string(' ', depth * 2);
+            foreach (var c in t.GetComponents<Component>())
+            {
+                var line = Describe(c);
+                if (line != null)
+                    Console.WriteLine($"{pad}{line}   <{PathOf(t)}>");
+            }
+            for (int i = 0; i < t.childCount; i++)
+                Show(t.GetChild(i), depth + 1);
+        }
+
+        static string Describe(Component c)
+        {
+            switch (c)
+            {
+                case TMPro.TMP_Text text: return $"\"{text.text}\"";
+                case UnityEngine.UI.Toggle toggle: return $"[{(toggle.isOn ? "x" : " ")}] {c.name}{(toggle.interactable ? "" : " (disabled)")}";
+                case UnityEngine.UI.Button button: return $"({c.name}){(button.interactable ? "" : " (disabled)")}";
+            }
+            return Is(c.GetType(), "GuiPanel") ? $"== {c.GetType().Name} {c.name}" : null;
+        }
+
+        // What a click on a control wired to that public method does.
+        static void Call(string[] words)
+        {
+            if (words.Length < 2)
+            {
+                Console.WriteLine("call <object path or component type> <method> [args…]");
+                return;
+            }
+            var args = words.Skip(2).ToArray();
+            var candidates = FindPath(words[0])?.GetComponents<Component>() ?? AllComponents().Where(c => Is(c.GetType(), words[0]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ToArray();
+            foreach (var c in candidates)
+            {
+                var method = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length == args.Length);
+                if (method == null)
+                    continue;
+                var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                try
+                {
+                    method.Invoke(c, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+                return;
+            }
+            Console.WriteLine($"[HOST] nothing at '{words[0]}' has a public method {words[1]} taking {args.Length} argument(s)");
+        }
+
+        static object Convert(string text, Type type) =>
+            type.IsEnum ? Enum.Parse(type, text, true) : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+}

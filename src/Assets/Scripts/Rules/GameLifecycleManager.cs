@@ -1,0 +1,35 @@
+using UnityEngine;
+using ValdaNo.Messaging;
+
+namespace ValdaNo.Rules
+{
+    // Runs the studio's upkeep (GameLifecycleRules) on the time events.
+    public class GameLifecycleManager : MonoBehaviour, IMessageSubscriber<CoreLoopMsg>
+    {
+        private void Start()
+        {
+            CoreLoopBus.I.Register(this);
+        }
+
+        public void Process(CoreLoopMsg message)
+        {
+            if (!Game.isInGame)
+                return;
+
+            if (message.type == CoreLoopEvents.DAY_CHANGE)
+            {
+                GameLifecycleRules.DecayStaffCandidatesTimeout();
+                GameLifecycleRules.DecayAncillaryOffersTimeout();
+                GameLifecycleRules.DecayCurrentAncillaryDeals();
+                GameLifecycleRules.DecayFranchiseFatigue();
+                GameLifecycleRules.DecayFranchiseTimeout();
+                GameLifecycleRules.DecayStudioPrestige();
+                GameLifecycleRules.ProcessLossConditions();
+                GameLifecycleRules.ProcessVictoryConditions();
+            }
+
+            if (message.type == CoreLoopEvents.MONTH_CHANGE)
+                CompanyRules.UpdateScore();
+        }
+    }
+}

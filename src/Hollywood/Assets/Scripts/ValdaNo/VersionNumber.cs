@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ValdaNo
+{
+    public class VersionNumber : ScriptableObject
+    {
+        public string version;
+    }
+}

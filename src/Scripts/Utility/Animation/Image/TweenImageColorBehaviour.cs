@@ -1,0 +1,8 @@
+namespace ValdaNo.Timeline
+{
+    using UnityEngine.UI;
+
+    public class TweenImageColorBehaviour : DoTweenBehaviour<Image>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValdaNo.Timeline
+{
+    using TMPro;
+
+    public class TweenTMPColorBehaviour : DoTweenBehaviour<TMP_Text>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValdaNo.Timeline
+{
+    using UnityEngine.Playables;
+
+    public abstract class TransformTweenAsset : PlayableAsset
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValdaNo.Timeline
+{
+    using UnityEngine;
+
+    public class TweenScaleBehaviour : DoTweenBehaviour<Transform>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValdaNo.Timeline
+{
+    using ValdaNo.UI;
+
+    public class TweenFoldableSizeBehaviour : DoTweenBehaviour<FoldablePanel>
+    {
+    }
+}
