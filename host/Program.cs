@@ -19,13 +19,19 @@ namespace ValdaNo.Host
         static readonly string[] bootScene = { "GameInitialization" };
 
         // "Core - Main Loop": every component that the code reaches through a static I; these first, for their Awake.
-        static readonly string[] mainLoopFirst = { "GameCameras" };
+        static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
         // The window component that sits beside a GuiWindow that a manager references.
         static readonly string[,] besideWindows =
         {
             { "MainMenuUiManager", "mainMenu", "MainMenuWindow" },
             { "MainMenuUiManager", "dataCollection", "DataCollectionWindow" },
+        };
+
+        // A part that sits inside a panel that the same manager references.
+        static readonly string[,] insidePanels =
+        {
+            { "InGameUiManager", "quests", "hud" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -54,11 +60,12 @@ namespace ValdaNo.Host
         {
             Engine.besideTypes.Add(GameType("GuiPanel"));
             var singletons = game.GetTypes()
-                .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && t.GetProperty("I", BindingFlags.Public | BindingFlags.Static)?.PropertyType == t)
+                .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && (t.GetProperty("I", BindingFlags.Public | BindingFlags.Static)?.PropertyType ?? t.GetField("I", BindingFlags.Public | BindingFlags.Static)?.FieldType) == t)
                 .Select(t => t.Name).Except(bootScene).OrderBy(n => Array.IndexOf(mainLoopFirst, n) is var i && i < 0 ? int.MaxValue : i).ThenBy(n => n);
+            var created = new Dictionary<string, Component>();
             foreach (var name in singletons)
             {
-                var component = Create(name);
+                var component = created[name] = Create(name);
                 if (component != null && name == "GameStateManager")
                     Set(component, "scenes", scenes.ToList());
                 if (component != null && name == "DataSvc")
@@ -66,11 +73,17 @@ namespace ValdaNo.Host
             }
             for (int i = 0; i < besideWindows.GetLength(0); i++)
             {
-                var manager = Find(besideWindows[i, 0]);
+                var manager = created[besideWindows[i, 0]];
                 var window = manager?.GetType().GetField(besideWindows[i, 1])?.GetValue(manager) as Component;
                 var type = GameType(besideWindows[i, 2]);
                 if (window != null && type != null)
                     window.gameObject.AddComponent(type);
+            }
+            for (int i = 0; i < insidePanels.GetLength(0); i++)
+            {
+                var manager = created[insidePanels[i, 0]];
+                var part = (Component)manager.GetType().GetField(insidePanels[i, 1]).GetValue(manager);
+                part.transform.SetParent(((Component)manager.GetType().GetField(insidePanels[i, 2]).GetValue(manager)).transform, false);
             }
         }
 
@@ -142,9 +155,6 @@ namespace ValdaNo.Host
             return false;
         }
 
-        static Component Find(string typeName) =>
-            AllComponents().Where(c => Is(c.GetType(), typeName)).OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
-
         static GameObject FindPath(string path)
         {
             var parts = path.Split('/', 2);
@@ -208,7 +218,9 @@ namespace ValdaNo.Host
                 var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
                 try
                 {
-                    method.Invoke(c, values);
+                    var result = method.Invoke(c, values);
+                    if (method.ReturnType != typeof(void) && !(result is Awaitable))
+                        Console.WriteLine($"[HOST] {words[1]} = {result}");
                 }
                 catch (TargetInvocationException e)
                 {

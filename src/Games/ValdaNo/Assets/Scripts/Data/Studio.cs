@@ -72,8 +72,9 @@ namespace ValdaNo.Data
         public bool IsTutorialStepDone(string stepId) => tutorialStepsDone.Contains(stepId);
 
         public PlayerMovie Movie(string id) => movies.FirstOrDefault(m => m.id == id);
-        public IEnumerable<PlayerMovie> Movies(MovieStates states = MovieStates.PRE_RELEASE | MovieStates.POST_RELEASE) => movies.Where(m => (m.state & states) != 0);
-        public IEnumerable<PlayerMovie> Movies(Date start, Date end) => Movies(MovieStates.POST_RELEASE).Where(m => m.releaseDate >= start && m.releaseDate <= end);
+        public IEnumerable<PlayerMovie> Movies() => movies;
+        public IEnumerable<PlayerMovie> Movies(MovieStates states) => movies.Where(m => (m.state & states) != 0);
+        public IEnumerable<PlayerMovie> Movies(Date start, Date end) => Movies(~MovieStates.PRE_RELEASE).Where(m => m.releaseDate >= start && m.releaseDate <= end);
         public IEnumerable<PlayerMovie> AllMovies(Date start, Date end) => movies.Where(m => m.creationDate <= end);
         public bool HasTag(string movieId, JsonNode tags) => tags.Any(t => Movie(movieId).tags.Contains(t));
 
