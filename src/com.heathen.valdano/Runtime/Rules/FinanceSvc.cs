@@ -45,7 +45,7 @@ namespace ValdaNo.Rules
 
         public void Process(CoreLoopMsg message)
         {
-            if (message.type != CoreLoopEvents.MONTH_CHANGE || !Game.isInGame)
+            if (message.type != CoreLoopEvents.MONTH_CHANGE)
                 return;
 
             var studio = Game.studio;
