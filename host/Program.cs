@@ -88,7 +88,7 @@ namespace ValdaNo.Host
         }
 
         // The FileLibrary asset: one packaged source a set folder under data/.
-        static ScriptableObject DataLibrary()
+        public static ScriptableObject DataLibrary()
         {
             var library = ScriptableObject.CreateInstance(GameType("FileLibrary"));
             var sources = (System.Collections.IList)Activator.CreateInstance(library.GetType().GetField("sources").FieldType);
