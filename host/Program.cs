@@ -7,6 +7,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using ValdaNo.Data;
+using ValdaNo.Offices;
+using ValdaNo.Services;
 using Object = UnityEngine.Object;
 
 namespace ValdaNo.Host
@@ -21,6 +24,13 @@ namespace ValdaNo.Host
         // "Core - Main Loop": every component that the code reaches through a static I; these first, for their Awake.
         static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
+        // Scene objects that no static I reaches.
+        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands" };
+
+        // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
+        static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
+        const int avatarModels = 2;
+
         // The window component that sits beside a GuiWindow that a manager references.
         static readonly string[,] besideWindows =
         {
@@ -32,6 +42,12 @@ namespace ValdaNo.Host
         static readonly string[,] insidePanels =
         {
             { "InGameUiManager", "quests", "hud" },
+        };
+
+        // A widget that sits inside a panel that a manager references.
+        static readonly string[,] panelWidgets =
+        {
+            { "InGameUiManager", "hud", "PlayerStatsWidget" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -71,6 +87,21 @@ namespace ValdaNo.Host
                 if (component != null && name == "DataSvc")
                     Set(component, "source", DataLibrary());
             }
+            foreach (var name in mainLoopOthers)
+                created[name] = Create(name);
+            var avatars = (AvatarSvc)created["AvatarSvc"];
+            var prefabs = new GameObject("prefabs");
+            prefabs.SetActive(false);
+            for (int i = 0; i < avatarModels * 2; i++)
+            {
+                var model = new GameObject("human" + i);
+                model.transform.SetParent(prefabs.transform, false);
+                model.AddComponent<Animator>();
+                model.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                (i % 2 == 0 ? avatars.modelsMale : avatars.modelsFemale).Add(model.AddComponent<HumanModel>());
+            }
+            foreach (var scene in officeScenes)
+                Engine.sceneBuilders[scene] = () => BuildOffice(scene);
             for (int i = 0; i < besideWindows.GetLength(0); i++)
             {
                 var manager = created[besideWindows[i, 0]];
@@ -79,11 +110,31 @@ namespace ValdaNo.Host
                 if (window != null && type != null)
                     window.gameObject.AddComponent(type);
             }
+            for (int i = 0; i < panelWidgets.GetLength(0); i++)
+            {
+                var manager = created[panelWidgets[i, 0]];
+                var widget = new GameObject(panelWidgets[i, 2]);
+                widget.transform.SetParent(((Component)manager.GetType().GetField(panelWidgets[i, 1]).GetValue(manager)).transform, false);
+                widget.AddComponent(GameType(panelWidgets[i, 2]));
+            }
             for (int i = 0; i < insidePanels.GetLength(0); i++)
             {
                 var manager = created[insidePanels[i, 0]];
                 var part = (Component)manager.GetType().GetField(insidePanels[i, 1]).GetValue(manager);
                 part.transform.SetParent(((Component)manager.GetType().GetField(insidePanels[i, 2]).GetValue(manager)).transform, false);
+            }
+        }
+
+        static void BuildOffice(string scene)
+        {
+            var level = new GameObject(scene).AddComponent<OfficeLevel>();
+            var office = DB.offices.First(o => (string)o["scene"] == scene);
+            for (int i = 0; i < (int)office["seats"]; i++)
+            {
+                var desk = new GameObject("desk" + i);
+                desk.transform.SetParent(level.transform, false);
+                desk.AddComponent<SpawnPoint>();
+                level.spawners.Add(desk.transform);
             }
         }
 
@@ -228,7 +279,11 @@ namespace ValdaNo.Host
                 }
                 return;
             }
-            Console.WriteLine($"[HOST] nothing at '{words[0]}' has a public method {words[1]} taking {args.Length} argument(s)");
+            var member = args.Length == 0 ? candidates.Select(c => (c, c.GetType().GetMember(words[1]).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo))).FirstOrDefault(p => p.Item2 != null) : default;
+            if (member.Item2 != null)
+                Console.WriteLine($"[HOST] {words[1]} = {(member.Item2 as FieldInfo)?.GetValue(member.c) ?? (member.Item2 as PropertyInfo)?.GetValue(member.c)}");
+            else
+                Console.WriteLine($"[HOST] nothing at '{words[0]}' has a public method {words[1]} taking {args.Length} argument(s)");
         }
 
         static object Convert(string text, Type type) =>

@@ -81,7 +81,7 @@ namespace UnityEngine
             }
             if (owner != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
             {
-                if (type != typeof(GameObject))
+                if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type))
                 {
                     for (var t = owner.transform; t != null; t = t.parent)
                     {

@@ -23,7 +23,7 @@ namespace ValdaNo.UI
       field = GetComponent<TMP_Text>();
     }
 
-    ILiveControlState ILiveControl.state { get; }
+    ILiveControlState ILiveControl.state { get; } = new LiveControlStateStr();
     LiveControlProfile ILiveControl.profile => fxProfile;
     string ILiveControl <string>.value => text;
 
