@@ -36,6 +36,9 @@ namespace ValdaNo.Host
         {
             { "MainMenuUiManager", "mainMenu", "MainMenuWindow" },
             { "MainMenuUiManager", "dataCollection", "DataCollectionWindow" },
+            { "MainMenuUiManager", "mainMenu", "NewGameWindow" },
+            { "InGameUiManager", "naming", "NamingWindow" },
+            { "InGameUiManager", "hudMenu", "InGameMenuWindow" },
         };
 
         // A part that sits inside a panel that the same manager references.
@@ -262,10 +265,15 @@ namespace ValdaNo.Host
                 .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ToArray();
             foreach (var c in candidates)
             {
+                // A last text argument takes the rest of the line (a name with spaces).
                 var method = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length == args.Length);
+                    .FirstOrDefault(m => m.Name == words[1] && (m.GetParameters().Length == args.Length || m.GetParameters().Length is var n
+                        && n > 0 && n < args.Length && m.GetParameters()[n - 1].ParameterType == typeof(string)));
                 if (method == null)
                     continue;
+                var count = method.GetParameters().Length;
+                if (count < args.Length)
+                    args = args.Take(count - 1).Append(string.Join(" ", args.Skip(count - 1))).ToArray();
                 var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
                 try
                 {

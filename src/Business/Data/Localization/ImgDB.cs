@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ValdaNo.Data
@@ -23,6 +24,8 @@ namespace ValdaNo.Data
             images[(scope, name)] = texture;
             return texture != null;
         }
+
+        public static IEnumerable<string> Keys(string scope) => images.Keys.Where(k => k.Item1 == scope).Select(k => k.Item2).OrderBy(k => k);
 
         public static Texture2D Get(string scope, string key) => images.TryGetValue((scope, key), out Texture2D texture) ? texture : null;
     }
