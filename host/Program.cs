@@ -10,7 +10,7 @@ using UnityEngine;
 using ValdaNo.Data;
 using ValdaNo.Offices;
 using ValdaNo.Services;
-using Object = UnityEngine.Object;
+using ValdaNo.UI;
 
 namespace ValdaNo.Host
 {
@@ -30,6 +30,9 @@ namespace ValdaNo.Host
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
         const int avatarModels = 2;
+
+        // The save window's slot widgets, as many as SavesSvc keeps.
+        const int saveSlots = 5;
 
         // The window component that sits beside a GuiWindow that a manager references.
         static readonly string[,] besideWindows =
@@ -112,6 +115,14 @@ namespace ValdaNo.Host
                 var type = GameType(besideWindows[i, 2]);
                 if (window != null && type != null)
                     window.gameObject.AddComponent(type);
+            }
+            var saveWindow = ((MainMenuUiManager)created["MainMenuUiManager"]).saveWindow;
+            for (int i = 0; i < saveSlots; i++)
+            {
+                var slot = new GameObject("slot" + i);
+                slot.transform.SetParent(saveWindow.transform, false);
+                saveWindow.slots.Add(slot.AddComponent<SaveSlotWidget>());
+                saveWindow.slots[i].slot = i;
             }
             for (int i = 0; i < panelWidgets.GetLength(0); i++)
             {
@@ -294,7 +305,8 @@ namespace ValdaNo.Host
                 Console.WriteLine($"[HOST] nothing at '{words[0]}' has a public method {words[1]} taking {args.Length} argument(s)");
         }
 
+        // A component argument is given as its object path.
         static object Convert(string text, Type type) =>
-            type.IsEnum ? Enum.Parse(type, text, true) : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            typeof(Component).IsAssignableFrom(type) ? FindPath(text)?.GetComponent(type) : type.IsEnum ? Enum.Parse(type, text, true) : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

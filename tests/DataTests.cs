@@ -7,6 +7,7 @@ using Xunit;
 
 namespace ValdaNo.Tests
 {
+    [Collection("Engine")]
     public class DataTests
     {
         // DataSvc's own path over the shipped data/ folder, as the boot and a new game run it.

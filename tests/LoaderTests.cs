@@ -5,10 +5,13 @@ using UnityEngine.SceneManagement;
 using WelraNix.GameFlow;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// The host runs are separate processes that mostly wait on the frame clock: several at a time.
+[assembly: CollectionBehavior(MaxParallelThreads = 6)]
 
 namespace ValdaNo.Tests
 {
+    // The engine stand-in is one static world: tests that run it in-process share one collection, one at a time.
+    [Collection("Engine")]
     public class LoaderTests
     {
         [Fact]

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace ValdaNo.Tests
 {
+    [Collection("Engine")]
     public class MessageBusTests
     {
         class Recorder : IMessageSubscriber<Messages>

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace ValdaNo.Tests
 {
+    [Collection("Engine")]
     public class WindowStackerTests
     {
         static GuiWindow Window(string name) => new GameObject(name).AddComponent<GuiWindow>();
