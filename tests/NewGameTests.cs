@@ -9,7 +9,7 @@ namespace ValdaNo.Tests
         // From the main menu to the running office, as the menu, naming and welcome buttons do it.
         public static readonly string[] newGame =
         {
-            "wait 600", "call DataCollectionWindow AcceptCmd", "call NewGameWindow SelectDifficulty easy",
+            "wait 600", "call DataCollectionWindow AcceptCmd", "show MainMenuUiManager/mainMenu", "call NewGameWindow SelectDifficulty easy",
             "call GameStateCommands CmdNewSession", "wait 600", "call NamingWindow SetStudioName Acme Pictures",
             "show InGameUiManager/naming", "call InGameUiManager/naming Destack", "call GameStateCommands CmdPlayIntro", "wait 600",
             "call InGameUiManager/newGameWelcome Destack", "call GameStateCommands CmdStartGame", "wait 60",

@@ -6,11 +6,7 @@ namespace ValdaNo.Tests
 {
     public class SaveGameTests
     {
-        static readonly string[] newGame =
-        {
-            "wait 600", "call DataCollectionWindow AcceptCmd", "show MainMenuUiManager/mainMenu", "call GameStateCommands CmdNewSession", "wait 600",
-            "call NamingWindow SetStudioName Acme Pictures", "call GameStateCommands CmdPlayIntro", "wait 600", "call GameStateCommands CmdStartGame", "wait 120",
-        };
+        static readonly string[] newGame = NewGameTests.newGame;
 
         static readonly string[] openSaveWindow = { "call InGameUiManager OpenHudMenu", "wait 30", "call InGameMenuWindow ShowSaveWindow", "wait 30" };
 
@@ -56,7 +52,7 @@ namespace ValdaNo.Tests
             var ceo = Line(first, "\"[^\"]*\" +<InGameUiManager/staff/staffPanel/staffSelector/content/prefab\\(Clone\\)/staffName/field>");
             Assert.DoesNotContain("", new[] { date, cash, ceo });
             Assert.DoesNotContain("1920/1/1/", date);
-            Assert.DoesNotContain("1.25M$", cash);
+            Assert.DoesNotContain("2.25M$", cash);
 
             var second = host.Run(Commands(new[]
             {

@@ -23,7 +23,5 @@ namespace UnityEngine
         public EmissionModule emission => new EmissionModule { system = this };
 
         public void Play() => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
     }
 }

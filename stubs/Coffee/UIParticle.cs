@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace Coffee.UIExtensions
 {
-    public class UIParticle : MaskableGraphic
+    public class UIParticle : Graphic
     {
         private readonly List<ParticleSystem> m_Particles = new List<ParticleSystem>();
 

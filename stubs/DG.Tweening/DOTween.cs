@@ -12,16 +12,11 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => TweenManager.Add(new Sequence());
 
-        public static int Kill(object target, object id, bool complete)
+        public static void Kill(object target, object id, bool complete)
         {
-            int count = 0;
             foreach (var t in TweenManager.active.ToArray())
                 if (Equals(t.target, target) && Equals(t.id, id))
-                {
                     t.Kill(complete);
-                    count++;
-                }
-            return count;
         }
     }
 
@@ -115,10 +110,10 @@ namespace DG.Tweening
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) => Rotation(target, endValue, duration, TweenMath.LerpAngles);
 
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1) =>
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity) =>
             TweenManager.Add(new TweenerCore<Vector3>(() => target.localScale, v => target.localScale = v, punch, duration, TweenMath.Punch(vibrato, elasticity))).SetEase(Ease.Linear).SetTarget(target);
 
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1) =>
+        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity) =>
             Rotation(target, punch, duration, TweenMath.Punch(vibrato, elasticity)).SetEase(Ease.Linear);
 
         static Tweener Rotation(Transform target, Vector3 end, float duration, System.Func<Vector3, Vector3, float, Vector3> lerp) =>

@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T value);
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint }
+    public enum Ease { Unset, Linear, OutQuad, InOutQuad, InCubic }
 
     public enum UpdateType { Normal = 0, Manual = 3 }
 
@@ -26,7 +26,7 @@ namespace DG.Tweening
 
         public float position { get; private set; }
 
-        public float Duration(bool includeLoops = true) => duration;
+        public float Duration() => duration;
 
         public bool IsActive() => !killed;
 
@@ -95,7 +95,7 @@ namespace DG.Tweening
                 MoveTo(0);
         }
 
-        public void Goto(float to, bool andPlay = false)
+        public void Goto(float to, bool andPlay)
         {
             if (killed)
                 return;
@@ -105,15 +105,13 @@ namespace DG.Tweening
             MoveTo(to);
         }
 
-        public void Complete() => Complete(false);
-
-        public void Complete(bool withCallbacks)
+        public void Complete()
         {
             if (killed)
                 return;
             backwards = playing = false;
             waited = delay;
-            MoveTo(duration, withCallbacks);
+            MoveTo(duration, false);
             if (autoKill)
                 Kill();
         }
@@ -227,18 +225,17 @@ namespace DG.Tweening
     {
         internal static float Evaluate(Ease e, float t)
         {
-            if (e == Ease.Linear)
-                return t;
-            if (e == Ease.Unset)
-                e = Ease.OutQuad;
-            if (e <= Ease.InOutSine)
-                return e == Ease.InSine ? 1 - MathF.Cos(t * MathF.PI / 2) : e == Ease.OutSine ? MathF.Sin(t * MathF.PI / 2) : (1 - MathF.Cos(t * MathF.PI)) / 2;
-            int kind = (e - Ease.InQuad) % 3, power = 2 + (e - Ease.InQuad) / 3;
-            if (kind == 0)
-                return MathF.Pow(t, power);
-            if (kind == 1)
-                return 1 - MathF.Pow(1 - t, power);
-            return t < .5f ? MathF.Pow(2, power - 1) * MathF.Pow(t, power) : 1 - MathF.Pow(2 - 2 * t, power) / 2;
+            switch (e)
+            {
+                case Ease.Linear:
+                    return t;
+                case Ease.InOutQuad:
+                    return t < .5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
+                case Ease.InCubic:
+                    return t * t * t;
+                default:
+                    return 1 - (1 - t) * (1 - t);
+            }
         }
 
         internal static T Lerp<T>(T a, T b, float t) => (T)Lerp((object)a, b, t);
@@ -266,7 +263,7 @@ namespace DG.Tweening
                     var c = (Color)a;
                     return new Color(c.r + (y.r - c.r) * t, c.g + (y.g - c.g) * t, c.b + (y.b - c.b) * t, c.a + (y.a - c.a) * t);
                 case string y:
-                    var s = (string)a ?? "";
+                    var s = (string)a;
                     int n = (int)Math.Round(y.Length * t);
                     return y.Substring(0, n) + (s.Length > n ? s.Substring(n) : "");
                 default:

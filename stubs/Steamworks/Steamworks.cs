@@ -52,7 +52,6 @@ namespace HeathenEngineering.SteamworksIntegration
 
         public bool IsAchieved
         {
-            get => API.StatsAndAchievements.Client.GetAchievement(apiName);
             set => API.StatsAndAchievements.Client.SetAchievement(apiName, value);
         }
 
@@ -64,7 +63,6 @@ namespace HeathenEngineering.SteamworksIntegration
     public struct RemoteStorageFile
     {
         public string name;
-        public int size;
     }
 
     public static class API
@@ -76,10 +74,6 @@ namespace HeathenEngineering.SteamworksIntegration
                 static readonly HashSet<string> achieved = new HashSet<string>();
                 static readonly HashSet<string> stored = new HashSet<string>();
 
-                public static IReadOnlyCollection<string> Stored => stored;
-
-                public static bool GetAchievement(string apiName) => achieved.Contains(apiName);
-
                 public static void SetAchievement(string apiName, bool value)
                 {
                     if (value)
@@ -88,11 +82,10 @@ namespace HeathenEngineering.SteamworksIntegration
                         achieved.Remove(apiName);
                 }
 
-                public static bool StoreStats()
+                public static void StoreStats()
                 {
                     stored.Clear();
                     stored.UnionWith(achieved);
-                    return true;
                 }
             }
         }
@@ -112,16 +105,15 @@ namespace HeathenEngineering.SteamworksIntegration
                     if (!Directory.Exists(Folder))
                         return new RemoteStorageFile[0];
                     return Directory.EnumerateFiles(Folder, "*", SearchOption.AllDirectories)
-                        .Select(p => new RemoteStorageFile { name = Path.GetRelativePath(Folder, p).Replace('\\', '/'), size = (int)new FileInfo(p).Length })
+                        .Select(p => new RemoteStorageFile { name = Path.GetRelativePath(Folder, p).Replace('\\', '/') })
                         .ToArray();
                 }
 
-                public static bool FileWrite(string file, string data, Encoding encoding)
+                public static void FileWrite(string file, string data, Encoding encoding)
                 {
                     var path = Path.Combine(Folder, file);
                     Directory.CreateDirectory(Path.GetDirectoryName(path));
                     File.WriteAllBytes(path, encoding.GetBytes(data));
-                    return true;
                 }
 
                 public static string FileReadString(string file, Encoding encoding)
@@ -130,14 +122,7 @@ namespace HeathenEngineering.SteamworksIntegration
                     return File.Exists(path) ? encoding.GetString(File.ReadAllBytes(path)) : null;
                 }
 
-                public static bool FileDelete(string file)
-                {
-                    var path = Path.Combine(Folder, file);
-                    if (!File.Exists(path))
-                        return false;
-                    File.Delete(path);
-                    return true;
-                }
+                public static void FileDelete(string file) => File.Delete(Path.Combine(Folder, file));
             }
         }
     }

@@ -9,15 +9,14 @@ namespace TMPro
     [Flags]
     public enum FontStyles
     {
-        Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32,
-        Strikethrough = 64, Superscript = 128, Subscript = 256, Highlight = 512
+        Bold = 1
     }
 
     public class TMP_FontAsset : ScriptableObject
     {
     }
 
-    public class TMP_Text : MaskableGraphic
+    public class TMP_Text : Graphic
     {
         [SerializeField] private string m_text = "";
         [SerializeField] private float m_fontSize = 36f;
@@ -38,30 +37,19 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
+        public UnityEvent<string> onEndEdit = new UnityEvent<string>();
         [SerializeField] private string m_Text = "";
 
-        public string text { get => m_Text; set => SetText(value, true); }
-
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
-
-        private void SetText(string value, bool sendCallback)
+        public string text
         {
-            value ??= "";
-            if (value == m_Text) return;
-            m_Text = value;
-            if (sendCallback) onValueChanged.Invoke(m_Text);
+            get => m_Text;
+            set
+            {
+                SetTextWithoutNotify(value);
+                onEndEdit.Invoke(m_Text);
+            }
         }
+
+        public void SetTextWithoutNotify(string input) => m_Text = input ?? "";
     }
 }

@@ -5,24 +5,14 @@ namespace Unity.Profiling
 {
     public readonly struct ProfilerMarker
     {
-        public readonly string name;
-
         public ProfilerMarker(string name)
         {
-            this.name = name;
         }
 
-        public AutoScope Auto() => new AutoScope(name);
+        public AutoScope Auto() => default;
 
         public readonly struct AutoScope : IDisposable
         {
-            public readonly string name;
-
-            internal AutoScope(string name)
-            {
-                this.name = name;
-            }
-
             public void Dispose()
             {
             }

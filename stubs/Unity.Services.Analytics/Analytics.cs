@@ -11,8 +11,6 @@ namespace Unity.Services.Analytics
 
         public string Name { get; }
 
-        public IReadOnlyDictionary<string, object> Parameters => parameters;
-
         protected void SetParameter(string name, object value) => parameters[name] = value;
     }
 
@@ -24,7 +22,6 @@ namespace Unity.Services.Analytics
 
         public object this[string key]
         {
-            get => Parameters[key];
             set => SetParameter(key, value);
         }
     }
@@ -34,25 +31,16 @@ namespace Unity.Services.Analytics
         public static AnalyticsService Instance { get; } = new AnalyticsService();
 
         readonly List<Event> recorded = new List<Event>();
+        bool collecting;
 
-        public bool IsCollecting { get; private set; }
+        public void StartDataCollection() => collecting = true;
 
-        public IReadOnlyList<Event> RecordedEvents => recorded;
-
-        public int FlushedCount { get; private set; }
-
-        public void StartDataCollection() => IsCollecting = true;
-
-        public void StopDataCollection() => IsCollecting = false;
+        public void StopDataCollection() => collecting = false;
 
         public void RecordEvent(Event e)
         {
-            if (IsCollecting)
+            if (collecting)
                 recorded.Add(e);
         }
-
-        public void RecordEvent(string eventName) => RecordEvent(new CustomEvent(eventName));
-
-        public void Flush() => FlushedCount = recorded.Count;
     }
 }

@@ -14,25 +14,11 @@ namespace VirtualList
     public abstract class AbstractVirtualList : MonoBehaviour
     {
         public GameObject prefabCell;
-        private IListSource source;
         private readonly List<GameObject> cells = new List<GameObject>();
 
         public void SetSource(IListSource source)
         {
-            this.source = source;
-            Invalidate();
-        }
-
-        public void SetSourceAndCenterOn(IListSource source, int index)
-        {
-            SetSource(source);
-            var scroll = GetComponentInParent<ScrollRect>();
-            if (scroll != null) CenterOn(scroll, cells.Count > 1 ? Mathf.Clamp01(index / (cells.Count - 1f)) : 0f);
-        }
-
-        public void Invalidate()
-        {
-            var count = source?.Count ?? 0;
+            var count = source.Count;
             while (cells.Count > count)
             {
                 Destroy(cells[cells.Count - 1]);
@@ -48,13 +34,17 @@ namespace VirtualList
             for (var i = 0; i < count; i++) source.SetItem(cells[i], i);
         }
 
-        public GameObject GetCell(int index) => index >= 0 && index < cells.Count ? cells[index] : null;
+        public void SetSourceAndCenterOn(IListSource source, int index)
+        {
+            SetSource(source);
+            var scroll = GetComponentInParent<ScrollRect>();
+            if (scroll != null) scroll.horizontalNormalizedPosition = cells.Count > 1 ? Mathf.Clamp01(index / (cells.Count - 1f)) : 0f;
+        }
 
-        protected abstract void CenterOn(ScrollRect scroll, float normalized);
+        public GameObject GetCell(int index) => index >= 0 && index < cells.Count ? cells[index] : null;
     }
 
     public class VirtualHorizontalList : AbstractVirtualList
     {
-        protected override void CenterOn(ScrollRect scroll, float normalized) => scroll.horizontalNormalizedPosition = normalized;
     }
 }

@@ -54,7 +54,7 @@ namespace ValdaNo.Data
         {
             foreach (string id in root.keys)
                 Section(id).Merge(root[id]);
-            return true;
+            return root.Count > 0;
         }
 
         public static void Reset() => sections.Clear();

@@ -10,7 +10,6 @@ namespace UnityEngine.AI
 
         public Vector3 destination
         {
-            get => hasTarget ? target : transform.position;
             set
             {
                 target = value;

@@ -12,8 +12,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
 
-        public IReadOnlyList<AudioClip> playedClips => played;
-
         public void Play()
         {
             isPlaying = clip != null && isActiveAndEnabled;
@@ -42,7 +40,5 @@ namespace UnityEngine.Audio
             parameters[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
     }
 
     public enum RenderTextureFormat
@@ -141,14 +140,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
-        public Rect rect { get; private set; }
-
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
     }
 
     public class Material : Object
@@ -157,11 +149,7 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => properties[name] = value;
 
-        public float GetFloat(string name) => properties.TryGetValue(name, out var v) ? (float)v : 0;
-
         public void SetColor(string name, Color value) => properties[name] = value;
-
-        public Color GetColor(string name) => properties.TryGetValue(name, out var v) ? (Color)v : default;
     }
 
     public class AudioClip : Object
@@ -170,32 +158,15 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) => this.text = text;
-
-        public string text { get; }
     }
 
     public static class Resources
     {
-        static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
-
-        internal static void Clear() => loaded.Clear();
-
         public static T Load<T>(string path) where T : Object
         {
-            if (loaded.TryGetValue((path, typeof(T)), out var cached) && cached != null)
-            {
-                return (T)cached;
-            }
-            var file = Path.Combine(Application.dataPath, "Resources", path + ".json");
-            if (!typeof(ScriptableObject).IsAssignableFrom(typeof(T)) || !File.Exists(file))
-            {
-                return null;
-            }
-            var json = File.ReadAllText(file);
+            var json = File.ReadAllText(Path.Combine(Application.dataPath, "Resources", path + ".json"));
             var asset = ScriptableObject.Create(typeof(T), so => JsonUtility.FromJsonOverwrite(json, so));
             asset.name = Path.GetFileName(path);
-            loaded[(path, typeof(T))] = asset;
             return (T)(Object)asset;
         }
     }

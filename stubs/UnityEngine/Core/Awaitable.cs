@@ -59,8 +59,6 @@ namespace UnityEngine
             }
         }
 
-        public void Cancel() => Complete(new OperationCanceledException());
-
         public Awaiter GetAwaiter() => new Awaiter(this);
 
         static Awaitable Wait(CancellationToken cancellationToken, Func<bool> ready, bool atEndOfFrame)
@@ -95,8 +93,7 @@ namespace UnityEngine
             return Wait(cancellationToken, () => Time.frameCount > frame && Time.time >= until, false);
         }
 
-        public static Awaitable FromAsyncOperation(AsyncOperation op, CancellationToken cancellationToken = default) =>
-            Wait(cancellationToken, () => op.isDone, false);
+        public static Awaitable FromAsyncOperation(AsyncOperation op) => Wait(default, () => op.isDone, false);
 
         public struct Awaiter : ICriticalNotifyCompletion
         {
@@ -177,8 +174,6 @@ namespace UnityEngine
             result = value;
             core.Complete(null);
         }
-
-        public void Cancel() => core.Cancel();
 
         public Awaiter GetAwaiter() => new Awaiter(this);
 

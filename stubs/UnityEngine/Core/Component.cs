@@ -25,13 +25,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
@@ -85,13 +79,7 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
 
         public void StopAllCoroutines()
         {
@@ -107,8 +95,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         public static ScriptableObject CreateInstance(Type type) => Create(type, null);
 
         internal static ScriptableObject Create(Type type, Action<ScriptableObject> load)

@@ -49,17 +49,9 @@ namespace UnityEngine
 
         public RenderTexture targetTexture { get; set; }
 
-        public Color backgroundColor { get; set; } = new Color(0, 0, 0, 1);
-
         internal override void OnAttached() => all.Add(this);
 
-        public void Render()
-        {
-            if (targetTexture != null)
-            {
-                System.Array.Fill(targetTexture.pixels, backgroundColor);
-            }
-        }
+        public void Render() => System.Array.Fill(targetTexture.pixels, new Color(0, 0, 0, 1));
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -70,7 +62,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material[] sharedMaterials { get; set; } = new Material[0];
+        public Material[] sharedMaterials { get; } = new Material[0];
     }
 
     public class Animator : Behaviour
@@ -82,19 +74,11 @@ namespace UnityEngine
 
         public void SetTrigger(int id) => parameters[id] = true;
 
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-
         public void SetBool(int id, bool value) => parameters[id] = value;
 
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-
-        public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;
-
-        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is bool b && b;
 
         public void SetInteger(int id, int value) => parameters[id] = value;
-
-        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
 
         public bool IsInTransition(int layerIndex) => false;
 

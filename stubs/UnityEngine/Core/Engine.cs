@@ -1,6 +1,5 @@
 // Stand-in for Unity's player loop: the frame driver, message dispatch, destruction and the main-thread SynchronizationContext.
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,7 +12,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static float frameDelta = 1f / 60;
+        const float frameDelta = 1f / 60;
         public static bool realTime;
         // Prefab layout: a field of one of these types, on a component whose object the wiring made, is filled with a
         // component on that same object (as a window's controller sits beside its panel), not on a new child.
@@ -37,7 +36,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Awaitable> waits = new List<Awaitable>();
         internal static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
-        static readonly List<(Object target, float at)> timedDestroys = new List<(Object, float)>();
         static readonly List<Object> pendingDestroys = new List<Object>();
         static MainThreadContext context;
         static Thread mainThread;
@@ -70,13 +68,15 @@ namespace UnityEngine
             {
                 if (op.requestedFrame < Time.frameCount)
                 {
-                    if (!op.allowSceneActivation)
-                    {
-                        op.progress = 0.9f;
-                        continue;
-                    }
                     operations.Remove(op);
                     Guard(op.Finish);
+                }
+            }
+            foreach (var c in coroutines.ToArray())
+            {
+                if (c.Ready())
+                {
+                    c.Step();
                 }
             }
             Resume(false);
@@ -91,14 +91,6 @@ namespace UnityEngine
             inEndPhase = true;
             Resume(true);
             inEndPhase = false;
-            foreach (var (target, at) in timedDestroys.ToArray())
-            {
-                if (Time.time >= at)
-                {
-                    timedDestroys.Remove((target, at));
-                    pendingDestroys.Add(target);
-                }
-            }
             while (pendingDestroys.Count > 0)
             {
                 var batch = pendingDestroys.ToArray();
@@ -150,11 +142,9 @@ namespace UnityEngine
             coroutines.Clear();
             waits.Clear();
             operations.Clear();
-            timedDestroys.Clear();
             pendingDestroys.Clear();
             sceneBuilders.Clear();
             Camera.all.Clear();
-            Resources.Clear();
             SceneManager.Reset();
             Time.Reset();
             clock = null;
@@ -215,13 +205,6 @@ namespace UnityEngine
 
         static void Resume(bool endPhase)
         {
-            foreach (var c in coroutines.ToArray())
-            {
-                if (c.Ready(endPhase))
-                {
-                    c.Step();
-                }
-            }
             foreach (var a in waits.ToArray())
             {
                 if (a.atEndOfFrame != endPhase)
@@ -307,10 +290,7 @@ namespace UnityEngine
             }
             try
             {
-                if (method.Invoke(target, null) is IEnumerator routine && target is MonoBehaviour b)
-                {
-                    b.StartCoroutine(routine);
-                }
+                method.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {
@@ -341,17 +321,7 @@ namespace UnityEngine
             return null;
         }
 
-        internal static void ScheduleDestroy(Object target, float delay)
-        {
-            if (delay > 0)
-            {
-                timedDestroys.Add((target, Time.time + delay));
-            }
-            else
-            {
-                pendingDestroys.Add(target);
-            }
-        }
+        internal static void ScheduleDestroy(Object target) => pendingDestroys.Add(target);
 
         internal static void DestroyNow(Object target)
         {
@@ -359,35 +329,20 @@ namespace UnityEngine
             {
                 return;
             }
-            switch (target)
+            if (!(target is GameObject go))
             {
-                case GameObject go:
-                    TearDown(go);
-                    var parent = go.transform.parent;
-                    if (parent == null)
-                    {
-                        go.sceneData.roots.Remove(go);
-                    }
-                    else
-                    {
-                        parent.children.Remove(go.transform);
-                    }
-                    break;
-                case Transform _:
-                    Debug.LogError("Can't destroy Transform component of '" + target.name + "'. Destroy the GameObject instead.");
-                    break;
-                case Component c:
-                    TearDown(c);
-                    c.gameObject.components.Remove(c);
-                    break;
-                case ScriptableObject _:
-                    Send(target, Message.OnDisable);
-                    Send(target, Message.OnDestroy);
-                    target.destroyed = true;
-                    break;
-                default:
-                    target.destroyed = true;
-                    break;
+                target.destroyed = true;
+                return;
+            }
+            TearDown(go);
+            var parent = go.transform.parent;
+            if (parent == null)
+            {
+                go.sceneData.roots.Remove(go);
+            }
+            else
+            {
+                parent.children.Remove(go.transform);
             }
         }
 
@@ -428,24 +383,6 @@ namespace UnityEngine
             readonly ConcurrentQueue<(SendOrPostCallback callback, object state)> queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
 
             public override void Post(SendOrPostCallback d, object state) => queue.Enqueue((d, state));
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (Thread.CurrentThread == mainThread)
-                {
-                    d(state);
-                    return;
-                }
-                using var done = new ManualResetEventSlim();
-                Post(s =>
-                {
-                    d(s);
-                    done.Set();
-                }, state);
-                done.Wait();
-            }
-
-            public override SynchronizationContext CreateCopy() => this;
 
             internal void Drain()
             {

@@ -13,28 +13,18 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool fromWiring;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new RectTransform();
             transform.gameObjectRef = this;
-            this.components.Add(transform);
+            components.Add(transform);
             MoveToScene(SceneManager.building ?? SceneManager.active);
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform { get; }
 
         public GameObject gameObject => this;
-
-        public Scene scene => new Scene(sceneData);
 
         public bool activeSelf => activeSelfFlag;
 
@@ -72,17 +62,11 @@ namespace UnityEngine
             {
                 return transform;
             }
-            foreach (var required in type.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                var attributeType = required.GetType();
-                var requiredTypes = attributeType.GetFields().Where(f => f.FieldType == typeof(Type)).Select(f => f.GetValue(required))
-                    .Concat(attributeType.GetProperties().Where(p => p.PropertyType == typeof(Type)).Select(p => p.GetValue(required)));
-                foreach (Type requiredType in requiredTypes)
+                if (GetComponent(required.m_Type0) == null)
                 {
-                    if (requiredType != null && GetComponent(requiredType) == null)
-                    {
-                        AddComponent(requiredType);
-                    }
+                    AddComponent(required.m_Type0);
                 }
             }
             var component = (Component)Activator.CreateInstance(type, true);
@@ -110,12 +94,6 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
@@ -155,22 +133,6 @@ namespace UnityEngine
                 }
             }
             return default;
-        }
-
-        public static GameObject Find(string name)
-        {
-            var path = name.TrimStart('/').Split('/', 2);
-            foreach (var root in Engine.AllObjects.Where(r => r.activeInHierarchy))
-            {
-                var found = path.Length == 2
-                    ? (root.name == path[0] ? root.transform.Find(path[1])?.gameObject : null)
-                    : root.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Object: identity, Unity's "fake null" for destroyed objects, Destroy and Instantiate.
-using System;
-
 namespace UnityEngine
 {
     public class Object
@@ -16,8 +14,6 @@ namespace UnityEngine
             set => objectName = value;
         }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
@@ -32,22 +28,10 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => Alive(o);
 
-        public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj, 0);
+        public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj);
 
-        public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).MoveToScene(SceneManagement.SceneManager.persistent);
 
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            go.transform.root.gameObject.MoveToScene(SceneManagement.SceneManager.persistent);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloning.Instantiate(original, null, false);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloning.Instantiate(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloning.Instantiate(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloning.Instantiate(original, parent);
     }
 }

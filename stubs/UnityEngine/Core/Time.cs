@@ -5,32 +5,25 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; internal set; }
+        public static float unscaledDeltaTime => deltaTime;
 
         public static float time { get; internal set; }
 
-        public static float unscaledTime { get; internal set; }
-
-        public static float realtimeSinceStartup => unscaledTime;
+        public static float realtimeSinceStartup => time;
 
         public static int frameCount { get; internal set; }
-
-        public static float timeScale { get; set; } = 1;
 
         internal static void Advance(float delta)
         {
             frameCount++;
-            unscaledDeltaTime = delta;
-            deltaTime = delta * timeScale;
-            unscaledTime += delta;
-            time += deltaTime;
+            deltaTime = delta;
+            time += delta;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+            deltaTime = time = 0;
             frameCount = 0;
-            timeScale = 1;
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Transform, RectTransform (a layout-free model) and RectTransformUtility.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,13 +12,7 @@ namespace UnityEngine
         Quaternion localRot = new Quaternion(0, 0, 0, 1);
         Vector3 localScl = new Vector3(1, 1, 1);
 
-        public Transform parent
-        {
-            get => parentRef;
-            set => SetParent(value);
-        }
-
-        public void SetParent(Transform p) => SetParent(p, true);
+        public Transform parent => parentRef;
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -27,14 +20,7 @@ namespace UnityEngine
             {
                 return;
             }
-            var (pos, rot, scale) = (position, rotation, lossyScale);
             Link(p);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                localScl = p == null ? scale : Div(scale, p.lossyScale);
-            }
             Engine.SyncTree(gameObject);
         }
 
@@ -65,8 +51,6 @@ namespace UnityEngine
         {
             (localPos, localRot, localScl) = (original.localPos, original.localRot, original.localScl);
         }
-
-        public Transform root => parentRef == null ? this : parentRef.root;
 
         public int childCount => children.Count;
 
@@ -116,8 +100,8 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get => parentRef == null ? localRot : Mul(parentRef.rotation, localRot);
-            set => localRot = parentRef == null ? value : Mul(Conj(parentRef.rotation), value);
+            get => parentRef == null ? localRot : parentRef.rotation * localRot;
+            set => localRot = parentRef == null ? value : Conj(parentRef.rotation) * value;
         }
 
         public Vector3 lossyScale => parentRef == null ? localScl : Scale(parentRef.lossyScale, localScl);
@@ -140,15 +124,9 @@ namespace UnityEngine
 
         static Quaternion Conj(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        static Quaternion Mul(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
         static Vector3 Rotate(Quaternion q, Vector3 v)
         {
-            var r = Mul(Mul(q, new Quaternion(v.x, v.y, v.z, 0)), Conj(q));
+            var r = q * new Quaternion(v.x, v.y, v.z, 0) * Conj(q);
             return new Vector3(r.x, r.y, r.z);
         }
     }
@@ -161,10 +139,6 @@ namespace UnityEngine
             Vertical,
         }
 
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
@@ -173,20 +147,16 @@ namespace UnityEngine
         {
             base.CopyFrom(original);
             var o = (RectTransform)original;
-            (anchorMin, anchorMax, pivot, sizeDelta) = (o.anchorMin, o.anchorMax, o.pivot, o.sizeDelta);
+            (pivot, sizeDelta) = (o.pivot, o.sizeDelta);
         }
 
-        Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
-
-        Vector2 AnchorSpan => new Vector2(anchorMax.x - anchorMin.x, anchorMax.y - anchorMin.y);
-
+        // Anchors sit at the centre of the parent's rect.
         Vector2 AnchorReference
         {
             get
             {
-                var p = ParentRect;
-                var span = AnchorSpan;
-                return new Vector2(p.x + p.width * (anchorMin.x + span.x * pivot.x), p.y + p.height * (anchorMin.y + span.y * pivot.y));
+                var p = parent is RectTransform r ? r.rect : new Rect(0, 0, 0, 0);
+                return new Vector2(p.x + p.width / 2, p.y + p.height / 2);
             }
         }
 
@@ -204,16 +174,7 @@ namespace UnityEngine
             }
         }
 
-        public Rect rect
-        {
-            get
-            {
-                var p = ParentRect;
-                var span = AnchorSpan;
-                float w = p.width * span.x + sizeDelta.x, h = p.height * span.y + sizeDelta.y;
-                return new Rect(-pivot.x * w, -pivot.y * h, w, h);
-            }
-        }
+        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         public Vector2 offsetMin
         {
@@ -241,14 +202,8 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var p = ParentRect;
-            var span = AnchorSpan;
-            sizeDelta = axis == Axis.Horizontal
-                ? new Vector2(size - p.width * span.x, sizeDelta.y)
-                : new Vector2(sizeDelta.x, size - p.height * span.y);
-        }
+        public void SetSizeWithCurrentAnchors(Axis axis, float size) =>
+            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 
         public void GetWorldCorners(Vector3[] corners)
         {

@@ -118,7 +118,7 @@ namespace UnityEngine
 
     static class Cloning
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var source = original as GameObject ?? ((Component)original).gameObject;
@@ -131,7 +131,7 @@ namespace UnityEngine
                 }
             }
             copy.name = source.name + "(Clone)";
-            copy.transform.SetParent(parent, worldPositionStays);
+            copy.transform.SetParent(parent, false);
             if (parent == null)
             {
                 Engine.SyncTree(copy);

@@ -10,8 +10,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable()
         {
         }
-
-        public virtual bool IsActive() => isActiveAndEnabled;
     }
 
     public class BaseEventData

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<Delegate> listeners = new List<Delegate>();
 
-        public int listenerCount => listeners.Count;
-
         protected void Add(Delegate call) => listeners.Add(call);
 
         protected void Remove(Delegate call) => listeners.Remove(call);
@@ -43,7 +41,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {

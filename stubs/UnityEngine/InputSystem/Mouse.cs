@@ -5,7 +5,7 @@ namespace UnityEngine.InputSystem
 {
     public class Mouse
     {
-        public static Mouse current { get; set; } = new Mouse();
+        public static Mouse current { get; } = new Mouse();
         public Vector2Control position { get; } = new Vector2Control();
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Playables.PlayableDirector (Unity's Director module): plays a PlayableAsset on the frame loop.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Playables
 {
@@ -8,7 +7,7 @@ namespace UnityEngine.Playables
     {
         PlayableAsset asset;
         internal GraphData graph;
-        readonly Dictionary<Object, Object> bindings = new Dictionary<Object, Object>();
+        Playable root;
 
         public event Action<PlayableDirector> played;
         public event Action<PlayableDirector> paused;
@@ -34,10 +33,6 @@ namespace UnityEngine.Playables
             }
         }
 
-        public void SetGenericBinding(Object key, Object value) => bindings[key] = value;
-
-        public Object GetGenericBinding(Object key) => key != null && bindings.TryGetValue(key, out var value) ? value : null;
-
         public void Play()
         {
             if (!asset)
@@ -57,15 +52,14 @@ namespace UnityEngine.Playables
                 stopped?.Invoke(this);
         }
 
-        public void Evaluate() => Process(0);
+        public void Evaluate() => Process();
 
         void Update()
         {
             if (state != PlayState.Playing)
                 return;
-            float dt = Time.deltaTime;
-            time = Math.Min(time + dt, duration);
-            Process(dt);
+            time = Math.Min(time + Time.deltaTime, duration);
+            Process();
             if (state == PlayState.Playing && time >= duration)
                 Stop();
         }
@@ -76,45 +70,17 @@ namespace UnityEngine.Playables
         {
             if (graph != null || !asset)
                 return;
-            var g = graph = new GraphData { director = this };
-            var root = asset.CreatePlayable(new PlayableGraph { data = g }, gameObject);
-            if (g.runs.Count == 0)
-            {
-                root.node.duration = asset.duration;
-                g.runs.Add(new ClipRun { node = root.node });
-            }
-            foreach (var node in g.nodes.ToArray())
-                node.behaviour?.OnGraphStart(new Playable { node = node });
+            graph = new GraphData { director = this };
+            root = asset.CreatePlayable(new PlayableGraph { data = graph }, gameObject);
         }
 
-        void Process(float dt)
+        void Process()
         {
             Build();
-            var g = graph;
-            if (g == null)
+            if (graph == null)
                 return;
-            var info = new FrameData { deltaTime = dt };
-            foreach (var run in g.runs)
-            {
-                if (graph != g)
-                    return;
-                var p = new Playable { node = run.node };
-                bool active = time >= run.start && time <= run.start + run.node.duration;
-                if (!active && !run.playing)
-                    continue;
-                if (active && !run.playing)
-                {
-                    run.playing = true;
-                    run.node.behaviour?.OnBehaviourPlay(p, info);
-                }
-                run.node.time = Math.Clamp(time - run.start, 0, run.node.duration);
-                run.node.behaviour?.ProcessFrame(p, info, run.binding);
-                if (!active)
-                {
-                    run.playing = false;
-                    run.node.behaviour?.OnBehaviourPause(p, info);
-                }
-            }
+            root.node.time = Math.Clamp(time, 0, root.node.duration);
+            root.node.behaviour.ProcessFrame(root, new FrameData(), null);
         }
 
         void DestroyGraph()
@@ -123,16 +89,10 @@ namespace UnityEngine.Playables
             if (g == null)
                 return;
             graph = null;
-            foreach (var run in g.runs)
-                if (run.playing)
-                {
-                    run.playing = false;
-                    run.node.behaviour?.OnBehaviourPause(new Playable { node = run.node }, new FrameData());
-                }
             foreach (var node in g.nodes)
-                node.behaviour?.OnGraphStop(new Playable { node = node });
+                node.behaviour.OnGraphStop(new Playable { node = node });
             foreach (var node in g.nodes)
-                node.behaviour?.OnPlayableDestroy(new Playable { node = node });
+                node.behaviour.OnPlayableDestroy(new Playable { node = node });
         }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.Playables
 
     public struct FrameData
     {
-        public float deltaTime { get; internal set; }
     }
 
     internal sealed class PlayableNode
@@ -17,19 +16,10 @@ namespace UnityEngine.Playables
         internal double time, duration = double.PositiveInfinity;
     }
 
-    internal sealed class ClipRun
-    {
-        internal PlayableNode node;
-        internal double start;
-        internal object binding;
-        internal bool playing;
-    }
-
     internal sealed class GraphData
     {
         internal PlayableDirector director;
         internal readonly List<PlayableNode> nodes = new List<PlayableNode>();
-        internal readonly List<ClipRun> runs = new List<ClipRun>();
     }
 
     public struct PlayableGraph
@@ -65,9 +55,7 @@ namespace UnityEngine.Playables
 
         public static ScriptPlayable<T> Create(PlayableGraph graph)
         {
-            var p = graph.Add(new T());
-            p.node.behaviour.OnPlayableCreate(p);
-            return new ScriptPlayable<T> { node = p.node };
+            return new ScriptPlayable<T> { node = graph.Add(new T()).node };
         }
 
         public T GetBehaviour() => (T)node.behaviour;
@@ -77,27 +65,11 @@ namespace UnityEngine.Playables
 
     public abstract class PlayableBehaviour
     {
-        public virtual void OnGraphStart(Playable playable)
-        {
-        }
-
         public virtual void OnGraphStop(Playable playable)
         {
         }
 
-        public virtual void OnPlayableCreate(Playable playable)
-        {
-        }
-
         public virtual void OnPlayableDestroy(Playable playable)
-        {
-        }
-
-        public virtual void OnBehaviourPlay(Playable playable, FrameData info)
-        {
-        }
-
-        public virtual void OnBehaviourPause(Playable playable, FrameData info)
         {
         }
 
@@ -110,6 +82,6 @@ namespace UnityEngine.Playables
     {
         public abstract Playable CreatePlayable(PlayableGraph graph, GameObject owner);
 
-        public virtual double duration => double.PositiveInfinity;
+        public double duration => double.PositiveInfinity;
     }
 }

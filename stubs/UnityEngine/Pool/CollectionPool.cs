@@ -7,21 +7,12 @@ namespace UnityEngine.Pool
     {
         static readonly Stack<TCollection> pool = new Stack<TCollection>();
 
-        public static TCollection Get()
-        {
-            lock (pool)
-            {
-                return pool.Count > 0 ? pool.Pop() : new TCollection();
-            }
-        }
+        public static TCollection Get() => pool.Count > 0 ? pool.Pop() : new TCollection();
 
         public static void Release(TCollection toRelease)
         {
             toRelease.Clear();
-            lock (pool)
-            {
-                pool.Push(toRelease);
-            }
+            pool.Push(toRelease);
         }
     }
 }

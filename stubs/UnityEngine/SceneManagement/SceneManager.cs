@@ -6,8 +6,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive,
+        Additive = 1,
     }
 
     sealed class SceneData
@@ -26,8 +25,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
 
         public bool isLoaded => data != null && data.loaded;
-
-        public bool IsValid() => data != null;
 
         public GameObject[] GetRootGameObjects() => data.roots.ToArray();
     }
@@ -64,21 +61,13 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByName(string name) => new Scene(scenes.Find(s => s.name == name));
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var scene = new SceneData { name = sceneName };
             var op = new AsyncOperation();
             op.perform = () =>
             {
                 scenes.Add(scene);
-                if (mode == LoadSceneMode.Single)
-                {
-                    active = scene;
-                    foreach (var other in scenes.Where(s => s != scene).ToArray())
-                    {
-                        Unload(other);
-                    }
-                }
                 building = scene;
                 try
                 {
@@ -121,11 +110,6 @@ namespace UnityEngine.SceneManagement
             if (active == scene)
             {
                 active = scenes.FirstOrDefault();
-                if (active == null)
-                {
-                    active = new SceneData { name = "Main", loaded = true };
-                    scenes.Add(active);
-                }
             }
         }
     }

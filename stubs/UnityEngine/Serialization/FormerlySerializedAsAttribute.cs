@@ -6,11 +6,8 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public string oldName { get; }
-
         public FormerlySerializedAsAttribute(string oldName)
         {
-            this.oldName = oldName;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity's uGUI module): Graphic, MaskableGraphic, Image.
+// Stand-in for UnityEngine.UI (Unity's uGUI module): Graphic, Image.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,13 +11,9 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
-    public abstract class MaskableGraphic : Graphic
+    public class Image : Graphic
     {
-    }
-
-    public class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         [SerializeField] private float m_FillAmount = 1f;

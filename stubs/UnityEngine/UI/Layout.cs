@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity's uGUI module): layout interfaces, LayoutGroup, VerticalLayoutGroup, LayoutElement, LayoutRebuilder.
+// Stand-in for UnityEngine.UI (Unity's uGUI module): layout interfaces, VerticalLayoutGroup, LayoutElement, LayoutRebuilder.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,28 +7,13 @@ namespace UnityEngine.UI
     {
         void CalculateLayoutInputHorizontal();
         void CalculateLayoutInputVertical();
-        float minWidth { get; }
-        float preferredWidth { get; }
-        float flexibleWidth { get; }
-        float minHeight { get; }
-        float preferredHeight { get; }
-        float flexibleHeight { get; }
-        int layoutPriority { get; }
     }
 
-    public interface ILayoutController
+    public interface ILayoutGroup
     {
     }
 
-    public interface ILayoutGroup : ILayoutController
-    {
-    }
-
-    public abstract class LayoutGroup : UIBehaviour, ILayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : LayoutGroup
+    public class VerticalLayoutGroup : UIBehaviour
     {
     }
 

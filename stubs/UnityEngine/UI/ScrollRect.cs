@@ -9,7 +9,6 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Vertical;
 
         public float horizontalNormalizedPosition { get => m_Horizontal; set => m_Horizontal = Mathf.Clamp01(value); }
-        public float verticalNormalizedPosition { get => m_Vertical; set => m_Vertical = Mathf.Clamp01(value); }
 
         public Vector2 normalizedPosition
         {
@@ -17,7 +16,7 @@ namespace UnityEngine.UI
             set
             {
                 horizontalNormalizedPosition = value.x;
-                verticalNormalizedPosition = value.y;
+                m_Vertical = Mathf.Clamp01(value.y);
             }
         }
     }

@@ -14,12 +14,10 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
+        public float minValue => m_MinValue;
+        public float maxValue => m_MaxValue;
         public virtual float value { get => m_Value; set => Set(value, true); }
 
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
@@ -27,7 +25,6 @@ namespace UnityEngine.UI
         protected virtual void Set(float input, bool sendCallback)
         {
             var v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
             if (sendCallback) onValueChanged.Invoke(v);

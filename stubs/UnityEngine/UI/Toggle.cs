@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -27,7 +27,7 @@ namespace UnityEngine.UI
             {
                 m_Group?.UnregisterToggle(this);
                 m_Group = value;
-                if (m_Group != null && IsActive()) Register();
+                if (m_Group != null && isActiveAndEnabled) Register();
             }
         }
 
@@ -42,7 +42,7 @@ namespace UnityEngine.UI
             if (notify) onValueChanged.Invoke(m_IsOn);
         }
 
-        private bool InGroup() => m_Group != null && m_Group.isActiveAndEnabled && IsActive();
+        private bool InGroup() => m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled;
 
         private void Register()
         {
@@ -56,11 +56,6 @@ namespace UnityEngine.UI
         }
 
         protected override void OnDisable() => m_Group?.UnregisterToggle(this);
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -75,7 +70,7 @@ namespace UnityEngine.UI
 
         public void UnregisterToggle(Toggle toggle) => toggles.Remove(toggle);
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback)
         {
             foreach (var t in toggles.ToArray())
             {

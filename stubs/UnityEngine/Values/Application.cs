@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public static class Application
     {
-        static string persistentPath;
         static readonly Dictionary<LogType, StackTraceLogType> stackTraceTypes = new Dictionary<LogType, StackTraceLogType>
         {
             { LogType.Exception, StackTraceLogType.ScriptOnly }
@@ -18,19 +17,16 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
 
-        public static string dataPath =>
-            Environment.GetEnvironmentVariable("VALDANO_DATA_PATH") ?? Path.Combine(AppContext.BaseDirectory, "data");
+        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "data");
 
         public static string persistentDataPath
         {
             get
             {
-                var path = persistentPath ?? Environment.GetEnvironmentVariable("VALDANO_PERSISTENT_PATH")
-                    ?? Path.Combine(AppContext.BaseDirectory, "persistent");
+                var path = Environment.GetEnvironmentVariable("VALDANO_PERSISTENT_PATH") ?? Path.Combine(AppContext.BaseDirectory, "persistent");
                 Directory.CreateDirectory(path);
                 return path;
             }
-            set => persistentPath = value;
         }
 
         public static void Quit()

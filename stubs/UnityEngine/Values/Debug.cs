@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -16,8 +15,7 @@ namespace UnityEngine
     public enum StackTraceLogType
     {
         None,
-        ScriptOnly,
-        Full
+        ScriptOnly
     }
 
     public static class Debug
@@ -25,14 +23,9 @@ namespace UnityEngine
         public static event Action<LogType, string> onLog;
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
 
         static void Write(LogType type, object message)
         {

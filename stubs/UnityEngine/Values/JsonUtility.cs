@@ -9,7 +9,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
-using UnityEngine.Serialization;
 
 namespace UnityEngine
 {
@@ -27,30 +26,20 @@ namespace UnityEngine
 
         public static string ToJson(object obj, bool prettyPrint)
         {
-            if (obj == null)
-            {
-                return "";
-            }
             var sb = new StringBuilder();
             WriteObject(sb, obj, prettyPrint, 0);
             return sb.ToString();
         }
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
             if (string.IsNullOrEmpty(json))
             {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
+                return default;
             }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            }
-            var obj = Activator.CreateInstance(type, true);
+            var obj = Activator.CreateInstance(typeof(T), true);
             FromJsonOverwrite(json, obj);
-            return obj;
+            return (T)obj;
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
@@ -85,7 +74,7 @@ namespace UnityEngine
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string))
             {
-                return t != typeof(IntPtr) && t != typeof(UIntPtr);
+                return true;
             }
             if (IsList(t))
             {
@@ -205,14 +194,9 @@ namespace UnityEngine
             }
             foreach (var f in Fields(target.GetType()))
             {
-                var names = new[] { f.Name }.Concat(f.GetCustomAttributes<FormerlySerializedAsAttribute>().Select(a => a.oldName));
-                foreach (var name in names)
+                if (e.TryGetProperty(f.Name, out var v))
                 {
-                    if (e.TryGetProperty(name, out var v))
-                    {
-                        f.SetValue(target, ReadValue(v, f.FieldType, f.GetValue(target)));
-                        break;
-                    }
+                    f.SetValue(target, ReadValue(v, f.FieldType, f.GetValue(target)));
                 }
             }
             (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();

@@ -15,23 +15,10 @@ namespace UnityEngine
         }
 
         static Store store;
-        static string loadedFrom;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        static Store Data
-        {
-            get
-            {
-                var file = FilePath;
-                if (store == null || loadedFrom != file)
-                {
-                    store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file)) : new Store();
-                    loadedFrom = file;
-                }
-                return store;
-            }
-        }
+        static Store Data => store ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true }));
 
@@ -55,13 +42,6 @@ namespace UnityEngine
             Data.ints.Remove(key);
             Data.floats.Remove(key);
             Data.strings.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            loadedFrom = FilePath;
-            Save();
         }
     }
 }

@@ -5,13 +5,12 @@ namespace UnityEngine
 {
     public static class Random
     {
-        [Serializable]
         public struct State
         {
-            [SerializeField] internal uint s0;
-            [SerializeField] internal uint s1;
-            [SerializeField] internal uint s2;
-            [SerializeField] internal uint s3;
+            internal uint s0;
+            internal uint s1;
+            internal uint s2;
+            internal uint s3;
         }
 
         static State current = Seeded(Environment.TickCount);

@@ -3,10 +3,7 @@ namespace UnityEngine
 {
     public enum FullScreenMode
     {
-        ExclusiveFullScreen = 0,
-        FullScreenWindow = 1,
-        MaximizedWindow = 2,
-        Windowed = 3
+        FullScreenWindow = 1
     }
 
     public struct Resolution
@@ -14,8 +11,6 @@ namespace UnityEngine
         public int width { get; set; }
         public int height { get; set; }
         public int refreshRate { get; set; }
-
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 
     public static class Screen
@@ -25,16 +20,9 @@ namespace UnityEngine
             Mode(1024, 768), Mode(1280, 720), Mode(1366, 768), Mode(1600, 900), Mode(1920, 1080), Mode(2560, 1440)
         };
 
-        public static Resolution currentResolution => Mode(1920, 1080);
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-
-        public static bool fullScreen
-        {
-            get => fullScreenMode != FullScreenMode.Windowed;
-            set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
-        }
 
         static Resolution Mode(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
 
@@ -44,9 +32,6 @@ namespace UnityEngine
             Screen.height = height;
             fullScreenMode = fullscreenMode;
         }
-
-        public static void SetResolution(int width, int height, bool fullscreen) =>
-            SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
     }
 
     public static class QualitySettings

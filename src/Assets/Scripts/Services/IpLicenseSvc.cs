@@ -50,7 +50,7 @@ namespace ValdaNo.Services
         }
 
         public IIpLicense this[string id] =>
-            id == null ? null : root.Contains(id) ? new License(id, root[id]) : Game.studio.Movie(id);
+            root.Contains(id) ? new License(id, root[id]) : Game.studio.Movie(id);
 
         public string GetLocTitle(string id) => this[id] is PlayerMovie movie ? movie.ipTitle : LocSvc.I.Get(id, this);
 

@@ -61,7 +61,7 @@ namespace ValdaNo.Services
         }
 
         public IMovie this[string id] =>
-            id == null ? null : draft?.id == id ? draft : (IMovie)Game.studio.Movie(id) ?? ExternalMovie(id);
+            draft?.id == id ? draft : (IMovie)Game.studio.Movie(id) ?? ExternalMovie(id);
 
         public External ExternalMovie(string id) => root[id];
 

@@ -18,7 +18,7 @@ namespace ValdaNo.Offices
         public HumanModel GetAvatar(string staffId) => avatars[staffId];
         public Transform GetSpawner(string staffId) => seats[staffId];
         public HotPoint GetHotPoint(int index) => hotPoints[index];
-        public bool IsOccupied(Transform spawner) => spawner != null && seats.ContainsValue(spawner);
+        public bool IsOccupied(Transform spawner) => seats.ContainsValue(spawner);
 
         public void Spawn(string staffId, HumanModel prefab)
         {

@@ -10,7 +10,7 @@ namespace ValdaNo.UI
 		public GameObject markerOn;
 		public GameObject markerOff;
 
-		public void Set( string id, bool? state, IIconsScope icoScope = null, ILocalizationScope locScope = null )
+		public void Set( string id, bool? state, IIconsScope icoScope, ILocalizationScope locScope )
 		{
 			icon?.Set( id, icoScope, locScope );
 			SetState( id.IsFilled() ? state : null );

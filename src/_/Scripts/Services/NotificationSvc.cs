@@ -20,8 +20,7 @@ namespace ValdaNo.Services
 
         void Awake() => I = this;
 
-        public void Show(string message, Action onClick = null) =>
-            Enqueue(new Notification { message = message, onClick = onClick });
+        public void Show(string message) => Enqueue(new Notification { message = message });
 
         public void Show(string messageKey, ILocalizationScope messageScope, string iconKey, IIconsScope iconScope, Action onClick = null) =>
             Enqueue(new Notification { message = LocSvc.I.Get(messageKey, messageScope), iconId = IconsSvc.I.BuildKey(iconKey, iconScope), onClick = onClick });

@@ -17,7 +17,6 @@ namespace WelraNix.UI
 
         protected void Track(RectTransform element)
         {
-            if (element == null) return;
             var state = (element.position, element.rect);
             var i = elements.IndexOf(element);
             if (i == -1)
@@ -33,7 +32,7 @@ namespace WelraNix.UI
             }
         }
 
-        protected void Track(List<RectTransform> list) => list?.ForEach(Track);
+        protected void Track(List<RectTransform> list) => list.ForEach(Track);
 
         protected void ProcessTrackers()
         {

@@ -1,6 +1,5 @@
 using System;
 using ValdaNo.Data;
-using UnityEngine;
 
 namespace ValdaNo.UI
 {

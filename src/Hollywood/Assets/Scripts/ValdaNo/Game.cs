@@ -1,5 +1,4 @@
 using ValdaNo.Data;
-using ValdaNo.Services;
 
 namespace ValdaNo {
 	public static class Game {

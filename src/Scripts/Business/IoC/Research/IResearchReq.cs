@@ -2,6 +2,5 @@ namespace ValdaNo.Research
 {
     public interface IResearchReq
     {
-        bool open { get; }
     }
 }

@@ -43,7 +43,6 @@ namespace ValdaNo
         public override int GetHashCode() => hours.GetHashCode();
 
         public static Duration operator +(Duration a, Duration b) => new Duration(0, 0, 0, 0, a.hours + b.hours);
-        public static Duration operator -(Duration a, Duration b) => new Duration(0, 0, 0, 0, a.hours - b.hours);
         public static bool operator ==(Duration a, Duration b) => a.hours == b.hours;
         public static bool operator !=(Duration a, Duration b) => a.hours != b.hours;
         public static bool operator <(Duration a, Duration b) => a.hours < b.hours;

@@ -13,7 +13,6 @@ namespace ValdaNo.UI
         public string suffix;
 
         private object scope;
-        private object[] args = new object[6];
         private bool nullIfMissing;
 
         private void Reset()
@@ -34,15 +33,13 @@ namespace ValdaNo.UI
         public void SetArgs(object arg0 = null, object arg1 = null, object arg2 = null, object arg3 = null, object arg4 = null,
             object arg5 = null)
         {
-            args = new[] { arg0, arg1, arg2, arg3, arg4, arg5 };
-
             if (nullable != null && nullable.CheckForNull(key))
             {
                 field.text = "";
                 return;
             }
 
-            field.text = LocSvc.I.Get(key, scope, suffix, args[0], args[1], args[2], args[3], args[4], args[5], nullIfMissing);
+            field.text = LocSvc.I.Get(key, scope, suffix, arg0, arg1, arg2, arg3, arg4, arg5, nullIfMissing);
         }
 
         public Color GetColor() => field.color;
