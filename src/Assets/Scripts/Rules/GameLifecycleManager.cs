@@ -26,6 +26,7 @@ namespace ValdaNo.Rules
                 GameLifecycleRules.DecayStudioPrestige();
                 GameLifecycleRules.ProcessLossConditions();
                 GameLifecycleRules.ProcessVictoryConditions();
+                ProductionRules.ProcessMovieReleases();
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)
