@@ -107,7 +107,7 @@ namespace ValdaNo.Rules
         
         public static void ComputeSkillMod(JsonNode skillReqs, int score, string movieId, Tasks.RunningTask task = null)
         {
-            PlayerMovie movie = Game.studio.Movie(movieId);
+            PlayerMovie movie = MoviesSvc.I[movieId] as PlayerMovie;
             
             foreach (string key in skillReqs.keys)
                 switch (key)
