@@ -287,7 +287,7 @@ namespace ValdaNo.Services
 
         public StaffStatus GetStatus(string staffId)
         {
-            foreach (var task in Game.studio.tasks.Where(t => !t.template.passive))
+            foreach (var task in Game.studio.tasks.Where(t => !t.template.passive && !t.done))
             {
                 if (task.IsAssigned(staffId))
                     return StaffStatus.ACTIVE;

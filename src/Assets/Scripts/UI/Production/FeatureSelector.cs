@@ -15,7 +15,7 @@ namespace ValdaNo.UI
         {
             var node = DB.features[featureId];
             widget.Set(node[FeatureSvc.NAME_KEY], node[FeatureSvc.ICON_KEY], FeatureSvc.I[featureId].complexity,
-                FeatureSvc.I.IsValidFor(featureId, movie.id));
+                FeatureSvc.I.IsValidFor(featureId, movie?.id));
         }
     }
 }

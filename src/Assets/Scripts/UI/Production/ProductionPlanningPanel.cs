@@ -123,7 +123,7 @@ namespace ValdaNo.UI
                 movie.planning[types[i]] = (int)items[i].slider.value * step;
             }
 
-            var cost = movie.featureIds.Sum(
+            var cost = movie.featureIds.Where(id => FeatureSvc.I.GetSet(FeatureSvc.I[id].setId).category == featuresPanel.category).Sum(
                 id => FeatureSvc.I.GetCost(id, movie.size)
                 );
 

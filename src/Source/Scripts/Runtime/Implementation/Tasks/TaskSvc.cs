@@ -33,6 +33,7 @@ namespace ValdaNo.Tasks
             {
                 templateId = templateId,
                 targetId = targetId,
+                groupId = targetId ?? Template(templateId).type,
                 start = Game.time.current.TotalHours,
                 duration = GetDuration(templateId, targetId).TotalHours
             };
