@@ -21,6 +21,8 @@ namespace ValdaNo.UI
             taskConfig.onChange.AddListener(Refresh);
         }
 
+        private void OnEnable() => Choose(null);
+
         public void Bind(PlayerMovie movie)
         {
             binder.Bind(movie);

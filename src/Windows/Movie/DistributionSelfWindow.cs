@@ -35,7 +35,7 @@ namespace ValdaNo.UI
 
             monthSelector.SetSource(null, true);
 
-            var d = movie.endProductionDate;
+            var d = Game.time.current;
             months.Clear();
             months.AddRange(Game.calendar.Get(d, 12));
 
