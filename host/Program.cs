@@ -1,11 +1,12 @@
 // The start: does Unity's part for the game and no more. It creates the objects that the game's scenes would hold,
 // runs the frame loop, and reads typed commands on standard input:
-//   wait N | show [path] | call <object path or component type> <method> [args…] | quit
+//   wait N | show [path] | call <object path or type> <method> [args…] | click <path> | quit
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using ValdaNo.Data;
 using ValdaNo.Offices;
@@ -25,7 +26,7 @@ namespace ValdaNo.Host
         static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
         // Scene objects that no static I reaches.
-        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands" };
+        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas" };
 
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
@@ -50,10 +51,41 @@ namespace ValdaNo.Host
             { "InGameUiManager", "quests", "hud" },
         };
 
-        // A widget that sits inside a panel that a manager references.
-        static readonly string[,] panelWidgets =
+        // Prefab layout: a part's own panel sits on its object, any other panel it names is a panel of its own; the parts
+        // of a window share the window's MovieBinder; a field named after a prefab holds an inactive template.
+        static readonly string[] ownPanels = { "guiWindow", "guiPanel", "window", "panel" };
+
+        static Engine.Placement Placement(Type type, string name) =>
+            name == "prefab" || name.EndsWith("Prefab") ? Engine.Placement.Template
+            : Is(type, "GuiPanel") ? (ownPanels.Contains(name) ? Engine.Placement.Own : Engine.Placement.Child)
+            : Is(type, "MovieBinder") ? Engine.Placement.Beside : Engine.Placement.Ancestor;
+
+        // A part of a window or panel: under the object at a path, a child of that name with these components (A+B).
+        static readonly string[,] parts =
         {
-            { "InGameUiManager", "hud", "PlayerStatsWidget" },
+            { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+        };
+
+        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
+        static readonly string[] hudWindows = { "preProduction", "movieLibrary", "analytics", "research", "staff", "ancillaries", "financials", "office" };
+
+        // Scene values: on the component at a path, a field set to a value (an object path for a component, added to a list).
+        static readonly string[,] sceneValues =
+        {
+            { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+        };
+
+        // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
+        static readonly string[,] tabs =
+        {
+            { "InGameUiManager/staff", "staffPanel" },
+            { "InGameUiManager/staff", "sourcingPanel" },
+            { "InGameUiManager/staff", "candidatesPanel" },
+        };
+
+        // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
+        static readonly string[,] listeners =
+        {
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -80,7 +112,7 @@ namespace ValdaNo.Host
 
         static void BuildMainLoop()
         {
-            Engine.besideTypes.Add(GameType("GuiPanel"));
+            Engine.placement = Placement;
             var singletons = game.GetTypes()
                 .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && (t.GetProperty("I", BindingFlags.Public | BindingFlags.Static)?.PropertyType ?? t.GetField("I", BindingFlags.Public | BindingFlags.Static)?.FieldType) == t)
                 .Select(t => t.Name).Except(bootScene).OrderBy(n => Array.IndexOf(mainLoopFirst, n) is var i && i < 0 ? int.MaxValue : i).ThenBy(n => n);
@@ -95,6 +127,7 @@ namespace ValdaNo.Host
             }
             foreach (var name in mainLoopOthers)
                 created[name] = Create(name);
+            building = created.Values.Where(c => c != null).Select(c => c.gameObject).ToArray();
             var avatars = (AvatarSvc)created["AvatarSvc"];
             var prefabs = new GameObject("prefabs");
             prefabs.SetActive(false);
@@ -124,20 +157,68 @@ namespace ValdaNo.Host
                 saveWindow.slots.Add(slot.AddComponent<SaveSlotWidget>());
                 saveWindow.slots[i].slot = i;
             }
-            for (int i = 0; i < panelWidgets.GetLength(0); i++)
-            {
-                var manager = created[panelWidgets[i, 0]];
-                var widget = new GameObject(panelWidgets[i, 2]);
-                widget.transform.SetParent(((Component)manager.GetType().GetField(panelWidgets[i, 1]).GetValue(manager)).transform, false);
-                widget.AddComponent(GameType(panelWidgets[i, 2]));
-            }
             for (int i = 0; i < insidePanels.GetLength(0); i++)
             {
                 var manager = created[insidePanels[i, 0]];
                 var part = (Component)manager.GetType().GetField(insidePanels[i, 1]).GetValue(manager);
                 part.transform.SetParent(((Component)manager.GetType().GetField(insidePanels[i, 2]).GetValue(manager)).transform, false);
             }
+            for (int i = 0; i < parts.GetLength(0); i++)
+                AddPart(parts[i, 0], parts[i, 1], parts[i, 2]);
+            foreach (var window in hudWindows)
+                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+HudButtonWidget"), "target", "InGameUiManager/" + window);
+            for (int i = 0; i < tabs.GetLength(0); i++)
+            {
+                var group = FindPath(tabs[i, 0]).GetComponentInChildren<TabGroup>(true);
+                var tab = new TabGroup.Tab { toggle = (UnityEngine.UI.Toggle)AddPart(PathOf(group.transform), tabs[i, 1], "Toggle") };
+                tab.panel = FindPath(tabs[i, 0] + "/" + tabs[i, 1]).GetComponent<GuiPanel>();
+                group.tabs.Add(tab);
+            }
+            for (int i = 0; i < sceneValues.GetLength(0); i++)
+                SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+            for (int i = 0; i < listeners.GetLength(0); i++)
+                Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
+            building = new GameObject[0];
         }
+
+        static Component AddPart(string parent, string name, string types)
+        {
+            var part = new GameObject(name);
+            part.transform.SetParent(FindPath(parent).transform, false);
+            Component added = null;
+            foreach (var type in types.Split('+'))
+                added = part.AddComponent(GameType(type) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == type));
+            return added;
+        }
+
+        // A component field takes the one at the value's path, in place of the one the wiring made for it; a list adds it.
+        static void SetValue(Component target, string name, string text)
+        {
+            var field = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var old = field.GetValue(target);
+            if (old is System.Collections.IList list && !field.FieldType.IsArray)
+            {
+                list.Add(Convert(text, field.FieldType.GetGenericArguments()[0]));
+                return;
+            }
+            field.SetValue(target, Convert(text, field.FieldType));
+            if (old is Component made && made.transform.parent == target.transform && made.name == name)
+                UnityEngine.Object.Destroy(made.gameObject);
+        }
+
+        static void Listen(Component source, string name, Component target, string method)
+        {
+            var unityEvent = source.GetType().GetField(name).GetValue(source);
+            var call = target.GetType().GetMethod(method);
+            Action<object[]> invoke = args => call.Invoke(target, args.Take(call.GetParameters().Length).ToArray());
+            var add = unityEvent.GetType().GetMethod("AddListener");
+            var argument = add.GetParameters()[0].ParameterType;
+            add.Invoke(unityEvent, new object[] { argument.IsGenericType
+                ? typeof(Program).GetMethod(nameof(Action), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(argument.GetGenericArguments()).Invoke(null, new object[] { invoke })
+                : new UnityEngine.Events.UnityAction(() => invoke(new object[0])) });
+        }
+
+        static UnityEngine.Events.UnityAction<T> Action<T>(Action<object[]> invoke) => arg => invoke(new object[] { arg });
 
         static void BuildOffice(string scene)
         {
@@ -172,7 +253,8 @@ namespace ValdaNo.Host
 
         public static bool Run(string line)
         {
-            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            // A word in double quotes may hold spaces.
+            var words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[m.Groups[1].Success ? 1 : 2].Value).ToArray();
             if (words.Length == 0)
                 return true;
             switch (words[0])
@@ -187,10 +269,13 @@ namespace ValdaNo.Host
                 case "call":
                     Call(words.Skip(1).ToArray());
                     return !Application.quitRequested;
+                case "click":
+                    Click(words.Length > 1 ? FindPath(words[1]) : null);
+                    return !Application.quitRequested;
                 case "quit":
                     return false;
             }
-            Console.WriteLine("commands: wait N | show [path] | call <object path or component type> <method> [args…] | quit");
+            Console.WriteLine("commands: wait N | show [path] | call <object path or type> <method> [args…] | click <path> | quit");
             return true;
         }
 
@@ -220,14 +305,33 @@ namespace ValdaNo.Host
             return false;
         }
 
+        // The roots of the scene being built, before it is loaded.
+        static GameObject[] building = new GameObject[0];
+
+        static IEnumerable<Transform> Siblings(Transform t) =>
+            t.parent == null ? Engine.AllObjects.Concat(building).Select(g => g.transform) : Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild);
+
+        // A path is object names from a root, split by '/'; "name[n]" is the n-th (from 0) of the siblings of that name.
         static GameObject FindPath(string path)
         {
-            var parts = path.Split('/', 2);
-            var root = Engine.AllObjects.FirstOrDefault(g => g.name == parts[0]);
-            return parts.Length == 1 || root == null ? root : root.transform.Find(parts[1])?.gameObject;
+            Transform found = null;
+            foreach (var part in path.Split('/'))
+            {
+                var m = Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
+                var siblings = found == null ? Engine.AllObjects.Concat(building).Select(g => g.transform) : Enumerable.Range(0, found.childCount).Select(found.GetChild);
+                found = siblings.Where(c => c.name == m.Groups[1].Value).Skip(m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0).FirstOrDefault();
+                if (found == null)
+                    return null;
+            }
+            return found?.gameObject;
         }
 
-        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        static string PathOf(Transform t)
+        {
+            var n = Siblings(t).Where(s => s.name == t.name).ToList().IndexOf(t);
+            var name = n > 0 ? $"{t.name}[{n}]" : t.name;
+            return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+        }
 
         // The text stand-in for the screen: active windows and panels with their texts, toggles and buttons.
         static void Show(string path)
@@ -263,50 +367,99 @@ namespace ValdaNo.Host
             return Is(c.GetType(), "GuiPanel") ? $"== {c.GetType().Name} {c.name}" : null;
         }
 
-        // What a click on a control wired to that public method does.
+        // Presses a button or turns on a toggle, as a click on it does when it can be used.
+        static void Click(GameObject target)
+        {
+            var control = target?.GetComponent<UnityEngine.UI.Selectable>();
+            if (control == null || !target.activeInHierarchy)
+                Console.WriteLine("[HOST] no shown button or toggle there");
+            else if (!control.interactable)
+                Console.WriteLine($"[HOST] {target.name} is disabled");
+            else if (control is UnityEngine.UI.Toggle toggle)
+                toggle.isOn = true;
+            else
+                Guard(((UnityEngine.UI.Button)control).onClick.Invoke);
+        }
+
+        static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+            }
+        }
+
+        // What a click on a control wired to that public method does; a type name also reaches its static methods.
         static void Call(string[] words)
         {
             if (words.Length < 2)
             {
-                Console.WriteLine("call <object path or component type> <method> [args…]");
+                Console.WriteLine("call <object path or type> <method> [args…]");
                 return;
             }
             var args = words.Skip(2).ToArray();
-            var candidates = FindPath(words[0])?.GetComponents<Component>() ?? AllComponents().Where(c => Is(c.GetType(), words[0]))
-                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ToArray();
-            foreach (var c in candidates)
+            var type = GameType(words[0]);
+            var candidates = (FindPath(words[0])?.GetComponents<Component>() ?? AllComponents().Where(c => Is(c.GetType(), words[0]))
+                .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ToArray()).Select(c => (target: (object)c, type: c.GetType(), flags: BindingFlags.Instance))
+                .Append((target: null, type, flags: BindingFlags.Static)).Where(c => c.type != null).ToArray();
+            foreach (var (target, targetType, flags) in candidates)
             {
-                // A last text argument takes the rest of the line (a name with spaces).
-                var method = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .FirstOrDefault(m => m.Name == words[1] && (m.GetParameters().Length == args.Length || m.GetParameters().Length is var n
-                        && n > 0 && n < args.Length && m.GetParameters()[n - 1].ParameterType == typeof(string)));
-                if (method == null)
-                    continue;
-                var count = method.GetParameters().Length;
-                if (count < args.Length)
-                    args = args.Take(count - 1).Append(string.Join(" ", args.Skip(count - 1))).ToArray();
-                var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-                try
+                // Overloads that take as many words, with optional parameters left out, or whose last text parameter takes the
+                // rest of the line (a name with spaces); the first whose parameters take the words, fewest text ones first.
+                foreach (var method in targetType.GetMethods(BindingFlags.Public | flags).Where(m => m.Name == words[1])
+                    .OrderBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(string))))
                 {
-                    var result = method.Invoke(c, values);
-                    if (method.ReturnType != typeof(void) && !(result is Awaitable))
-                        Console.WriteLine($"[HOST] {words[1]} = {result}");
+                    var parameters = method.GetParameters();
+                    var given = parameters.Length < args.Length && parameters.Length > 0 && parameters[^1].ParameterType == typeof(string)
+                        ? args.Take(parameters.Length - 1).Append(string.Join(" ", args.Skip(parameters.Length - 1))).ToArray() : args;
+                    if (given.Length > parameters.Length || parameters.Skip(given.Length).Any(p => !p.IsOptional))
+                        continue;
+                    object[] values;
+                    try
+                    {
+                        values = parameters.Select((p, i) => i < given.Length ? Convert(given[i], p.ParameterType) : p.DefaultValue).ToArray();
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    Guard(() =>
+                    {
+                        var result = method.Invoke(target, values);
+                        if (method.ReturnType != typeof(void) && !(result is Awaitable))
+                            Console.WriteLine($"[HOST] {words[1]} = {Text(result)}");
+                    });
+                    return;
                 }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException);
-                }
-                return;
             }
-            var member = args.Length == 0 ? candidates.Select(c => (c, c.GetType().GetMember(words[1]).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo))).FirstOrDefault(p => p.Item2 != null) : default;
-            if (member.Item2 != null)
-                Console.WriteLine($"[HOST] {words[1]} = {(member.Item2 as FieldInfo)?.GetValue(member.c) ?? (member.Item2 as PropertyInfo)?.GetValue(member.c)}");
+            var member = args.Length == 0 ? candidates.Select(c => (c.target, member: c.type.GetMember(words[1], BindingFlags.Public | c.flags).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo))).FirstOrDefault(p => p.member != null) : default;
+            if (member.member != null)
+                Console.WriteLine($"[HOST] {words[1]} = {Text((member.member as FieldInfo)?.GetValue(member.target) ?? (member.member as PropertyInfo)?.GetValue(member.target))}");
             else
-                Console.WriteLine($"[HOST] nothing at '{words[0]}' has a public method {words[1]} taking {args.Length} argument(s)");
+                Console.WriteLine($"[HOST] nothing at '{words[0]}' has a public method {words[1]} taking {string.Join(" ", args)}");
         }
 
-        // A component argument is given as its object path.
-        static object Convert(string text, Type type) =>
-            typeof(Component).IsAssignableFrom(type) ? FindPath(text)?.GetComponent(type) : type.IsEnum ? Enum.Parse(type, text, true) : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        static string Text(object value) =>
+            value is System.Collections.IEnumerable items && !(value is string) ? $"[{string.Join(", ", items.Cast<object>())}]" : $"{value}";
+
+        // A component argument is given as its object path; a type with a static Parse (Date) is parsed; any word is a
+        // pointer event.
+        static object Convert(string text, Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
+                return type == typeof(GameObject) ? FindPath(text) : FindPath(text)?.GetComponent(type) ?? throw new ArgumentException(text);
+            if (typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(type))
+                return Activator.CreateInstance(type);
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
+            return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
+                : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

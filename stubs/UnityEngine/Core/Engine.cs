@@ -14,9 +14,17 @@ namespace UnityEngine
     {
         const float frameDelta = 1f / 60;
         public static bool realTime;
-        // Prefab layout: a field of one of these types, on a component whose object the wiring made, is filled with a
-        // component on that same object (as a window's controller sits beside its panel), not on a new child.
-        public static readonly List<Type> besideTypes = new List<Type>();
+        // Prefab layout, which the host gives by a field's type and name: where the wiring fills a component field.
+        public enum Placement
+        {
+            Ancestor, // the nearest ancestor's component of that type, else one on a new child
+            Beside,   // the nearest ancestor's, else one on the owner's own object (shared by the parts below it)
+            Own,      // the one on the owner's own object (a part's own panel)
+            Child,    // one on a new child (a panel of its own)
+            Template, // one on a new inactive child (a prefab template; its clones are active)
+        }
+
+        public static Func<Type, string, Placement> placement = (type, name) => Placement.Ancestor;
         public static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 
         internal enum Message

@@ -11,7 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal SceneData sceneData;
         internal bool activeSelfFlag = true;
-        internal bool fromWiring;
+        internal bool template;
 
         public GameObject(string name)
         {

@@ -48,7 +48,8 @@ namespace UnityEngine
 
         static void WireFields(object target, GameObject owner)
         {
-            foreach (var f in Fields(target.GetType()).Where(IsSerialized))
+            // What sits on the owner's own object comes first, so that the parts wired after it find it as an ancestor.
+            foreach (var f in Fields(target.GetType()).Where(IsSerialized).OrderBy(f => Engine.placement(f.FieldType, f.Name) is Engine.Placement.Beside or Engine.Placement.Own ? 0 : 1))
             {
                 if (f.GetValue(target) == null)
                 {
@@ -81,7 +82,8 @@ namespace UnityEngine
             }
             if (owner != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
             {
-                if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type))
+                var place = typeof(Transform).IsAssignableFrom(type) ? Engine.Placement.Child : Engine.placement(type, name);
+                if (place == Engine.Placement.Ancestor || place == Engine.Placement.Beside)
                 {
                     for (var t = owner.transform; t != null; t = t.parent)
                     {
@@ -92,11 +94,13 @@ namespace UnityEngine
                         }
                     }
                 }
-                if (owner.fromWiring && Engine.besideTypes.Any(b => b.IsAssignableFrom(type)))
+                // A scene root keeps its parts on children.
+                if ((place == Engine.Placement.Beside || place == Engine.Placement.Own) && owner.transform.parent != null)
                 {
-                    return owner.AddComponent(type);
+                    return owner.GetComponent(type) ?? owner.AddComponent(type);
                 }
-                var child = new GameObject(name) { fromWiring = true };
+                var child = new GameObject(name) { template = place == Engine.Placement.Template };
+                child.activeSelfFlag = !child.template;
                 child.transform.SetParent(owner.transform, false);
                 return type == typeof(GameObject) ? (object)child : child.AddComponent(type);
             }
@@ -123,6 +127,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var source = original as GameObject ?? ((Component)original).gameObject;
             var copy = Build(source, map);
+            copy.activeSelfFlag |= source.template;
             foreach (var pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
