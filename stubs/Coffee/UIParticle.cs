@@ -7,14 +7,12 @@ namespace Coffee.UIExtensions
 {
     public class UIParticle : Graphic
     {
-        private readonly List<ParticleSystem> m_Particles = new List<ParticleSystem>();
-
-        public List<ParticleSystem> particles => m_Particles;
+        public List<ParticleSystem> particles { get; } = new List<ParticleSystem>();
 
         private void Awake()
         {
-            m_Particles.Clear();
-            m_Particles.AddRange(GetComponentsInChildren<ParticleSystem>(true));
+            particles.Clear();
+            particles.AddRange(GetComponentsInChildren<ParticleSystem>(true));
         }
 
         public void Play() => particles.ForEach(p => p.Play());

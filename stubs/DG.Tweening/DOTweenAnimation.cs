@@ -13,7 +13,7 @@ namespace DG.Tweening
         public Component target;
         public float duration = 1;
         public float delay;
-        public Ease easeType = Ease.OutQuad;
+        public Ease easeType;
         public float endValueFloat;
         public Vector3 endValueV3;
 

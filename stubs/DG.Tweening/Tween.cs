@@ -10,14 +10,14 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T value);
 
-    public enum Ease { Unset, Linear, OutQuad, InOutQuad, InCubic }
+    public enum Ease { Linear, InOutQuad, InCubic }
 
-    public enum UpdateType { Normal = 0, Manual = 3 }
+    public enum UpdateType { Normal, Manual }
 
     public abstract class Tween
     {
         internal object id, target;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease;
         internal float delay, duration, waited;
         internal bool independent, manual, autoKill = true, playing = true, backwards, started, complete, killed;
         internal Sequence sequence;
@@ -178,8 +178,6 @@ namespace DG.Tweening
         float lastStart;
         int fired;
 
-        internal Sequence() => ease = Ease.Linear;
-
         public Sequence Append(Tween t) => Insert(lastStart = duration, t);
 
         public Sequence Join(Tween t) => Insert(lastStart, t);
@@ -227,14 +225,12 @@ namespace DG.Tweening
         {
             switch (e)
             {
-                case Ease.Linear:
-                    return t;
                 case Ease.InOutQuad:
                     return t < .5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 case Ease.InCubic:
                     return t * t * t;
                 default:
-                    return 1 - (1 - t) * (1 - t);
+                    return t;
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Quantum Console (QFSW.QC): the console component, opened and closed by the player.
+// Stand-in for Quantum Console (QFSW.QC): the console component and whether it is open.
 using UnityEngine;
 
 namespace QFSW.QC
@@ -6,9 +6,5 @@ namespace QFSW.QC
     public class QuantumConsole : MonoBehaviour
     {
         public bool IsActive { get; private set; }
-
-        public void Activate() => IsActive = enabled;
-
-        public void Deactivate() => IsActive = false;
     }
 }

@@ -18,17 +18,17 @@ namespace TMPro
 
     public class TMP_Text : Graphic
     {
-        [SerializeField] private string m_text = "";
-        [SerializeField] private float m_fontSize = 36f;
-        [SerializeField] private FontStyles m_fontStyle;
-        [SerializeField] private float m_lineSpacing;
-        private TMP_FontAsset m_fontAsset;
+        [SerializeField] private string content = "";
+        [SerializeField] private float size = 36f;
+        [SerializeField] private FontStyles style;
+        [SerializeField] private float spacing;
+        private TMP_FontAsset fontAsset;
 
-        public virtual string text { get => m_text; set => m_text = value; }
-        public TMP_FontAsset font { get => m_fontAsset; set => m_fontAsset = value; }
-        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
-        public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
-        public float lineSpacing { get => m_lineSpacing; set => m_lineSpacing = value; }
+        public string text { get => content; set => content = value; }
+        public TMP_FontAsset font { get => fontAsset; set => fontAsset = value; }
+        public float fontSize { get => size; set => size = value; }
+        public FontStyles fontStyle { get => style; set => style = value; }
+        public float lineSpacing { get => spacing; set => spacing = value; }
     }
 
     public class TextMeshProUGUI : TMP_Text
@@ -38,18 +38,18 @@ namespace TMPro
     public class TMP_InputField : Selectable
     {
         public UnityEvent<string> onEndEdit = new UnityEvent<string>();
-        [SerializeField] private string m_Text = "";
+        [SerializeField] private string content = "";
 
         public string text
         {
-            get => m_Text;
+            get => content;
             set
             {
                 SetTextWithoutNotify(value);
-                onEndEdit.Invoke(m_Text);
+                onEndEdit.Invoke(content);
             }
         }
 
-        public void SetTextWithoutNotify(string input) => m_Text = input ?? "";
+        public void SetTextWithoutNotify(string input) => content = input ?? "";
     }
 }

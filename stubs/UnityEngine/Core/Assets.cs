@@ -8,12 +8,12 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3,
+        RGB24,
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
+        ARGB32,
     }
 
     public class Texture : Object

@@ -64,9 +64,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (GetComponent(required.m_Type0) == null)
+                if (GetComponent(required.type) == null)
                 {
-                    AddComponent(required.m_Type0);
+                    AddComponent(required.type);
                 }
             }
             var component = (Component)Activator.CreateInstance(type, true);

@@ -6,7 +6,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Additive = 1,
+        Additive,
     }
 
     sealed class SceneData

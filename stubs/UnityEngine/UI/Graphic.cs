@@ -5,9 +5,9 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private Color tint = Color.white;
 
-        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public Color color { get => tint; set => tint = value; }
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -16,11 +16,11 @@ namespace UnityEngine.UI
         public enum Type { Simple, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
-        [SerializeField] private float m_FillAmount = 1f;
+        [SerializeField] private float fill = 1f;
 
         public Sprite sprite { get; set; }
         public Type type;
         public FillMethod fillMethod;
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 }

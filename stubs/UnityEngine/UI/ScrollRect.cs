@@ -5,18 +5,18 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] private float m_Horizontal;
-        [SerializeField] private float m_Vertical;
+        [SerializeField] private float horizontalPosition;
+        [SerializeField] private float verticalPosition;
 
-        public float horizontalNormalizedPosition { get => m_Horizontal; set => m_Horizontal = Mathf.Clamp01(value); }
+        public float horizontalNormalizedPosition { get => horizontalPosition; set => horizontalPosition = Mathf.Clamp01(value); }
 
         public Vector2 normalizedPosition
         {
-            get => new Vector2(m_Horizontal, m_Vertical);
+            get => new Vector2(horizontalPosition, verticalPosition);
             set
             {
                 horizontalNormalizedPosition = value.x;
-                m_Vertical = Mathf.Clamp01(value.y);
+                verticalPosition = Mathf.Clamp01(value.y);
             }
         }
     }

@@ -12,21 +12,21 @@ namespace UnityEngine.UI
         }
 
         public SliderEvent onValueChanged = new SliderEvent();
-        [SerializeField] private float m_MinValue;
-        [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private float m_Value;
+        [SerializeField] private float min;
+        [SerializeField] private float max = 1f;
+        [SerializeField] private float current;
 
-        public float minValue => m_MinValue;
-        public float maxValue => m_MaxValue;
-        public virtual float value { get => m_Value; set => Set(value, true); }
+        public float minValue => min;
+        public float maxValue => max;
+        public float value { get => current; set => Set(value, true); }
 
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+        public void SetValueWithoutNotify(float input) => Set(input, false);
 
-        protected virtual void Set(float input, bool sendCallback)
+        private void Set(float input, bool sendCallback)
         {
-            var v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (v == m_Value) return;
-            m_Value = v;
+            var v = Mathf.Clamp(input, min, max);
+            if (v == current) return;
+            current = v;
             if (sendCallback) onValueChanged.Invoke(v);
         }
     }

@@ -15,19 +15,19 @@ namespace UnityEngine.UI
         }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        [SerializeField] private bool m_IsOn;
-        private ToggleGroup m_Group;
+        [SerializeField] private bool on;
+        private ToggleGroup toggleGroup;
 
-        public bool isOn { get => m_IsOn; set => Set(value, true); }
+        public bool isOn { get => on; set => Set(value, true); }
 
         public ToggleGroup group
         {
-            get => m_Group;
+            get => toggleGroup;
             set
             {
-                m_Group?.UnregisterToggle(this);
-                m_Group = value;
-                if (m_Group != null && isActiveAndEnabled) Register();
+                toggleGroup?.UnregisterToggle(this);
+                toggleGroup = value;
+                if (toggleGroup != null && isActiveAndEnabled) Register();
             }
         }
 
@@ -35,27 +35,27 @@ namespace UnityEngine.UI
 
         private void Set(bool value, bool notify)
         {
-            if (m_IsOn == value) return;
-            if (!value && InGroup() && !m_Group.allowSwitchOff && !m_Group.ActiveToggles().Any(t => t != this)) return;
-            m_IsOn = value;
-            if (value && InGroup()) m_Group.NotifyToggleOn(this, notify);
-            if (notify) onValueChanged.Invoke(m_IsOn);
+            if (on == value) return;
+            if (!value && InGroup() && !toggleGroup.allowSwitchOff && !toggleGroup.ActiveToggles().Any(t => t != this)) return;
+            on = value;
+            if (value && InGroup()) toggleGroup.NotifyToggleOn(this, notify);
+            if (notify) onValueChanged.Invoke(on);
         }
 
-        private bool InGroup() => m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled;
+        private bool InGroup() => toggleGroup != null && toggleGroup.isActiveAndEnabled && isActiveAndEnabled;
 
         private void Register()
         {
-            m_Group.RegisterToggle(this);
-            if (m_IsOn && InGroup()) m_Group.NotifyToggleOn(this, true);
+            toggleGroup.RegisterToggle(this);
+            if (on && InGroup()) toggleGroup.NotifyToggleOn(this, true);
         }
 
         protected override void OnEnable()
         {
-            if (m_Group != null) Register();
+            if (toggleGroup != null) Register();
         }
 
-        protected override void OnDisable() => m_Group?.UnregisterToggle(this);
+        protected override void OnDisable() => toggleGroup?.UnregisterToggle(this);
     }
 
     public class ToggleGroup : UIBehaviour

@@ -37,11 +37,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        public Type type;
 
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
+            type = requiredComponent;
         }
     }
 

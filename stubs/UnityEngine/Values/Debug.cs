@@ -6,10 +6,10 @@ namespace UnityEngine
 {
     public enum LogType
     {
-        Error = 0,
-        Warning = 2,
-        Log = 3,
-        Exception = 4
+        Error,
+        Warning,
+        Log,
+        Exception
     }
 
     public enum StackTraceLogType

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public enum FullScreenMode
     {
-        FullScreenWindow = 1
+        FullScreenWindow
     }
 
     public struct Resolution
