@@ -64,6 +64,16 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/hud", "tasks", "TaskListPanel" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "balance", "CurrencyWidget+MoviePropertyWidget" },
+            { "InGameUiManager/productionPlanning", "planning", "ProductionPlanningPanel" },
+            { "InGameUiManager/productionPlanning/planning", "writing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/productionPlanning/planning", "costume", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/productionPlanning/planning", "setDesign", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning", "planning", "ProductionPlanningPanel" },
+            { "InGameUiManager/postProductionPlanning/planning", "specialEffect", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning/planning", "sound", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning/planning", "editing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -73,6 +83,33 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "MovieWidget", "properties", "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance", "MoviePropertyWidget", "descriptor", "BALANCE" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/writing" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/costume" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/setDesign" },
+            { "InGameUiManager/productionPlanning/planning/writing", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/costume", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/setDesign", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "production" },
+            { "InGameUiManager/productionPlanning/planning/featureSets", "FeatureSetSelector", "category", "production" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/productionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
+            { "InGameUiManager/productionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "steps", "PostProduction" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/specialEffect" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/sound" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/editing" },
+            { "InGameUiManager/postProductionPlanning/planning/specialEffect", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/sound", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/editing", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "post-production" },
+            { "InGameUiManager/postProductionPlanning/planning/featureSets", "FeatureSetSelector", "category", "post-production" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/postProductionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
+            { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -86,6 +123,10 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "Submit" },
+            { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning", "GuiWindow", "Destack" },
+            { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
+            { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -175,9 +216,9 @@ namespace ValdaNo.Host
                 group.tabs.Add(tab);
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
-                SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+                SetValue(FindPath(sceneValues[i, 0]).GetComponent(PartType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             for (int i = 0; i < listeners.GetLength(0); i++)
-                Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
+                Listen(FindPath(listeners[i, 0]).GetComponent(PartType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(PartType(listeners[i, 4])), listeners[i, 5]);
             building = new GameObject[0];
         }
 
@@ -187,7 +228,7 @@ namespace ValdaNo.Host
             part.transform.SetParent(FindPath(parent).transform, false);
             Component added = null;
             foreach (var type in types.Split('+'))
-                added = part.AddComponent(GameType(type) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == type));
+                added = part.AddComponent(PartType(type));
             return added;
         }
 
@@ -291,6 +332,9 @@ namespace ValdaNo.Host
         }
 
         static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
+
+        // A part's component: the game's, or the UI module's (Button, Toggle, Slider).
+        static Type PartType(string name) => GameType(name) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == name);
 
         static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
 
@@ -457,6 +501,17 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            // A game type made from a number (OptInt) takes the number; a game struct given as an object path (a list item of
+            // a panel) takes that object's components in its component fields.
+            if (type.Assembly == game && type.GetMethod("op_Implicit", new[] { typeof(int) }) is MethodInfo fromNumber && int.TryParse(text, out var number))
+                return fromNumber.Invoke(null, new object[] { number });
+            if (type.Assembly == game && type.IsValueType && FindPath(text) is GameObject holder)
+            {
+                var value = Activator.CreateInstance(type);
+                foreach (var field in type.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+                    field.SetValue(value, holder.GetComponent(field.FieldType));
+                return value;
+            }
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
             return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
                 : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);

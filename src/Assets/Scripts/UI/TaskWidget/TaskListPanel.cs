@@ -9,7 +9,7 @@ namespace ValdaNo.UI
     public class TaskListPanel : MonoBehaviour
     {
         public RectTransform       container;
-        public TaskGroupWidgetBase groupPrefab;
+        public TaskGroupWidgetMovie groupPrefab;
         public TaskWidgetBase      taskPrefab;
 
         private readonly Dictionary<string, TaskGroupWidgetBase> groups = new();
