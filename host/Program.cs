@@ -74,6 +74,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning", "specialEffect", "Slider+RangeSpreadWidget+ProgressBarWidget" },
             { "InGameUiManager/postProductionPlanning/planning", "sound", "Slider+RangeSpreadWidget+ProgressBarWidget" },
             { "InGameUiManager/postProductionPlanning/planning", "editing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "slot1", "TaskSlotWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -110,6 +112,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
             { "InGameUiManager/postProductionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
             { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot0" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot1" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -127,6 +131,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning", "GuiWindow", "Destack" },
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
+            { "InGameUiManager/distributionChoice/submitButton", "Button", "onClick", "InGameUiManager/distributionChoice", "DistributionChoiceWindow", "Submit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
