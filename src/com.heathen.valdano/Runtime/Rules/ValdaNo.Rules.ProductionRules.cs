@@ -52,10 +52,10 @@ namespace ValdaNo.Rules
             movie.productionTaskCostBase = 0;
             if (movie.size.IsFilled())
             {
-                movie.productionTaskCostBase += TaskSvc.GetCost("task-pre-prod", movie, ignoreMods: false);
-                movie.productionTaskCostBase += TaskSvc.GetCost("task-screenwriting", movie, ignoreMods: false);
-                movie.productionTaskCostBase += TaskSvc.GetCost("task-filming", movie, ignoreMods: false);
-                movie.productionTaskCostBase += TaskSvc.GetCost("task-post-prod", movie, ignoreMods: false);
+                movie.productionTaskCostBase += TaskSvc.GetCost("task-pre-prod", movie, ignoreMods: true);
+                movie.productionTaskCostBase += TaskSvc.GetCost("task-screenwriting", movie, ignoreMods: true);
+                movie.productionTaskCostBase += TaskSvc.GetCost("task-filming", movie, ignoreMods: true);
+                movie.productionTaskCostBase += TaskSvc.GetCost("task-post-prod", movie, ignoreMods: true);
             }
 
             // with mods
@@ -63,10 +63,10 @@ namespace ValdaNo.Rules
             
             if (movie.size.IsFilled())
             {
-                movie.productionTaskCostMod += TaskSvc.GetCost("task-pre-prod", movie, true);
-                movie.productionTaskCostMod += TaskSvc.GetCost("task-screenwriting", movie, true);
-                movie.productionTaskCostMod += TaskSvc.GetCost("task-filming", movie, true);
-                movie.productionTaskCostMod += TaskSvc.GetCost("task-post-prod", movie, true);
+                movie.productionTaskCostMod += TaskSvc.GetCost("task-pre-prod", movie, false);
+                movie.productionTaskCostMod += TaskSvc.GetCost("task-screenwriting", movie, false);
+                movie.productionTaskCostMod += TaskSvc.GetCost("task-filming", movie, false);
+                movie.productionTaskCostMod += TaskSvc.GetCost("task-post-prod", movie, false);
             }
 
             // talent

@@ -48,17 +48,17 @@ namespace ValdaNo.Research {
 		private void RebuildCaches() {
 			activeDirectorsCache.Clear();
 			for(var year = GameTimeSvc.I.startGameYear; year <= GameTimeSvc.I.endGameYear; ++year)
-				activeDirectorsCache.ForceGet(year, () => new List<(string, int)>()).AddRange(DB.directors.keys.Where((id) => ActiveDirectorFilter(id, year)).Select((id) => (id, (int)MinPop(Director(id, new Date(year))))));
+				activeDirectorsCache.ForceGet(year, () => new List<(string, int)>()).AddRange(DB.directors.keys.Where((id) => ActiveDirectorFilter(id, year)).Select((id) => (id, (int)MinPop(Director(id, new Date(year, 1))))));
 
 			activeActorsCache.Clear();
 			for(var year = GameTimeSvc.I.startGameYear; year <= GameTimeSvc.I.endGameYear; ++year)
-				activeActorsCache.ForceGet(year, () => new List<(string, int)>()).AddRange(DB.actors.keys.Where((id) => ActiveActorFilter(id, year)).Select((id) => (id, (int)MinPop(Actor(id, new Date(year))))));
+				activeActorsCache.ForceGet(year, () => new List<(string, int)>()).AddRange(DB.actors.keys.Where((id) => ActiveActorFilter(id, year)).Select((id) => (id, (int)MinPop(Actor(id, new Date(year, 1))))));
 
 			directorHashes.Clear();
-			DB.directors.keys.ForEach((id) => directorHashes.Add(id, (uint)id.GetHashCode()));
+			DB.directors.keys.ForEach((id) => directorHashes.Add(id, (uint)Animator.StringToHash(id)));
 
 			actorHashes.Clear();
-			DB.actors.keys.ForEach((id) => actorHashes.Add(id, (uint)id.GetHashCode()));
+			DB.actors.keys.ForEach((id) => actorHashes.Add(id, (uint)Animator.StringToHash(id)));
 		}
 
 		private bool ActiveDirectorFilter(string id, int year) {

@@ -48,7 +48,7 @@ namespace ValdaNo.UI {
 		private bool Filter(string id) {
 			var talent = GetTalent(id);
 			return true &&
-			       (!nameFilter.IsFilled() || Research.TalentsSvc.I.Name(id, role).ToLowerInvariant().Contains(nameFilter))
+			       (!nameFilter.IsFilled() || Research.TalentsSvc.I.Name(id, role).ToLowerInvariant().Contains(nameFilter.ToLowerInvariant()))
 			       ;
 		}
     }

@@ -18,7 +18,7 @@ namespace ValdaNo.UI
         {
             var n = string.IsNullOrEmpty(binding.movie.size)
                 ? 0
-                : Mathf.CeilToInt(binding.movie.endProductionDate.TotalMonths);
+                : Mathf.CeilToInt((binding.movie.endProductionDate - binding.movie.creationDate).TotalMonths);
             
             value.SetArgs(n);
         }

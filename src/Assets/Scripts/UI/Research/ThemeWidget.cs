@@ -10,6 +10,7 @@ namespace ValdaNo.UI
     {
         public Toggle toggle;
         public LockableWidget lockable;
+        public TechLockableWidget techLockable;
 
         [Space]
         public IconWidget icon;
@@ -29,6 +30,7 @@ namespace ValdaNo.UI
             id = themeId;
             icon?.Set(themeId, null, DB.themes);
             title?.Set(themeId, DB.themes);
+            techLockable?.CheckForLock(themeId, false, DB.themes);
         }
 
         public void SetInsights(string[] keys)

@@ -10,8 +10,8 @@ namespace ValdaNo.Data
         public bool isNull => root.isNull;
         public bool selectable => root["selectable"];
         public string gender => root["gender"];
-        public Date birthDate => root["birth-date"];
-        public Date deathDate => root["death-date"];
+        public Date birthDate => root["date-of-birth"];
+        public Date deathDate => root["date-of-death"];
 
         public float domPopularity => root["dom-popularity"];
         public float itlPopularity => root["itl-popularity"];
