@@ -64,6 +64,9 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
+            { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -73,6 +76,12 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
+            { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -86,6 +95,23 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/preProduction/mainPanel/title", "TMP_InputField", "onEndEdit", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalChangeTitle" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector", "ThemeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre01Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre02Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieRating", "MovieRatingSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieSizes", "MovieSizeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/directorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector", "EntryCandidatesSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/entryTypesSelector", "EntryTypeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTeamChange" },
+            { "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "onChange", "InGameUiManager/preProduction", "PreProdWindow", "SignalChange" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/cost", "ProductionCostWidget", "Refresh" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/time", "ProductionTimeWidget", "Refresh" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "StartPreProd" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction", "GuiWindow", "Destack" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -290,7 +316,7 @@ namespace ValdaNo.Host
             return new GameObject(typeName).AddComponent(type);
         }
 
-        static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
+        static Type GameType(string name) => game.GetTypes().Concat(typeof(UnityEngine.UI.Button).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name);
 
         static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
 
@@ -376,7 +402,7 @@ namespace ValdaNo.Host
             else if (!control.interactable)
                 Console.WriteLine($"[HOST] {target.name} is disabled");
             else if (control is UnityEngine.UI.Toggle toggle)
-                toggle.isOn = true;
+                Guard(() => toggle.isOn = true);
             else
                 Guard(((UnityEngine.UI.Button)control).onClick.Invoke);
         }

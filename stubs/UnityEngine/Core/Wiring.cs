@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     static class Wiring
     {
-        const int MaxDepth = 8;
+        const int MaxDepth = 10;
         static int depth;
 
         internal static IEnumerable<FieldInfo> Fields(Type type)

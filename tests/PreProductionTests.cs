@@ -1,0 +1,47 @@
+using System.Linq;
+using Xunit;
+
+namespace ValdaNo.Tests
+{
+    public class PreProductionTests
+    {
+        const string panel = "InGameUiManager/preProduction/mainPanel";
+
+        // The pre-production form from the HUD: title, theme (the first listed is one the studio has), genre, rating, size,
+        // director, lead and support actors, the CEO as producer.
+        public static readonly string[] preProductionForm =
+        {
+            "click InGameUiManager/hud/preProduction", "wait 30", $"call {panel}/title set_text The Dusty Road",
+            $"click {panel}/themeSelector/content/prefab(Clone)/toggle", $"click {panel}/genre01Selector/content/prefab(Clone)[4]/toggle",
+            $"click {panel}/movieRating/content/prefab(Clone)/toggle", $"click {panel}/movieSizes/content/prefab(Clone)/toggle",
+            $"click {panel}/directorSelector/content/prefab(Clone)/toggle", $"click {panel}/leadActorSelector/content/prefab(Clone)/toggle",
+            $"click {panel}/suppActorSelector/content/prefab(Clone)[1]/toggle", $"click {panel}/taskConfig/slots/slot0/toggle",
+            $"click {panel}/taskConfig/staff/selector/content/prefab(Clone)/toggle",
+        };
+
+        // Next starts pre-production; then time runs until its task ends and the production planning window opens.
+        public static readonly string[] preProductionNext = { $"click {panel}/nextButton", "wait 30" };
+        public static readonly string[] preProductionTask = { "call GameTimeSvc TogglePlayerPause false", "call GameTimeSvc SetPlayerSpeed FASTER", "wait 480" };
+
+        // After NewGameTests.newGame: a movie made through pre-production as a player makes it.
+        public static readonly string[] preProduction = preProductionForm.Concat(preProductionNext).Concat(preProductionTask).ToArray();
+
+        [Fact]
+        public void AFilledFormStartsPreProductionPayingTheTalentsUntilProductionPlanning()
+        {
+            using var host = new HostRun();
+            var output = host.Run(NewGameTests.newGame.Concat(preProductionForm)
+                .Concat(new[] { $"show {panel}/nextButton", "show InGameUiManager/preProduction/cost", $"call {panel}/title set_text \"\"", $"show {panel}/nextButton",
+                    $"call {panel}/title set_text The Dusty Road" })
+                .Concat(preProductionNext).Append("show InGameUiManager/hud/PlayerStatsWidget/cash").Concat(preProductionTask)
+                .Concat(new[] { "call WindowStacker IsIn InGameUiManager/productionPlanning", "quit" }).ToArray());
+
+            Assert.Contains($"(nextButton)   <{panel}/nextButton>", output);
+            Assert.Contains($"(nextButton) (disabled)   <{panel}/nextButton>", output);
+            Assert.Contains("\"58.00K$\"   <InGameUiManager/preProduction/cost/value/field>", output);
+            Assert.Contains("[movie-00001] Starting pre-production", output);
+            Assert.Contains("\"2.23M$\"   <InGameUiManager/hud/PlayerStatsWidget/cash/field>", output);
+            Assert.Contains("[HOST] IsIn = True", output);
+        }
+    }
+}
