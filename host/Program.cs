@@ -64,6 +64,11 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
+            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
             { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
             { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
@@ -76,6 +81,17 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
+            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
+            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
+            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
+            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
+            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
+            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
             { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },

@@ -65,7 +65,7 @@ namespace ValdaNo.UI
                 var item = Instantiate(prefab, content);
                 setWidget(item, index);
 
-                var toggle = item.GetComponentInChildren<Toggle>();
+                var toggle = item.GetComponentInChildren<Toggle>(true);
                 if (toggle == null) continue;
                 toggle.SetIsOnWithoutNotify(selection.Contains(index));
                 toggle.onValueChanged.AddListener(_ => Select(index));
