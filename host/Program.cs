@@ -64,6 +64,14 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
+            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
+            { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
+            { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
             { "InGameUiManager/hud", "tasks", "TaskListPanel" },
             { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "balance", "CurrencyWidget+MoviePropertyWidget" },
             { "InGameUiManager/productionPlanning", "planning", "ProductionPlanningPanel" },
@@ -85,6 +93,23 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
+            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
+            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
+            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
+            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
+            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
+            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
+            { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
             { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "MovieWidget", "properties", "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance" },
             { "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance", "MoviePropertyWidget", "descriptor", "BALANCE" },
             { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/writing" },
@@ -127,6 +152,23 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/preProduction/mainPanel/title", "TMP_InputField", "onEndEdit", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalChangeTitle" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector", "ThemeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre01Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre02Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieRating", "MovieRatingSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieSizes", "MovieSizeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/directorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector", "EntryCandidatesSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/entryTypesSelector", "EntryTypeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTeamChange" },
+            { "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "onChange", "InGameUiManager/preProduction", "PreProdWindow", "SignalChange" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/cost", "ProductionCostWidget", "Refresh" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/time", "ProductionTimeWidget", "Refresh" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "StartPreProd" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction", "GuiWindow", "Destack" },
             { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "Submit" },
             { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning", "GuiWindow", "Destack" },
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
@@ -221,9 +263,9 @@ namespace ValdaNo.Host
                 group.tabs.Add(tab);
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
-                SetValue(FindPath(sceneValues[i, 0]).GetComponent(PartType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+                SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             for (int i = 0; i < listeners.GetLength(0); i++)
-                Listen(FindPath(listeners[i, 0]).GetComponent(PartType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(PartType(listeners[i, 4])), listeners[i, 5]);
+                Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
             building = new GameObject[0];
         }
 
@@ -233,7 +275,7 @@ namespace ValdaNo.Host
             part.transform.SetParent(FindPath(parent).transform, false);
             Component added = null;
             foreach (var type in types.Split('+'))
-                added = part.AddComponent(PartType(type));
+                added = part.AddComponent(GameType(type) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == type));
             return added;
         }
 
@@ -336,10 +378,7 @@ namespace ValdaNo.Host
             return new GameObject(typeName).AddComponent(type);
         }
 
-        static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
-
-        // A part's component: the game's, or the UI module's (Button, Toggle, Slider).
-        static Type PartType(string name) => GameType(name) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == name);
+        static Type GameType(string name) => game.GetTypes().Concat(typeof(UnityEngine.UI.Button).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name);
 
         static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
 
@@ -425,7 +464,7 @@ namespace ValdaNo.Host
             else if (!control.interactable)
                 Console.WriteLine($"[HOST] {target.name} is disabled");
             else if (control is UnityEngine.UI.Toggle toggle)
-                toggle.isOn = true;
+                Guard(() => toggle.isOn = true);
             else
                 Guard(((UnityEngine.UI.Button)control).onClick.Invoke);
         }
