@@ -84,6 +84,20 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning", "editing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "slot0", "TaskSlotWidget" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "slot1", "TaskSlotWidget" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis", "analysis", "MarketingAnalysisPanel" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus", "focus", "MarketingFocusPanel" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "families", "SegmentCoverageWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -139,6 +153,21 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot0" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot1" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom/adults" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom/youth" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/adults" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/youth" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab/adults" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab/youth" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/adults" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/youth" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector", "CampaignSelector", "multiSelector", "true" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/distribution3rdParty/fee", "NumberWidget", "format", "P0" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -174,6 +203,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
             { "InGameUiManager/distributionChoice/submitButton", "Button", "onClick", "InGameUiManager/distributionChoice", "DistributionChoiceWindow", "Submit" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/releaseButton", "Button", "onClick", "InGameUiManager/distributionSelf", "DistributionSelfWindow", "SetDateAndSubmit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
