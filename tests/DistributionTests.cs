@@ -1,0 +1,58 @@
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace ValdaNo.Tests
+{
+    public class DistributionTests
+    {
+        const string choice = "InGameUiManager/distributionChoice";
+        const string self = "InGameUiManager/distributionSelf";
+        const string focus = self + "/marketingFocus/focus";
+
+        // Self-distribution with the CEO: the choice, its task until the distribution window opens, its marketing focus.
+        public static readonly string[] selfDistribution =
+        {
+            "call DistributionChoiceWindow Choose distribution-self", $"click {choice}/taskConfig/slots/slot0/toggle",
+            $"click {choice}/taskConfig/staff/selector/content/prefab(Clone)/toggle", $"click {choice}/submitButton", "wait 700",
+            $"call {self}/panelSwapper SwapTo {self}/marketingFocus", "wait 30",
+        };
+
+        // The radio campaign, the second month offered, release.
+        public static readonly string[] campaignAndMonth =
+        {
+            $"click {focus}/selector/content/prefab(Clone)[1]/toggle", "call DistributionSelfWindow SelectNextMonth",
+            "call DistributionSelfWindow SelectNextMonth", $"click {focus}/releaseButton",
+        };
+
+        // After ProductionTests.production: the movie self-distributed, with a release date.
+        public static readonly string[] distribution = selfDistribution.Concat(campaignAndMonth).ToArray();
+
+        [Fact]
+        public void SelfDistributionBooksTheCampaignReachesTheMarketAndReleasesOnTheChosenMonth()
+        {
+            using var host = new HostRun();
+            var skill = $"{choice}/taskConfig/skillReqsContainer/skillReqPrefab(Clone)/current";
+            var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProduction).Concat(ProductionTests.production)
+                .Append($"show {choice}/submitButton").Concat(selfDistribution.Take(3)).Append($"show {skill}").Concat(selfDistribution.Skip(3))
+                .Concat(campaignAndMonth.Take(3)).Append($"show {focus}").Append($"show {self}/monthSelector/display/date").Concat(campaignAndMonth.Skip(3))
+                .Concat(new[] { "wait 1000", "quit" }).ToArray());
+
+            Assert.Contains($"(submitButton) (disabled)   <{choice}/submitButton>", output);
+            // The CEO's business against 20: campaigns cost 20% more and cover 10% less under it, cost 10% less and cover 20% more from twice it.
+            var business = float.Parse(Regex.Match(output, $"\"(\\d+)\"   <{Regex.Escape(skill)}/field>").Groups[1].Value);
+            var (cost, coverage) = business < 20 ? (6000, 0.9) : business < 40 ? (5000, 1.0) : (4500, 1.2);
+            Assert.Contains($"\"{cost / 1000f:0.00}K$\"   <{focus}/campaignCost/field>", output);
+            // A western's targets (adults, youth, families) 0.3, 0.4, 0.2 against the radio's coverage 0.1, 0.3, 0.2.
+            var reach = new[] { 0.1 / 0.3, 0.3 / 0.4, 0.2 / 0.2 }.Average(r => System.Math.Min(1, r * coverage)) * 100;
+            var shown = int.Parse(Regex.Match(output, $"\"(\\d+) %\"   <{Regex.Escape(focus)}/marketDom/reachRatio/field>").Groups[1].Value);
+            Assert.InRange(shown, reach - 1, reach + 1);
+            Assert.Contains($"(releaseButton)   <{focus}/releaseButton>", output);
+            Assert.Contains("[movie-00001] Starting self distribution", output);
+            var month = System.DateTime.ParseExact(Regex.Match(output, $"\"(\\w+ 1, \\d+)\"   <{Regex.Escape(self)}/monthSelector/display/date/field>").Groups[1].Value,
+                "MMMM d, yyyy", CultureInfo.InvariantCulture);
+            Assert.Matches($"\\[PROD\\] \\[{month:yyyy-MM}-01T\\d+\\] \\[movie-00001\\] Releasing", output);
+        }
+    }
+}
