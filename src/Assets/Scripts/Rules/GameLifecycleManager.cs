@@ -19,6 +19,7 @@ namespace ValdaNo.Rules
             if (message.type == CoreLoopEvents.DAY_CHANGE)
             {
                 GameLifecycleRules.DecayStaffCandidatesTimeout();
+                GameLifecycleRules.ProcessStaffCrisis();
                 GameLifecycleRules.DecayAncillaryOffersTimeout();
                 GameLifecycleRules.DecayCurrentAncillaryDeals();
                 GameLifecycleRules.DecayFranchiseFatigue();

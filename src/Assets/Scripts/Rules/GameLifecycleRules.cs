@@ -94,6 +94,25 @@ namespace ValdaNo.Rules
             }
         }
 
+        public static void ProcessStaffCrisis()
+        {
+            foreach (string staffId in Game.studio.staffIds.ToList())
+            {
+                Staff staff = Services.StaffSvc.I[staffId];
+                staff.happiness = Services.StaffSvc.I.ComputeHappiness(staffId);
+                if (staff.crisisDay != Game.time.current.DayOfMonth)
+                    continue;
+
+                if (staff.wantsRaise)
+                {
+                    staff.wantsRaise = false;
+                    InGameUiManager.I.OpenStaffRaise(staffId);
+                }
+                else if (Random.value < Services.StaffSvc.I.ComputeQuitChance(staffId))
+                    InGameUiManager.I.OpenStaffQuit(staffId);
+            }
+        }
+
         public static void DecayAncillaryOffersTimeout()
         {
             for (int i = Game.world.homeEntDeals.Count - 1; i >= 0; i--)

@@ -41,13 +41,14 @@ namespace ValdaNo.UI
 
         public void Submit()
         {
-            StaffSvc.I.AddCandidate(DB.staff["roles"].keys.Random(), (string)DB.seniorities.Random());
+            StaffSvc.I.AddCandidate(DB.staff["roles"].keys.Random(StaffSvc.ROLE_CEO), (string)DB.seniorities.Random());
             Refresh();
         }
 
         public void Hire()
         {
-            StaffSvc.I.HireCandidate(selector.single);
+            if (Game.studio.CanHire)
+                StaffSvc.I.HireCandidate(selector.single);
             Refresh();
         }
 

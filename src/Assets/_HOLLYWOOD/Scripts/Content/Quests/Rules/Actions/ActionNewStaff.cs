@@ -10,7 +10,7 @@ namespace WelraNix.Quests {
 		public void Execute(IQuest quest, JsonNode node) {
 			string role;
 			if (!node.TryGetValue("role", out var roleData))
-				role = DB.staff["roles"].keys.Random();
+				role = DB.staff["roles"].keys.Random(StaffSvc.ROLE_CEO);
 			else role = roleData;
 
 			string seniority;
