@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AI (the navigation module): NavMeshAgent, moving straight to its destination at its speed.
+// Stand-in for UnityEngine.AI (the navigation module): NavMeshAgent, moving straight to its destination at its speed
+// and stopping there.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : MonoBehaviour
@@ -14,6 +15,7 @@ namespace UnityEngine.AI
             {
                 target = value;
                 hasTarget = true;
+                isStopped = false;
             }
         }
 
@@ -23,7 +25,8 @@ namespace UnityEngine.AI
                 return;
             var delta = target - transform.position;
             var step = speed * Time.deltaTime;
-            transform.position = delta.magnitude <= step ? target : transform.position + delta * (step / delta.magnitude);
+            isStopped = delta.magnitude <= step;
+            transform.position = isStopped ? target : transform.position + delta * (step / delta.magnitude);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's built-in components: Canvas, CanvasGroup, Camera, Renderer, Animator.
+// Stand-in for UnityEngine's built-in components: Canvas, CanvasGroup, Camera, Renderer, Animator (and its controller).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -68,21 +68,68 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        readonly float enteredAt = Time.time;
+        RuntimeAnimatorController.State state;
+        float enteredAt = Time.time;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public static int StringToHash(string name) => (int)Crc32.Compute(System.Text.Encoding.UTF8.GetBytes(name));
 
-        public void SetTrigger(int id) => parameters[id] = true;
+        // A trigger that enters one of the controller's states is used up there; any other stays set.
+        public void SetTrigger(int id)
+        {
+            var next = runtimeAnimatorController?.states.FirstOrDefault(s => StringToHash(s.trigger) == id);
+            if (next == null)
+            {
+                parameters[id] = true;
+                return;
+            }
+            state = next;
+            enteredAt = Time.time;
+        }
 
         public void SetBool(int id, bool value) => parameters[id] = value;
 
-        public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is bool b && b;
+        // A state's marker is on while the state plays, its exit transition included.
+        public bool GetBool(string name) => Current()?.marker == name || parameters.TryGetValue(StringToHash(name), out var v) && v is bool b && b;
 
         public void SetInteger(int id, int value) => parameters[id] = value;
 
-        public bool IsInTransition(int layerIndex) => false;
+        public bool IsInTransition(int layerIndex) => Current() != null && Time.time - enteredAt >= state.length;
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(0, Time.time - enteredAt);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Current() == null
+            ? new AnimatorStateInfo(0, Time.time - enteredAt)
+            : new AnimatorStateInfo(StringToHash(state.name), (Time.time - enteredAt) / state.length);
+
+        // The triggered state plays for its length, then leaves through the exit transition for the entry state.
+        RuntimeAnimatorController.State Current()
+        {
+            var end = state == null ? 0 : state.length + runtimeAnimatorController.transitionDuration;
+            if (state != null && Time.time - enteredAt >= end)
+            {
+                state = null;
+                enteredAt += end;
+            }
+            return state;
+        }
+    }
+
+    // Stand-in for the controller asset an Animator plays, as far as the states that a trigger enters: each state's
+    // name, its length in seconds and the bool that its state behaviour holds on while it plays; every such state
+    // leaves for the entry state through an exit transition of transitionDuration seconds.
+    public class RuntimeAnimatorController : Object
+    {
+        [System.Serializable]
+        public class State
+        {
+            public string name;
+            public string trigger;
+            public string marker;
+            public float length;
+        }
+
+        public List<State> states = new List<State>();
+        public float transitionDuration;
     }
 
     public struct AnimatorStateInfo
