@@ -32,6 +32,14 @@ namespace ValdaNo.Host
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
         const int avatarModels = 2;
 
+        // The avatars' animation controller: the states that StaffLifeSvc's triggers enter (trigger, state, the marker its
+        // behaviour holds on, seconds), each left through a quarter-second transition.
+        static readonly string[,] avatarStates =
+        {
+            { "triggerBark", "Bark", "isInBarks", "2" },
+            { "triggerIdle", "Idle", "isInIdles", "2" },
+        };
+
         // The save window's slot widgets, as many as SavesSvc keeps.
         const int saveSlots = 5;
 
@@ -64,6 +72,8 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/staff/sourcingPanel", "sourcing", "StaffSourcingPanel" },
+            { "InGameUiManager/staff/candidatesPanel", "candidates", "StaffRecruitmentPanel" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -73,6 +83,19 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/staff/sourcingPanel/sourcing/selector/prefab/count", "LocTextWidget", "key", "Staffing.CandidateCount" },
+            { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/xpPerMonth", "LocTextWidget", "key", "Staffing.XpPerMonth" },
+            { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/rpPerMonth", "LocTextWidget", "key", "Staffing.RpPerMonth" },
+            { "InGameUiManager/staffRaise/desc", "LocTextWidget", "key", "Staffing.Raise.Desc" },
+            { "InGameUiManager/staffQuit/descWithRaise", "LocTextWidget", "key", "Staffing.Quit.DescWithRaise" },
+            { "InGameUiManager/staffQuit/descForceQuit", "LocTextWidget", "key", "Staffing.Quit.DescForceQuit" },
+            { "InGameUiManager/office/selector/prefab/lockPriceText", "LocTextWidget", "key", "Offices.Lock.Price" },
+            { "InGameUiManager/office/selector/prefab/lockTechText", "LocTextWidget", "key", "Offices.Lock.Tech" },
+            { "InGameUiManager/office/selector/prefab/lockLevelText", "LocTextWidget", "key", "Offices.Lock.Level" },
+            { "StaffLifeSvc", "StaffLifeSvc", "idleIndices", "0" },
+            { "StaffLifeSvc", "StaffLifeSvc", "idleIndices", "1" },
+            { "StaffLifeSvc", "StaffLifeSvc", "barkIndicesSelf", "0" },
+            { "StaffLifeSvc", "StaffLifeSvc", "barkIndicesSelf", "1" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -81,6 +104,13 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff", "staffPanel" },
             { "InGameUiManager/staff", "sourcingPanel" },
             { "InGameUiManager/staff", "candidatesPanel" },
+        };
+
+        // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on.
+        static readonly string[,] idToggles =
+        {
+            { "InGameUiManager/staff/sourcingPanel/sourcing/roles", "producer" },
+            { "InGameUiManager/staff/sourcingPanel/sourcing/roles", "writer" },
         };
 
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
@@ -131,11 +161,14 @@ namespace ValdaNo.Host
             var avatars = (AvatarSvc)created["AvatarSvc"];
             var prefabs = new GameObject("prefabs");
             prefabs.SetActive(false);
+            var controller = new RuntimeAnimatorController { transitionDuration = 0.25f };
+            for (int i = 0; i < avatarStates.GetLength(0); i++)
+                controller.states.Add(new RuntimeAnimatorController.State { trigger = avatarStates[i, 0], name = avatarStates[i, 1], marker = avatarStates[i, 2], length = float.Parse(avatarStates[i, 3]) });
             for (int i = 0; i < avatarModels * 2; i++)
             {
                 var model = new GameObject("human" + i);
                 model.transform.SetParent(prefabs.transform, false);
-                model.AddComponent<Animator>();
+                model.AddComponent<Animator>().runtimeAnimatorController = controller;
                 model.AddComponent<UnityEngine.AI.NavMeshAgent>();
                 (i % 2 == 0 ? avatars.modelsMale : avatars.modelsFemale).Add(model.AddComponent<HumanModel>());
             }
@@ -173,6 +206,13 @@ namespace ValdaNo.Host
                 var tab = new TabGroup.Tab { toggle = (UnityEngine.UI.Toggle)AddPart(PathOf(group.transform), tabs[i, 1], "Toggle") };
                 tab.panel = FindPath(tabs[i, 0] + "/" + tabs[i, 1]).GetComponent<GuiPanel>();
                 group.tabs.Add(tab);
+            }
+            for (int i = 0; i < idToggles.GetLength(0); i++)
+            {
+                var ids = FindPath(idToggles[i, 0]).GetComponent<IdWidget>();
+                var toggle = (UnityEngine.UI.Toggle)AddPart(idToggles[i, 0], idToggles[i, 1], "Toggle");
+                toggle.isOn = ids.entries.Count == 0;
+                ids.entries.Add(new IdWidget.Entry { id = idToggles[i, 1], toggle = toggle });
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
                 SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);

@@ -20,6 +20,13 @@ namespace ValdaNo.UI
             field = GetComponent<TMP_Text>();
         }
 
+        // A scene key that the code never sets (a lock reason) shows its text.
+        private void Start()
+        {
+            if (field.text == "" && !string.IsNullOrEmpty(key))
+                SetArgs();
+        }
+
         public void Set(string key = null, object scope = null, string suffix = null, object arg0 = null, object arg1 = null,
             object arg2 = null, object arg3 = null, object arg4 = null, object arg5 = null, bool nullIfMissing = false)
         {
