@@ -31,7 +31,7 @@ namespace ValdaNo.Tests
         {
             using var host = new HostRun();
             var output = host.Run(NewGameTests.newGame.Concat(preProductionForm)
-                .Concat(new[] { $"show {panel}/nextButton", "show InGameUiManager/preProduction/cost", $"call {panel}/title set_text \"\"", $"show {panel}/nextButton",
+                .Concat(new[] { $"show {panel}/nextButton", "show InGameUiManager/preProduction/cost", "show InGameUiManager/preProduction/time", $"call {panel}/title set_text \"\"", $"show {panel}/nextButton",
                     $"call {panel}/title set_text The Dusty Road" })
                 .Concat(preProductionNext).Append("show InGameUiManager/hud/PlayerStatsWidget/cash").Concat(preProductionTask)
                 .Concat(new[] { "call WindowStacker IsIn InGameUiManager/productionPlanning", "quit" }).ToArray());
@@ -39,6 +39,7 @@ namespace ValdaNo.Tests
             Assert.Contains($"(nextButton)   <{panel}/nextButton>", output);
             Assert.Contains($"(nextButton) (disabled)   <{panel}/nextButton>", output);
             Assert.Contains("\"58.00K$\"   <InGameUiManager/preProduction/cost/value/field>", output);
+            Assert.Contains("\"5 months\"   <InGameUiManager/preProduction/time/value/field>", output);
             Assert.Contains("[movie-00001] Starting pre-production", output);
             Assert.Contains("\"2.23M$\"   <InGameUiManager/hud/PlayerStatsWidget/cash/field>", output);
             Assert.Contains("[HOST] IsIn = True", output);
