@@ -173,7 +173,8 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static bool Button(Rect position, string text) => false;
+        // True in the OnGUI pass where the player pressed the button with this label.
+        public static bool Button(Rect position, string text) => Engine.guiPresses.Remove(text);
     }
 
     static class Crc32

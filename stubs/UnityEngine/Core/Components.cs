@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material[] sharedMaterials { get; } = new Material[0];
+        public Material[] sharedMaterials { get; set; } = new Material[0];
     }
 
     public class Animator : Behaviour

@@ -18,6 +18,8 @@ namespace UnityEngine
         // component on that same object (as a window's controller sits beside its panel), not on a new child.
         public static readonly List<Type> besideTypes = new List<Type>();
         public static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
+        // The labels of the immediate-mode GUI buttons that the player presses in the next OnGUI pass.
+        public static readonly List<string> guiPresses = new List<string>();
 
         internal enum Message
         {
@@ -28,6 +30,7 @@ namespace UnityEngine
             LateUpdate,
             OnDisable,
             OnDestroy,
+            OnGUI,
         }
 
         static readonly Dictionary<Type, MethodInfo[]> messages = new Dictionary<Type, MethodInfo[]>();
@@ -88,6 +91,14 @@ namespace UnityEngine
                     Send(b, Message.LateUpdate);
                 }
             }
+            foreach (var b in behaviours.ToArray())
+            {
+                if (b.started && b.live)
+                {
+                    Send(b, Message.OnGUI);
+                }
+            }
+            guiPresses.Clear();
             inEndPhase = true;
             Resume(true);
             inEndPhase = false;

@@ -6,6 +6,7 @@ namespace UnityEngine.Playables
     public class PlayableDirector : MonoBehaviour
     {
         PlayableAsset asset;
+        readonly System.Collections.Generic.Dictionary<Object, Object> bindings = new System.Collections.Generic.Dictionary<Object, Object>();
         internal GraphData graph;
         Playable root;
 
@@ -53,6 +54,11 @@ namespace UnityEngine.Playables
         }
 
         public void Evaluate() => Process();
+
+        // The object a track drives, as the scene binds it.
+        public void SetGenericBinding(Object key, Object value) => bindings[key] = value;
+
+        public Object GetGenericBinding(Object key) => key != null && bindings.TryGetValue(key, out var value) ? value : null;
 
         void Update()
         {

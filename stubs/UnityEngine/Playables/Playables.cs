@@ -30,9 +30,9 @@ namespace UnityEngine.Playables
 
         public object GetResolver() => data?.director;
 
-        internal Playable Add(PlayableBehaviour behaviour)
+        internal Playable Add(PlayableBehaviour behaviour, double duration = double.PositiveInfinity)
         {
-            var node = new PlayableNode { graph = data, behaviour = behaviour };
+            var node = new PlayableNode { graph = data, behaviour = behaviour, duration = duration };
             data.nodes.Add(node);
             return new Playable { node = node };
         }
@@ -82,6 +82,6 @@ namespace UnityEngine.Playables
     {
         public abstract Playable CreatePlayable(PlayableGraph graph, GameObject owner);
 
-        public double duration => double.PositiveInfinity;
+        public virtual double duration => double.PositiveInfinity;
     }
 }

@@ -49,7 +49,7 @@ namespace ValdaNo.Services
                 {
                     distributorId = DistributorIds().Random(),
                     fee = Mathf.Clamp01(Random.Range((float)root["fee-min"], (float)root["fee-max"]) + movie.mods[Mods.DISTRIB_DEALS_FEE]),
-                    at = Game.time.current + movie.distributionTime + new Duration(weeks: Random.Range(0, releaseDateSpread + 1))
+                    at = (Game.batchDateOverride == Date.MinValue ? Game.time.current : Game.batchDateOverride) + movie.distributionTime + new Duration(weeks: Random.Range(0, releaseDateSpread + 1))
                 });
             }
         }

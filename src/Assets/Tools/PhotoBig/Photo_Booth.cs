@@ -26,6 +26,7 @@ namespace ValdaNo.Tools
 
         private async Awaitable Run()
         {
+            Directory.CreateDirectory(Application.dataPath + "/Portraits-Gen");
             foreach (var resolution in resolutions)
             {
                 await GeneratePortraits(resolution);
@@ -71,7 +72,7 @@ namespace ValdaNo.Tools
 
                 RenderTexture.active = activeRenderTexture;
                 var savedAs = portrait.EncodeToPNG();
-                File.WriteAllBytesAsync(Application.dataPath + "/Portraits-Gen/" + avatar.name + "-" +
+                await File.WriteAllBytesAsync(Application.dataPath + "/Portraits-Gen/" + avatar.name + "-" +
                                    renderTexture.width + "x" +
                                    renderTexture.height + ".png", savedAs);
                 Destroy(portrait);

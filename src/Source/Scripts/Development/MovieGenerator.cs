@@ -189,6 +189,7 @@ namespace ValdaNo.Tools
             string path = Path.Combine(Directory.GetParent(Application.dataPath)?.ToString(), "TestRuns", filename);
             Debug.Log("Writing test run to " + path);
 
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, "");
 
             //Fill fields
@@ -253,19 +254,19 @@ namespace ValdaNo.Tools
             record += movie.fullProductionBudget + ",";
 
             foreach (string field in audienceFields)
-                record += (movie.GetRegister("audience").TryGetValue(field, out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
+                record += (movie.GetRegister("audience").TryGetValue(field.Substring(field.IndexOf('.') + 1), out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
 
             foreach (string field in criticsFields)
-                record += (movie.GetRegister("critics").TryGetValue(field, out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
+                record += (movie.GetRegister("critics").TryGetValue(field.Substring(field.IndexOf('.') + 1), out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
 
             foreach (string field in domBoFields)
-                record += (movie.GetRegister("domestic").TryGetValue(field, out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
+                record += (movie.GetRegister("domestic").TryGetValue(field.Substring(field.IndexOf('.') + 1), out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
 
             foreach (string field in itlBoFields)
-                record += (movie.GetRegister("international").TryGetValue(field, out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
+                record += (movie.GetRegister("international").TryGetValue(field.Substring(field.IndexOf('.') + 1), out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
 
             foreach (string field in prestigeFields)
-                record += (movie.GetRegister("prestige").TryGetValue(field, out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
+                record += (movie.GetRegister("prestige").TryGetValue(field.Substring(field.IndexOf('.') + 1), out float val) ? val.ToString(CultureInfo.InvariantCulture) : "") + ",";
 
             writer.WriteLine(record);
         }
@@ -396,10 +397,16 @@ namespace ValdaNo.Tools
 
         private static void DistributionStep(PlayerMovie movie, Profile profile)
         {
+            movie.markets.ForceFill(new[] { "domestic", "international" });
+            MarketingSvc.I.InitializeData(movie);
+            MarketingSvc.I.ComputeTargets(movie);
+            SetDistributorChoiceData(movie, profile, true);
         }
 
         private static void MarketingStep(PlayerMovie movie, Profile profile)
         {
+            foreach (string market in movie.markets)
+                movie.GetRegister(market)["market-reach"] = MarketingSvc.I.Compute3rdPartyReach(movie, market);
         }
 
         private static void SetDistributorChoiceData(PlayerMovie movie, Profile profile, bool useRealReleaseDate)

@@ -36,17 +36,18 @@ public class TestPersistence : MonoBehaviour
     [ContextMenu("Save")]
     public void TestSave()
     {
-        File.WriteAllText(Application.dataPath + "\\Saves\\Time.json", JsonUtility.ToJson(GameTimeSvc.I, true));
-        File.WriteAllText(Application.dataPath + "\\Saves\\Studio.json", JsonUtility.ToJson(Game.studio, true));
-        File.WriteAllText(Application.dataPath + "\\Saves\\World.json", JsonUtility.ToJson(Game.world, true));
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "Saves"));
+        File.WriteAllText(Path.Combine(Application.dataPath, "Saves", "Time.json"), JsonUtility.ToJson(GameTimeSvc.I, true));
+        File.WriteAllText(Path.Combine(Application.dataPath, "Saves", "Studio.json"), JsonUtility.ToJson(Game.studio, true));
+        File.WriteAllText(Path.Combine(Application.dataPath, "Saves", "World.json"), JsonUtility.ToJson(Game.world, true));
     }
 
     [ContextMenu("Load")]
     public void TestLoad()
     {
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Application.dataPath + "\\Saves\\Time.json"), GameTimeSvc.I);
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Application.dataPath + "\\Saves\\Studio.json"), Game.studio);
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Application.dataPath + "\\Saves\\World.json"), Game.world);
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, "Saves", "Time.json")), GameTimeSvc.I);
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, "Saves", "Studio.json")), Game.studio);
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, "Saves", "World.json")), Game.world);
     }
 
     [Serializable]
