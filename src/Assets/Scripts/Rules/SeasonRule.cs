@@ -20,7 +20,7 @@ namespace ValdaNo.Rules
                 if (season.markets.Contains(cfg["market"]))
                 {
                     total += cfg.BucketStep(AffinitySvc.I[movie.genre01, seasonId], row);
-                    total += cfg.BucketStep(AffinitySvc.I[movie.genre02, seasonId], row);
+                    total += movie.genre02.IsFilled() ? cfg.BucketStep(AffinitySvc.I[movie.genre02, seasonId], row) : 0;
 
                     if (SeasonsSvc.I["xl-movies"].Contains(movie.size))
                     {

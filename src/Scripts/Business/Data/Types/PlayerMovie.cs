@@ -24,7 +24,14 @@ namespace ValdaNo
         }
 
         [Serializable]
-        public class Register : PDictionary<string, float> { }
+        public class Register : PDictionary<string, float>
+        {
+            public new float this[string id]
+            {
+                get => TryGetValue(id, out float value) ? value : 0;
+                set => base[id] = value;
+            }
+        }
 
         [Serializable]
         public class DistributionOffer
@@ -104,7 +111,7 @@ namespace ValdaNo
         public int campaignsCount => distributionStaffIds.Count;
         public bool reportInProgress => Game.studio.tasks.Any(t => t.templateId == "analyze-movie" && t.targetId == id && !t.done);
 
-        public IDictionary<string, float> GetRegister(string registerId) =>
+        public Register GetRegister(string registerId) =>
             registerId == null ? null : registers.ForceGet(registerId, () => new Register());
 
         public void SetReleaseDate(Date date) => releaseDate = date;
