@@ -26,7 +26,8 @@ namespace ValdaNo.Host
         static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
         // Scene objects that no static I reaches.
-        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas" };
+        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas",
+            "TestReviews", "TestPersistence", "TestUi", "TestGraphicSettings", "PhotoBooth" };
 
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
@@ -64,10 +65,22 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "MainMenuUiManager/uiCanvas", "TestUiToolbox", "TestUiToolbox" },
         };
 
-        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
+        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
+        // control whose profile punches its scale when pressed.
         static readonly string[] hudWindows = { "preProduction", "movieLibrary", "analytics", "research", "staff", "ancillaries", "financials", "office" };
+
+        // The windows that fade in and out, and the fade's time.
+        static readonly string[] fadeWindows = { "MainMenuUiManager/settingsWindow" };
+        const double fadeTime = 0.25;
+
+        // The live control effect of a HUD button press: a punch of its scale, with the asset's defaults.
+        static readonly WelraNix.UI.LiveControls.MfxTweenTransform press = (WelraNix.UI.LiveControls.MfxTweenTransform)ScriptableObject.CreateInstance(typeof(WelraNix.UI.LiveControls.MfxTweenTransform));
+
+        // The photo booth's portrait size; it photographs the avatar models.
+        static readonly Vector2Int portraitSize = new Vector2Int(128, 128);
 
         // Scene values: on the component at a path, a field set to a value (an object path for a component, added to a list).
         static readonly string[,] sceneValues =
@@ -137,6 +150,7 @@ namespace ValdaNo.Host
                 model.transform.SetParent(prefabs.transform, false);
                 model.AddComponent<Animator>();
                 model.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                new GameObject("bip Head").transform.SetParent(model.transform, false);
                 (i % 2 == 0 ? avatars.modelsMale : avatars.modelsFemale).Add(model.AddComponent<HumanModel>());
             }
             foreach (var scene in officeScenes)
@@ -166,7 +180,9 @@ namespace ValdaNo.Host
             for (int i = 0; i < parts.GetLength(0); i++)
                 AddPart(parts[i, 0], parts[i, 1], parts[i, 2]);
             foreach (var window in hudWindows)
-                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+HudButtonWidget"), "target", "InGameUiManager/" + window);
+                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+LiveControlButton+LiveControlTrigger+HudButtonWidget"), "target", "InGameUiManager/" + window);
+            foreach (var window in hudWindows)
+                FindPath("InGameUiManager/hud/" + window).GetComponent<WelraNix.UI.LiveControls.LiveControlButton>().fxProfile.onClick.Add(press);
             for (int i = 0; i < tabs.GetLength(0); i++)
             {
                 var group = FindPath(tabs[i, 0]).GetComponentInChildren<TabGroup>(true);
@@ -178,7 +194,34 @@ namespace ValdaNo.Host
                 SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             for (int i = 0; i < listeners.GetLength(0); i++)
                 Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
+            foreach (var window in fadeWindows)
+                AddFade(FindPath(window).GetComponent<GuiPanel>());
+            var booth = (ValdaNo.Tools.PhotoBooth)created["PhotoBooth"];
+            booth.resolutions.Add(portraitSize);
+            booth.avatars.AddRange(avatars.modelsMale.Concat(avatars.modelsFemale).Select(m => m.gameObject));
             building = new GameObject[0];
+        }
+
+        // A fade: a TimelineFx whose open and close timelines tween the alpha of the panel's Image, bound to their track.
+        static void AddFade(GuiPanel panel)
+        {
+            var fx = panel.gameObject.AddComponent<TimelineFx>();
+            var image = panel.GetComponent<UnityEngine.UI.Image>() ?? panel.gameObject.AddComponent<UnityEngine.UI.Image>();
+            fx.open = Fade(fx.director, image, 0, 1);
+            fx.close = Fade(fx.director, image, 1, 0);
+            panel.transitions.Add(fx);
+        }
+
+        static UnityEngine.Timeline.TimelineAsset Fade(UnityEngine.Playables.PlayableDirector director, UnityEngine.UI.Image image, float from, float to)
+        {
+            var timeline = (UnityEngine.Timeline.TimelineAsset)ScriptableObject.CreateInstance(typeof(UnityEngine.Timeline.TimelineAsset));
+            var track = timeline.CreateTrack<UnityEngine.Timeline.PlayableTrack>(null, "fade");
+            var clip = track.CreateClip<ValdaNo.Timeline.TweenImageAlphaAsset>();
+            clip.duration = fadeTime;
+            ((ValdaNo.Timeline.TweenImageAlphaAsset)clip.asset).from = from;
+            ((ValdaNo.Timeline.TweenImageAlphaAsset)clip.asset).to = to;
+            director.SetGenericBinding(track, image);
+            return timeline;
         }
 
         static Component AddPart(string parent, string name, string types)
@@ -270,7 +313,11 @@ namespace ValdaNo.Host
                     Call(words.Skip(1).ToArray());
                     return !Application.quitRequested;
                 case "click":
-                    Click(words.Length > 1 ? FindPath(words[1]) : null);
+                    // A button that an OnGUI method draws: its label after the path of the object that draws it.
+                    if (words.Length > 1 && FindPath(words[1]) == null && words[1].LastIndexOf('/') is var slash && slash > 0 && FindPath(words[1][..slash]) != null)
+                        Engine.guiPresses.Add(words[1][(slash + 1)..]);
+                    else
+                        Click(words.Length > 1 ? FindPath(words[1]) : null);
                     return !Application.quitRequested;
                 case "quit":
                     return false;
@@ -457,6 +504,17 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            // An asset is the one a component's field holds: <component type>.<field>.
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && text.Split('.') is var asset && asset.Length == 2)
+                return AllComponents().Where(c => Is(c.GetType(), asset[0])).Select(c => c.GetType().GetField(asset[1])?.GetValue(c)).First(v => type.IsInstanceOfType(v));
+            // A game class made new, its fields set from field=value pairs between commas.
+            if (type.IsClass && type.Assembly == game && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var value = Activator.CreateInstance(type);
+                foreach (var pair in text.Split(',').Select(p => p.Split('=')).Where(p => p.Length == 2))
+                    type.GetField(pair[0]).SetValue(value, Convert(pair[1], type.GetField(pair[0]).FieldType));
+                return value;
+            }
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
             return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
                 : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
