@@ -30,7 +30,13 @@ namespace ValdaNo.Rules
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)
+            {
                 CompanyRules.UpdateScore();
+                Services.AncillariesSvc.I.SortMoviesIntoCatalogs();
+                Services.AncillariesSvc.I.AssignLegendaryStatus();
+                foreach (PlayerMovie movie in Services.AncillariesSvc.I.GetHomeEntCatalog())
+                    Services.AncillariesSvc.I.ComputeHomeEntRevenue(movie);
+            }
         }
     }
 }

@@ -23,8 +23,8 @@ namespace ValdaNo.Services
             public string ipTitle => I.GetLocTitle(id);
             public string franchiseTitle => ipTitle;
             public string ipSource => root["source"];
-            public float popularity => fame;
-            public float fatigue => 0f;
+            public float popularity => fame * (1f - fatigue);
+            public float fatigue => root["fatigue"];
             public Date timeout => Date.MinValue;
             public string size => root["size"];
             public IReadOnlyList<string> ratings => root.TryAsList<string>("ratings");

@@ -44,7 +44,9 @@ namespace ValdaNo.UI
 
         public void Sign(int offerIdx)
         {
-            AncillariesSvc.I.SignHomeEntDeal(OfferIds()[offerIdx]);
+            var ids = OfferIds();
+            if (offerIdx < ids.Count)
+                AncillariesSvc.I.SignHomeEntDeal(ids[offerIdx]);
             Refresh();
         }
 

@@ -122,15 +122,15 @@ namespace ValdaNo
         public string ipSource => id;
         public float popularity => franchise.IsFilled() ? FranchiseSvc.I[franchise].popularity : fame;
         public float fatigue => franchise.IsFilled() ? FranchiseSvc.I[franchise].fatigue : 0f;
-        public Date timeout => Date.MinValue;
+        public Date timeout => releaseDate == Date.MinValue ? Date.MinValue : releaseDate + reqPeriod;
         public IReadOnlyList<string> ratings => new[] { rating };
         public IReadOnlyList<string> themes => new[] { theme };
         public IReadOnlyList<string> genres => dualGenres ? new[] { genre01, genre02 } : new[] { genre01 };
         public string leadActor => actorLeadId;
         public string suppActor => actorSuppId;
-        public Duration reqPeriod => Duration.MinValue;
-        public float reqCritics => 0f;
-        public float reqAudience => 0f;
+        public Duration reqPeriod => DB.ipLicenses["movie-req-period"];
+        public float reqCritics => criticsScore * (float)DB.ipLicenses["movie-req-score-ratio"];
+        public float reqAudience => audienceScore * (float)DB.ipLicenses["movie-req-score-ratio"];
         public float price => 0f;
         public float fame => FranchiseSvc.I.ComputeStartFame(this);
     }

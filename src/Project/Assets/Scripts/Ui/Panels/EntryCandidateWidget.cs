@@ -35,7 +35,7 @@ namespace ValdaNo.UI
             popularity?.Set(candidate.popularity);
             fatigue?.Set(candidate.fatigue);
             movieCount?.Set(FranchiseSvc.I.GetMovieCount(candidateId));
-            timeout?.Set(candidate.timeout);
+            timeout?.Set(candidate.timeout == Date.MinValue ? null : candidate.timeout);
             boxOffice?.Set(FranchiseSvc.I.Movies(candidateId).Sum(m => m.totalBoxOffice));
         }
 
