@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ValdaNo.Data;
 using ValdaNo.Services;
 using UnityEngine;
 
@@ -23,6 +24,11 @@ namespace ValdaNo.UI
         public HomeEntSummaryWidget summary;
         public RectTransform offers;
         public HomeEntDealWidget offerPrefab;
+
+        [Space]
+        public TaskConfigPanel sourcing;
+        public SpecialEditionSelector specialEditions;
+        public MovieSelector specialEditionMovies;
 
         private Tabs tabPreselection;
 
@@ -50,11 +56,27 @@ namespace ValdaNo.UI
             Refresh();
         }
 
+        public void StartSourcing()
+        {
+            AncillariesSvc.I.StartDealSourcing(sourcing.templateId, sourcing.slots.selected);
+            sourcing.Clear();
+        }
+
+        public void CreateSpecialEdition()
+        {
+            AncillariesSvc.I.CreateSpecialEdition(specialEditionMovies.single.id, specialEditions.single);
+            Refresh();
+        }
+
         private void Refresh()
         {
             summary.Refresh();
             var ids = OfferIds();
             UiUtils.UpdateTable(offers, offerPrefab, ids.Count, (i, w) => w.Set(ids[i]));
+            sourcing.AttachToTemplate((string)DB.ancillaries["home-ent-task"]);
+            specialEditions.SetSource(DB.ancillaries["special-editions"].keys);
+            specialEditionMovies.SetPricing(m => (float)AncillariesSvc.I.GetSpecialEdition(specialEditions.single).price[m.size]);
+            specialEditionMovies.SetSource(AncillariesSvc.I.GetHomeEntCatalog().ToList());
         }
 
         private List<string> OfferIds()
