@@ -64,6 +64,22 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/review/reviewPanel", "review0", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review0", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review0", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review1", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review1", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review1", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review2", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review2", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review2", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review3", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review3", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review3", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review4", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review4", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review4", "blurb", "LocTextWidget" },
+            { "InGameUiManager/boxOffice", "boxOfficePanel", "BoxOfficePanel" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -73,6 +89,23 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review0" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review0/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review0/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review1" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review1/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review1/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review2" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review2/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review2/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review3" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review3/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review3/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review4" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review4/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review4/blurb" },
+            { "InGameUiManager/boxOffice/boxOfficePanel/prestigeMovieSizeMult", "NumberWidget", "format", "N1" },
+            { "InGameUiManager/boxOffice/boxOfficePanel/prestigeReviewGain", "NumberWidget", "format", "N1" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
