@@ -80,6 +80,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/review/reviewPanel/review4", "score", "TextMeshProUGUI" },
             { "InGameUiManager/review/reviewPanel/review4", "blurb", "LocTextWidget" },
             { "InGameUiManager/boxOffice", "boxOfficePanel", "BoxOfficePanel" },
+            { "InGameUiManager/ancillaries/sourcing/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "title", "MoviePropertyWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -106,6 +108,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review4/blurb" },
             { "InGameUiManager/boxOffice/boxOfficePanel/prestigeMovieSizeMult", "NumberWidget", "format", "N1" },
             { "InGameUiManager/boxOffice/boxOfficePanel/prestigeReviewGain", "NumberWidget", "format", "N1" },
+            { "InGameUiManager/ancillaries/sourcing/slots", "TaskSlotSelector", "slots", "InGameUiManager/ancillaries/sourcing/slots/slot0" },
+            { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "MovieWidget", "properties", "InGameUiManager/ancillaries/specialEditionMovies/prefab/title" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.

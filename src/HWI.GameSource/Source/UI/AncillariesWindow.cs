@@ -75,7 +75,7 @@ namespace ValdaNo.UI
             UiUtils.UpdateTable(offers, offerPrefab, ids.Count, (i, w) => w.Set(ids[i]));
             sourcing.AttachToTemplate((string)DB.ancillaries["home-ent-task"]);
             specialEditions.SetSource(DB.ancillaries["special-editions"].keys);
-            specialEditionMovies.SetPricing(m => (float)AncillariesSvc.I.GetSpecialEdition(specialEditions.single).price[m.size]);
+            specialEditionMovies.SetPricing(m => (float)AncillariesSvc.I.GetSpecialEdition(specialEditions.single).price[m?.size]);
             specialEditionMovies.SetSource(AncillariesSvc.I.GetHomeEntCatalog().ToList());
         }
 
