@@ -82,6 +82,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/boxOffice", "boxOfficePanel", "BoxOfficePanel" },
             { "InGameUiManager/ancillaries/sourcing/slots", "slot0", "TaskSlotWidget" },
             { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/movieLibrary", "franchises", "FranchiseCatalogPanel" },
+            { "InGameUiManager/franchiseFile", "summary", "FranchiseSummaryPanel" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "title", "MoviePropertyWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -110,6 +113,11 @@ namespace ValdaNo.Host
             { "InGameUiManager/boxOffice/boxOfficePanel/prestigeReviewGain", "NumberWidget", "format", "N1" },
             { "InGameUiManager/ancillaries/sourcing/slots", "TaskSlotSelector", "slots", "InGameUiManager/ancillaries/sourcing/slots/slot0" },
             { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "MovieWidget", "properties", "InGameUiManager/ancillaries/specialEditionMovies/prefab/title" },
+            { "InGameUiManager/movieLibrary/franchises/selector/prefab/popularity", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/movieLibrary/franchises/selector/prefab/fatigue", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/franchiseFile/summary/summaryBar/popularity", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/franchiseFile/summary/summaryBar/fatigue", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -123,6 +131,7 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/movieLibrary/franchises/selector", "FranchiseSelector", "onSelected", "InGameUiManager/movieLibrary/franchises", "FranchiseCatalogPanel", "SignalChange" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };

@@ -205,6 +205,7 @@ namespace ValdaNo.UI
             UpdateMovieData();
             
             movie.franchise = candidatesSelector.single;
+            entryTypesSelector.SetDisabled(DB.entryTypes.keys.Where(e => movie.franchise.IsFilled() && !FranchiseSvc.I.CheckEntryReqs(e, movie.franchise)));
             movie.entryType = entryTypesSelector.single;
 
             entry.Set(movie.entryType);
