@@ -26,10 +26,17 @@ namespace ValdaNo.Rules
                 GameLifecycleRules.DecayStudioPrestige();
                 GameLifecycleRules.ProcessLossConditions();
                 GameLifecycleRules.ProcessVictoryConditions();
+                ProductionRules.ProcessMovieReleases();
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)
+            {
                 CompanyRules.UpdateScore();
+                Services.AncillariesSvc.I.SortMoviesIntoCatalogs();
+                Services.AncillariesSvc.I.AssignLegendaryStatus();
+                foreach (PlayerMovie movie in Services.AncillariesSvc.I.GetHomeEntCatalog())
+                    Services.AncillariesSvc.I.ComputeHomeEntRevenue(movie);
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ValdaNo.Data;
 using ValdaNo.Services;
 using UnityEngine;
 
@@ -24,6 +25,11 @@ namespace ValdaNo.UI
         public RectTransform offers;
         public HomeEntDealWidget offerPrefab;
 
+        [Space]
+        public TaskConfigPanel sourcing;
+        public SpecialEditionSelector specialEditions;
+        public MovieSelector specialEditionMovies;
+
         private Tabs tabPreselection;
 
         private void OnEnable()
@@ -44,7 +50,21 @@ namespace ValdaNo.UI
 
         public void Sign(int offerIdx)
         {
-            AncillariesSvc.I.SignHomeEntDeal(OfferIds()[offerIdx]);
+            var ids = OfferIds();
+            if (offerIdx < ids.Count)
+                AncillariesSvc.I.SignHomeEntDeal(ids[offerIdx]);
+            Refresh();
+        }
+
+        public void StartSourcing()
+        {
+            AncillariesSvc.I.StartDealSourcing(sourcing.templateId, sourcing.slots.selected);
+            sourcing.Clear();
+        }
+
+        public void CreateSpecialEdition()
+        {
+            AncillariesSvc.I.CreateSpecialEdition(specialEditionMovies.single.id, specialEditions.single);
             Refresh();
         }
 
@@ -53,6 +73,10 @@ namespace ValdaNo.UI
             summary.Refresh();
             var ids = OfferIds();
             UiUtils.UpdateTable(offers, offerPrefab, ids.Count, (i, w) => w.Set(ids[i]));
+            sourcing.AttachToTemplate((string)DB.ancillaries["home-ent-task"]);
+            specialEditions.SetSource(DB.ancillaries["special-editions"].keys);
+            specialEditionMovies.SetPricing(m => (float)AncillariesSvc.I.GetSpecialEdition(specialEditions.single).price[m?.size]);
+            specialEditionMovies.SetSource(AncillariesSvc.I.GetHomeEntCatalog().ToList());
         }
 
         private List<string> OfferIds()
