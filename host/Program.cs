@@ -26,7 +26,8 @@ namespace ValdaNo.Host
         static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
         // Scene objects that no static I reaches.
-        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas" };
+        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas",
+            "TestReviews", "TestPersistence", "TestUi", "TestGraphicSettings", "PhotoBooth" };
 
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
@@ -74,10 +75,51 @@ namespace ValdaNo.Host
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
             { "InGameUiManager/staff/sourcingPanel", "sourcing", "StaffSourcingPanel" },
             { "InGameUiManager/staff/candidatesPanel", "candidates", "StaffRecruitmentPanel" },
+            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
+            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
+            { "MainMenuUiManager/uiCanvas", "TestUiToolbox", "TestUiToolbox" },
+            { "InGameUiManager/review/reviewPanel", "review0", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review0", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review0", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review1", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review1", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review1", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review2", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review2", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review2", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review3", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review3", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review3", "blurb", "LocTextWidget" },
+            { "InGameUiManager/review/reviewPanel", "review4", "CanvasGroup" },
+            { "InGameUiManager/review/reviewPanel/review4", "score", "TextMeshProUGUI" },
+            { "InGameUiManager/review/reviewPanel/review4", "blurb", "LocTextWidget" },
+            { "InGameUiManager/boxOffice", "boxOfficePanel", "BoxOfficePanel" },
+            { "InGameUiManager/ancillaries/sourcing/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/movieLibrary", "franchises", "FranchiseCatalogPanel" },
+            { "InGameUiManager/franchiseFile", "summary", "FranchiseSummaryPanel" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
+            { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
         };
 
-        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
+        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
+        // control whose profile punches its scale when pressed.
         static readonly string[] hudWindows = { "preProduction", "movieLibrary", "analytics", "research", "staff", "ancillaries", "financials", "office" };
+
+        // The windows that fade in and out, and the fade's time.
+        static readonly string[] fadeWindows = { "MainMenuUiManager/settingsWindow" };
+        const double fadeTime = 0.25;
+
+        // The live control effect of a HUD button press: a punch of its scale, with the asset's defaults.
+        static readonly WelraNix.UI.LiveControls.MfxTweenTransform press = (WelraNix.UI.LiveControls.MfxTweenTransform)ScriptableObject.CreateInstance(typeof(WelraNix.UI.LiveControls.MfxTweenTransform));
+
+        // The photo booth's portrait size; it photographs the avatar models.
+        static readonly Vector2Int portraitSize = new Vector2Int(128, 128);
 
         // Scene values: on the component at a path, a field set to a value (an object path for a component, added to a list).
         static readonly string[,] sceneValues =
@@ -96,6 +138,47 @@ namespace ValdaNo.Host
             { "StaffLifeSvc", "StaffLifeSvc", "idleIndices", "1" },
             { "StaffLifeSvc", "StaffLifeSvc", "barkIndicesSelf", "0" },
             { "StaffLifeSvc", "StaffLifeSvc", "barkIndicesSelf", "1" },
+            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
+            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
+            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
+            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
+            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
+            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
+            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review0" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review0/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review0/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review1" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review1/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review1/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review2" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review2/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review2/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review3" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review3/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review3/blurb" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review4" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review4/score" },
+            { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review4/blurb" },
+            { "InGameUiManager/boxOffice/boxOfficePanel/prestigeMovieSizeMult", "NumberWidget", "format", "N1" },
+            { "InGameUiManager/boxOffice/boxOfficePanel/prestigeReviewGain", "NumberWidget", "format", "N1" },
+            { "InGameUiManager/ancillaries/sourcing/slots", "TaskSlotSelector", "slots", "InGameUiManager/ancillaries/sourcing/slots/slot0" },
+            { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "MovieWidget", "properties", "InGameUiManager/ancillaries/specialEditionMovies/prefab/title" },
+            { "InGameUiManager/movieLibrary/franchises/selector/prefab/popularity", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/movieLibrary/franchises/selector/prefab/fatigue", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/franchiseFile/summary/summaryBar/popularity", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/franchiseFile/summary/summaryBar/fatigue", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
+            { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -116,6 +199,24 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/movieLibrary/franchises/selector", "FranchiseSelector", "onSelected", "InGameUiManager/movieLibrary/franchises", "FranchiseCatalogPanel", "SignalChange" },
+            { "InGameUiManager/preProduction/mainPanel/title", "TMP_InputField", "onEndEdit", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalChangeTitle" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector", "ThemeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre01Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre02Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieRating", "MovieRatingSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieSizes", "MovieSizeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/directorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector", "EntryCandidatesSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/entryTypesSelector", "EntryTypeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTeamChange" },
+            { "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "onChange", "InGameUiManager/preProduction", "PreProdWindow", "SignalChange" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/cost", "ProductionCostWidget", "Refresh" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/time", "ProductionTimeWidget", "Refresh" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "StartPreProd" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction", "GuiWindow", "Destack" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -170,6 +271,7 @@ namespace ValdaNo.Host
                 model.transform.SetParent(prefabs.transform, false);
                 model.AddComponent<Animator>().runtimeAnimatorController = controller;
                 model.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                new GameObject("bip Head").transform.SetParent(model.transform, false);
                 (i % 2 == 0 ? avatars.modelsMale : avatars.modelsFemale).Add(model.AddComponent<HumanModel>());
             }
             foreach (var scene in officeScenes)
@@ -199,7 +301,9 @@ namespace ValdaNo.Host
             for (int i = 0; i < parts.GetLength(0); i++)
                 AddPart(parts[i, 0], parts[i, 1], parts[i, 2]);
             foreach (var window in hudWindows)
-                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+HudButtonWidget"), "target", "InGameUiManager/" + window);
+                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+LiveControlButton+LiveControlTrigger+HudButtonWidget"), "target", "InGameUiManager/" + window);
+            foreach (var window in hudWindows)
+                FindPath("InGameUiManager/hud/" + window).GetComponent<WelraNix.UI.LiveControls.LiveControlButton>().fxProfile.onClick.Add(press);
             for (int i = 0; i < tabs.GetLength(0); i++)
             {
                 var group = FindPath(tabs[i, 0]).GetComponentInChildren<TabGroup>(true);
@@ -218,7 +322,34 @@ namespace ValdaNo.Host
                 SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             for (int i = 0; i < listeners.GetLength(0); i++)
                 Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
+            foreach (var window in fadeWindows)
+                AddFade(FindPath(window).GetComponent<GuiPanel>());
+            var booth = (ValdaNo.Tools.PhotoBooth)created["PhotoBooth"];
+            booth.resolutions.Add(portraitSize);
+            booth.avatars.AddRange(avatars.modelsMale.Concat(avatars.modelsFemale).Select(m => m.gameObject));
             building = new GameObject[0];
+        }
+
+        // A fade: a TimelineFx whose open and close timelines tween the alpha of the panel's Image, bound to their track.
+        static void AddFade(GuiPanel panel)
+        {
+            var fx = panel.gameObject.AddComponent<TimelineFx>();
+            var image = panel.GetComponent<UnityEngine.UI.Image>() ?? panel.gameObject.AddComponent<UnityEngine.UI.Image>();
+            fx.open = Fade(fx.director, image, 0, 1);
+            fx.close = Fade(fx.director, image, 1, 0);
+            panel.transitions.Add(fx);
+        }
+
+        static UnityEngine.Timeline.TimelineAsset Fade(UnityEngine.Playables.PlayableDirector director, UnityEngine.UI.Image image, float from, float to)
+        {
+            var timeline = (UnityEngine.Timeline.TimelineAsset)ScriptableObject.CreateInstance(typeof(UnityEngine.Timeline.TimelineAsset));
+            var track = timeline.CreateTrack<UnityEngine.Timeline.PlayableTrack>(null, "fade");
+            var clip = track.CreateClip<ValdaNo.Timeline.TweenImageAlphaAsset>();
+            clip.duration = fadeTime;
+            ((ValdaNo.Timeline.TweenImageAlphaAsset)clip.asset).from = from;
+            ((ValdaNo.Timeline.TweenImageAlphaAsset)clip.asset).to = to;
+            director.SetGenericBinding(track, image);
+            return timeline;
         }
 
         static Component AddPart(string parent, string name, string types)
@@ -310,7 +441,11 @@ namespace ValdaNo.Host
                     Call(words.Skip(1).ToArray());
                     return !Application.quitRequested;
                 case "click":
-                    Click(words.Length > 1 ? FindPath(words[1]) : null);
+                    // A button that an OnGUI method draws: its label after the path of the object that draws it.
+                    if (words.Length > 1 && FindPath(words[1]) == null && words[1].LastIndexOf('/') is var slash && slash > 0 && FindPath(words[1][..slash]) != null)
+                        Engine.guiPresses.Add(words[1][(slash + 1)..]);
+                    else
+                        Click(words.Length > 1 ? FindPath(words[1]) : null);
                     return !Application.quitRequested;
                 case "quit":
                     return false;
@@ -330,7 +465,7 @@ namespace ValdaNo.Host
             return new GameObject(typeName).AddComponent(type);
         }
 
-        static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
+        static Type GameType(string name) => game.GetTypes().Concat(typeof(UnityEngine.UI.Button).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name);
 
         static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
 
@@ -416,7 +551,7 @@ namespace ValdaNo.Host
             else if (!control.interactable)
                 Console.WriteLine($"[HOST] {target.name} is disabled");
             else if (control is UnityEngine.UI.Toggle toggle)
-                toggle.isOn = true;
+                Guard(() => toggle.isOn = true);
             else
                 Guard(((UnityEngine.UI.Button)control).onClick.Invoke);
         }
@@ -497,6 +632,17 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            // An asset is the one a component's field holds: <component type>.<field>.
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && text.Split('.') is var asset && asset.Length == 2)
+                return AllComponents().Where(c => Is(c.GetType(), asset[0])).Select(c => c.GetType().GetField(asset[1])?.GetValue(c)).First(v => type.IsInstanceOfType(v));
+            // A game class made new, its fields set from field=value pairs between commas.
+            if (type.IsClass && type.Assembly == game && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var value = Activator.CreateInstance(type);
+                foreach (var pair in text.Split(',').Select(p => p.Split('=')).Where(p => p.Length == 2))
+                    type.GetField(pair[0]).SetValue(value, Convert(pair[1], type.GetField(pair[0]).FieldType));
+                return value;
+            }
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
             return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
                 : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);

@@ -24,7 +24,14 @@ namespace ValdaNo
         }
 
         [Serializable]
-        public class Register : PDictionary<string, float> { }
+        public class Register : PDictionary<string, float>
+        {
+            public new float this[string id]
+            {
+                get => TryGetValue(id, out float value) ? value : 0;
+                set => base[id] = value;
+            }
+        }
 
         [Serializable]
         public class DistributionOffer
@@ -104,7 +111,7 @@ namespace ValdaNo
         public int campaignsCount => distributionStaffIds.Count;
         public bool reportInProgress => Game.studio.tasks.Any(t => t.templateId == "analyze-movie" && t.targetId == id && !t.done);
 
-        public IDictionary<string, float> GetRegister(string registerId) =>
+        public Register GetRegister(string registerId) =>
             registerId == null ? null : registers.ForceGet(registerId, () => new Register());
 
         public void SetReleaseDate(Date date) => releaseDate = date;
@@ -115,15 +122,15 @@ namespace ValdaNo
         public string ipSource => id;
         public float popularity => franchise.IsFilled() ? FranchiseSvc.I[franchise].popularity : fame;
         public float fatigue => franchise.IsFilled() ? FranchiseSvc.I[franchise].fatigue : 0f;
-        public Date timeout => Date.MinValue;
+        public Date timeout => releaseDate == Date.MinValue ? Date.MinValue : releaseDate + reqPeriod;
         public IReadOnlyList<string> ratings => new[] { rating };
         public IReadOnlyList<string> themes => new[] { theme };
         public IReadOnlyList<string> genres => dualGenres ? new[] { genre01, genre02 } : new[] { genre01 };
         public string leadActor => actorLeadId;
         public string suppActor => actorSuppId;
-        public Duration reqPeriod => Duration.MinValue;
-        public float reqCritics => 0f;
-        public float reqAudience => 0f;
+        public Duration reqPeriod => DB.ipLicenses["movie-req-period"];
+        public float reqCritics => criticsScore * (float)DB.ipLicenses["movie-req-score-ratio"];
+        public float reqAudience => audienceScore * (float)DB.ipLicenses["movie-req-score-ratio"];
         public float price => 0f;
         public float fame => FranchiseSvc.I.ComputeStartFame(this);
     }
