@@ -131,6 +131,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "adults", "SegmentCoverageWidget" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "youth", "SegmentCoverageWidget" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/analytics/insightsPanel", "generation", "InsightsGenerationPanel" },
+            { "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab", "title", "RawTextWidget+MoviePropertyWidget" },
+            { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "slot0", "TaskSlotWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
@@ -249,6 +252,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector", "CampaignSelector", "multiSelector", "true" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio", "NumberWidget", "format", "P0" },
             { "InGameUiManager/distribution3rdParty/fee", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "templateId", "analyze-movie" },
+            { "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab", "MovieWidget", "properties", "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab/title" },
+            { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots/slot0" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -293,6 +299,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
             { "InGameUiManager/distributionChoice/submitButton", "Button", "onClick", "InGameUiManager/distributionChoice", "DistributionChoiceWindow", "Submit" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/releaseButton", "Button", "onClick", "InGameUiManager/distributionSelf", "DistributionSelfWindow", "SetDateAndSubmit" },
+            { "InGameUiManager/analytics/insightsPanel/generation/movieSelector", "MovieSelector", "onSelected", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
+            { "InGameUiManager/analytics/insightsPanel/generation/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
+            { "InGameUiManager/analytics/insightsPanel/generation/generateButton", "Button", "onClick", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "Submit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };

@@ -1,0 +1,35 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace ValdaNo.Tests
+{
+    public class InsightsTests
+    {
+        const string generation = "InGameUiManager/analytics/insightsPanel/generation";
+
+        [Fact]
+        public void AnalysingAReleasedMovieUnlocksItsReport()
+        {
+            using var host = new HostRun();
+            var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProduction).Concat(ProductionTests.production)
+                .Concat(DistributionTests.distribution).Concat(new[]
+                {
+                    "wait 600", "call InGameUiManager OpenAnalytics INSIGHTS", "wait 30", $"show {generation}/generateButton",
+                    $"click {generation}/movieSelector/content/prefab(Clone)/toggle", $"show {generation}", $"show {generation}/generateButton",
+                    $"click {generation}/taskConfig/slots/slot0/toggle", $"click {generation}/taskConfig/staff/selector/content/prefab(Clone)/toggle",
+                    $"click {generation}/generateButton", "call InGameUiManager/analytics Destack", "wait 5", "show InGameUiManager/hud/tasks",
+                    "wait 700", "call InGameUiManager OpenAnalytics INSIGHTS", "wait 30", $"show {generation}/movieSelector", "quit",
+                }).ToArray());
+
+            var before = output.Substring(0, output.IndexOf("Analysing a movie"));
+            // Generate waits for a movie and an analyst.
+            Assert.Equal(3, Regex.Matches(before, Regex.Escape($"(generateButton) (disabled)   <{generation}/generateButton>")).Count);
+            Assert.DoesNotContain("[HOST] generateButton is disabled", output);
+            Assert.Contains($"\"The Dusty Road\"   <{generation}/movieSelector/content/prefab(Clone)/title/field>", before);
+            Assert.Contains("\"Analysing a movie\"   <InGameUiManager/hud/tasks/container/groupPrefab(Clone)/contents/taskPrefab(Clone)/desc/field>", output);
+            // Its report unlocked, the movie is no longer offered for analysis.
+            Assert.DoesNotContain("The Dusty Road", output.Substring(output.IndexOf("Analysing a movie")));
+        }
+    }
+}
