@@ -15,7 +15,7 @@ namespace ValdaNo.Tests
             var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProduction).Concat(ProductionTests.production)
                 .Concat(DistributionTests.distribution).Concat(new[]
                 {
-                    "wait 600", "call InGameUiManager OpenAnalytics INSIGHTS", "wait 30", $"show {generation}/generateButton",
+                    "wait 800", "call InGameUiManager OpenAnalytics INSIGHTS", "wait 30", $"show {generation}/generateButton",
                     $"click {generation}/movieSelector/content/prefab(Clone)/toggle", $"show {generation}", $"show {generation}/generateButton",
                     $"click {generation}/taskConfig/slots/slot0/toggle", $"click {generation}/taskConfig/staff/selector/content/prefab(Clone)/toggle",
                     $"click {generation}/generateButton", "call InGameUiManager/analytics Destack", "wait 5", "show InGameUiManager/hud/tasks",

@@ -16,11 +16,11 @@ namespace ValdaNo.Tests
         {
             $"call {planning}/writing set_value 40", $"click {planning}/featureSets/content/prefab(Clone)/toggle",
             $"click {planning}/featureList/content/prefab(Clone)/toggle", $"click {planning}/featureList/content/prefab(Clone)[1]/toggle",
-            $"click {planning}/nextButton", "wait 600",
+            $"click {planning}/nextButton", "wait 650",
         };
 
         // Post-production planning as it opens, next; time runs through filming and post-production.
-        public static readonly string[] postProductionPlanning = { $"click {postPlanning}/nextButton", "wait 1600" };
+        public static readonly string[] postProductionPlanning = { $"click {postPlanning}/nextButton", "wait 1800" };
 
         // After PreProductionTests.preProduction: the movie through production to the distribution choice.
         public static readonly string[] production = productionPlanning.Concat(postProductionPlanning).ToArray();
