@@ -54,5 +54,32 @@ namespace ValdaNo.Tests
                 "MMMM d, yyyy", CultureInfo.InvariantCulture);
             Assert.Matches($"\\[PROD\\] \\[{month:yyyy-MM}-01T\\d+\\] \\[movie-00001\\] Releasing", output);
         }
+
+        [Fact]
+        public void AThirdPartyDistributorsOfferSetsTheReleaseDateAndFee()
+        {
+            using var host = new HostRun();
+            const string offers = "InGameUiManager/distribution3rdParty";
+            var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProduction).Concat(ProductionTests.production).Concat(new[]
+            {
+                "call DistributionChoiceWindow Choose distribution-3rd-party", $"click {choice}/taskConfig/slots/slot0/toggle",
+                $"click {choice}/taskConfig/staff/selector/content/prefab(Clone)/toggle", $"click {choice}/submitButton", "wait 700",
+                $"show {offers}", "call Distribution3rdPartyWindow SelectNextOffer", $"show {offers}", "call Distribution3rdPartyWindow Submit",
+                "wait 1000", "quit",
+            }).ToArray());
+
+            var dates = Regex.Matches(output, $"\"(\\w+ \\d+, \\d+)\"   <{offers}/releaseDate/field>").Select(m => m.Groups[1].Value).ToArray();
+            var fees = Regex.Matches(output, $"\"(\\d+) %\"   <{offers}/fee/field>").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            Assert.Equal(2, dates.Length);
+            // Fees between the distributors' 25% and 45%, 10 points either way with the negotiator's business.
+            Assert.Equal(2, fees.Length);
+            Assert.All(fees, fee => Assert.InRange(fee, 15, 55));
+            Assert.Contains("[movie-00001] Starting 3rd party distribution", output);
+            // Released on the chosen offer's day, at the day change that follows its hour (28-day months).
+            var offer = System.DateTime.ParseExact(dates[1], "MMMM d, yyyy", CultureInfo.InvariantCulture);
+            var released = Regex.Match(output, @"\[PROD\] \[(\d+)-(\d+)-(\d+)T\d+\] \[movie-00001\] Releasing").Groups;
+            var day = (int.Parse(released[1].Value) * 12 + int.Parse(released[2].Value)) * 28 + int.Parse(released[3].Value);
+            Assert.InRange(day - ((offer.Year * 12 + offer.Month) * 28 + offer.Day), 0, 1);
+        }
     }
 }
