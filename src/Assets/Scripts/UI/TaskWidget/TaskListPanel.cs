@@ -8,9 +8,9 @@ namespace ValdaNo.UI
     // The HUD's running-task list: a group per RunningTask.groupId (a movie's tasks share one), a widget per visible task.
     public class TaskListPanel : MonoBehaviour
     {
-        public RectTransform       container;
+        public RectTransform        container;
         public TaskGroupWidgetMovie groupPrefab;
-        public TaskWidgetBase      taskPrefab;
+        public TaskWidgetBase       taskPrefab;
 
         private readonly Dictionary<string, TaskGroupWidgetBase> groups = new();
         private readonly Dictionary<string, TaskGroupWidgetBase> shown  = new();
