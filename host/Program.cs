@@ -120,6 +120,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/movieLibrary/franchises/selector/prefab/fatigue", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/summaryBar/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/summaryBar/fatigue", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
             { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
