@@ -85,9 +85,26 @@ namespace ValdaNo.Host
             { "InGameUiManager/movieLibrary", "franchises", "FranchiseCatalogPanel" },
             { "InGameUiManager/franchiseFile", "summary", "FranchiseSummaryPanel" },
             { "InGameUiManager/franchiseFile/summary/movies/prefab", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
+            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
             { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
             { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/hud", "tasks", "TaskListPanel" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "balance", "CurrencyWidget+MoviePropertyWidget" },
+            { "InGameUiManager/productionPlanning", "planning", "ProductionPlanningPanel" },
+            { "InGameUiManager/productionPlanning/planning", "writing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/productionPlanning/planning", "costume", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/productionPlanning/planning", "setDesign", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning", "planning", "ProductionPlanningPanel" },
+            { "InGameUiManager/postProductionPlanning/planning", "specialEffect", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning/planning", "sound", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning/planning", "editing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "slot1", "TaskSlotWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -123,12 +140,52 @@ namespace ValdaNo.Host
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
+            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
+            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
+            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
+            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
+            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
+            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
+            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
             { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
             { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
             { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
             { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "MovieWidget", "properties", "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance", "MoviePropertyWidget", "descriptor", "BALANCE" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/writing" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/costume" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/setDesign" },
+            { "InGameUiManager/productionPlanning/planning/writing", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/costume", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/setDesign", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "production" },
+            { "InGameUiManager/productionPlanning/planning/featureSets", "FeatureSetSelector", "category", "production" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/productionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
+            { "InGameUiManager/productionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "steps", "PostProduction" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/specialEffect" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/sound" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/editing" },
+            { "InGameUiManager/postProductionPlanning/planning/specialEffect", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/sound", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/editing", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "post-production" },
+            { "InGameUiManager/postProductionPlanning/planning/featureSets", "FeatureSetSelector", "category", "post-production" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/postProductionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
+            { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot0" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot1" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -160,6 +217,11 @@ namespace ValdaNo.Host
             { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/time", "ProductionTimeWidget", "Refresh" },
             { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "StartPreProd" },
             { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction", "GuiWindow", "Destack" },
+            { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "Submit" },
+            { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning", "GuiWindow", "Destack" },
+            { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
+            { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
+            { "InGameUiManager/distributionChoice/submitButton", "Button", "onClick", "InGameUiManager/distributionChoice", "DistributionChoiceWindow", "Submit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -531,6 +593,17 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            // A game type made from a number (OptInt) takes the number; a game struct given as an object path (a list item of
+            // a panel) takes that object's components in its component fields.
+            if (type.Assembly == game && type.GetMethod("op_Implicit", new[] { typeof(int) }) is MethodInfo fromNumber && int.TryParse(text, out var number))
+                return fromNumber.Invoke(null, new object[] { number });
+            if (type.Assembly == game && type.IsValueType && FindPath(text) is GameObject holder)
+            {
+                var value = Activator.CreateInstance(type);
+                foreach (var field in type.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+                    field.SetValue(value, holder.GetComponent(field.FieldType));
+                return value;
+            }
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
             return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
                 : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
