@@ -26,11 +26,20 @@ namespace ValdaNo.Host
         static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
         // Scene objects that no static I reaches.
-        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas" };
+        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas",
+            "TestReviews", "TestPersistence", "TestUi", "TestGraphicSettings", "PhotoBooth" };
 
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
         const int avatarModels = 2;
+
+        // The avatars' animation controller: the states that StaffLifeSvc's triggers enter (trigger, state, the marker its
+        // behaviour holds on, seconds), each left through a quarter-second transition.
+        static readonly string[,] avatarStates =
+        {
+            { "triggerBark", "Bark", "isInBarks", "2" },
+            { "triggerIdle", "Idle", "isInIdles", "2" },
+        };
 
         // The save window's slot widgets, as many as SavesSvc keeps.
         const int saveSlots = 5;
@@ -64,6 +73,14 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/staff/sourcingPanel", "sourcing", "StaffSourcingPanel" },
+            { "InGameUiManager/staff/candidatesPanel", "candidates", "StaffRecruitmentPanel" },
+            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
+            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
+            { "MainMenuUiManager/uiCanvas", "TestUiToolbox", "TestUiToolbox" },
             { "InGameUiManager/review/reviewPanel", "review0", "CanvasGroup" },
             { "InGameUiManager/review/reviewPanel/review0", "score", "TextMeshProUGUI" },
             { "InGameUiManager/review/reviewPanel/review0", "blurb", "LocTextWidget" },
@@ -85,11 +102,6 @@ namespace ValdaNo.Host
             { "InGameUiManager/movieLibrary", "franchises", "FranchiseCatalogPanel" },
             { "InGameUiManager/franchiseFile", "summary", "FranchiseSummaryPanel" },
             { "InGameUiManager/franchiseFile/summary/movies/prefab", "title", "MoviePropertyWidget" },
-            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
-            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
-            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
-            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
-            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
             { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
             { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
@@ -105,15 +117,64 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning", "editing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "slot0", "TaskSlotWidget" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "slot1", "TaskSlotWidget" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis", "analysis", "MarketingAnalysisPanel" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus", "focus", "MarketingFocusPanel" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "adults", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "youth", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "families", "SegmentCoverageWidget" },
         };
 
-        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
+        // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
+        // control whose profile punches its scale when pressed.
         static readonly string[] hudWindows = { "preProduction", "movieLibrary", "analytics", "research", "staff", "ancillaries", "financials", "office" };
+
+        // The windows that fade in and out, and the fade's time.
+        static readonly string[] fadeWindows = { "MainMenuUiManager/settingsWindow" };
+        const double fadeTime = 0.25;
+
+        // The live control effect of a HUD button press: a punch of its scale, with the asset's defaults.
+        static readonly WelraNix.UI.LiveControls.MfxTweenTransform press = (WelraNix.UI.LiveControls.MfxTweenTransform)ScriptableObject.CreateInstance(typeof(WelraNix.UI.LiveControls.MfxTweenTransform));
+
+        // The photo booth's portrait size; it photographs the avatar models.
+        static readonly Vector2Int portraitSize = new Vector2Int(128, 128);
 
         // Scene values: on the component at a path, a field set to a value (an object path for a component, added to a list).
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/staff/sourcingPanel/sourcing/selector/prefab/count", "LocTextWidget", "key", "Staffing.CandidateCount" },
+            { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/xpPerMonth", "LocTextWidget", "key", "Staffing.XpPerMonth" },
+            { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/rpPerMonth", "LocTextWidget", "key", "Staffing.RpPerMonth" },
+            { "InGameUiManager/staffRaise/desc", "LocTextWidget", "key", "Staffing.Raise.Desc" },
+            { "InGameUiManager/staffQuit/descWithRaise", "LocTextWidget", "key", "Staffing.Quit.DescWithRaise" },
+            { "InGameUiManager/staffQuit/descForceQuit", "LocTextWidget", "key", "Staffing.Quit.DescForceQuit" },
+            { "InGameUiManager/office/selector/prefab/lockPriceText", "LocTextWidget", "key", "Offices.Lock.Price" },
+            { "InGameUiManager/office/selector/prefab/lockTechText", "LocTextWidget", "key", "Offices.Lock.Tech" },
+            { "InGameUiManager/office/selector/prefab/lockLevelText", "LocTextWidget", "key", "Offices.Lock.Level" },
+            { "StaffLifeSvc", "StaffLifeSvc", "idleIndices", "0" },
+            { "StaffLifeSvc", "StaffLifeSvc", "idleIndices", "1" },
+            { "StaffLifeSvc", "StaffLifeSvc", "barkIndicesSelf", "0" },
+            { "StaffLifeSvc", "StaffLifeSvc", "barkIndicesSelf", "1" },
+            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
+            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
+            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
+            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
+            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
+            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
+            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review0" },
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review0/score" },
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review0/blurb" },
@@ -137,20 +198,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/movieLibrary/franchises/selector/prefab/fatigue", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/summaryBar/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/summaryBar/fatigue", "NumberWidget", "format", "P0" },
-            { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
-            { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
-            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
-            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
-            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
-            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
-            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
-            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
-            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
-            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
-            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
-            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
-            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
             { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
@@ -168,7 +216,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/productionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "production" },
             { "InGameUiManager/productionPlanning/planning/featureSets", "FeatureSetSelector", "category", "production" },
             { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
-            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "active=false" },
             { "InGameUiManager/productionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
             { "InGameUiManager/productionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
             { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "steps", "PostProduction" },
@@ -181,11 +229,28 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "post-production" },
             { "InGameUiManager/postProductionPlanning/planning/featureSets", "FeatureSetSelector", "category", "post-production" },
             { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
-            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "active=false" },
             { "InGameUiManager/postProductionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
             { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot0" },
             { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot1" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom/adults" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom/youth" },
+            { "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingAnalysis/analysis/marketDom/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/adults" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/youth" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom", "MarketCoverageWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab/adults" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab/youth" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/prefab/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/adults" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/youth" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/families" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector", "CampaignSelector", "multiSelector", "true" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/distribution3rdParty/fee", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -194,6 +259,13 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff", "staffPanel" },
             { "InGameUiManager/staff", "sourcingPanel" },
             { "InGameUiManager/staff", "candidatesPanel" },
+        };
+
+        // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on.
+        static readonly string[,] idToggles =
+        {
+            { "InGameUiManager/staff/sourcingPanel/sourcing/roles", "producer" },
+            { "InGameUiManager/staff/sourcingPanel/sourcing/roles", "writer" },
         };
 
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
@@ -222,6 +294,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
             { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
             { "InGameUiManager/distributionChoice/submitButton", "Button", "onClick", "InGameUiManager/distributionChoice", "DistributionChoiceWindow", "Submit" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/releaseButton", "Button", "onClick", "InGameUiManager/distributionSelf", "DistributionSelfWindow", "SetDateAndSubmit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -267,12 +340,16 @@ namespace ValdaNo.Host
             var avatars = (AvatarSvc)created["AvatarSvc"];
             var prefabs = new GameObject("prefabs");
             prefabs.SetActive(false);
+            var controller = new RuntimeAnimatorController { transitionDuration = 0.25f };
+            for (int i = 0; i < avatarStates.GetLength(0); i++)
+                controller.states.Add(new RuntimeAnimatorController.State { trigger = avatarStates[i, 0], name = avatarStates[i, 1], marker = avatarStates[i, 2], length = float.Parse(avatarStates[i, 3]) });
             for (int i = 0; i < avatarModels * 2; i++)
             {
                 var model = new GameObject("human" + i);
                 model.transform.SetParent(prefabs.transform, false);
-                model.AddComponent<Animator>();
+                model.AddComponent<Animator>().runtimeAnimatorController = controller;
                 model.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                new GameObject("bip Head").transform.SetParent(model.transform, false);
                 (i % 2 == 0 ? avatars.modelsMale : avatars.modelsFemale).Add(model.AddComponent<HumanModel>());
             }
             foreach (var scene in officeScenes)
@@ -302,7 +379,9 @@ namespace ValdaNo.Host
             for (int i = 0; i < parts.GetLength(0); i++)
                 AddPart(parts[i, 0], parts[i, 1], parts[i, 2]);
             foreach (var window in hudWindows)
-                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+HudButtonWidget"), "target", "InGameUiManager/" + window);
+                SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+LiveControlButton+LiveControlTrigger+HudButtonWidget"), "target", "InGameUiManager/" + window);
+            foreach (var window in hudWindows)
+                FindPath("InGameUiManager/hud/" + window).GetComponent<WelraNix.UI.LiveControls.LiveControlButton>().fxProfile.onClick.Add(press);
             for (int i = 0; i < tabs.GetLength(0); i++)
             {
                 var group = FindPath(tabs[i, 0]).GetComponentInChildren<TabGroup>(true);
@@ -310,11 +389,45 @@ namespace ValdaNo.Host
                 tab.panel = FindPath(tabs[i, 0] + "/" + tabs[i, 1]).GetComponent<GuiPanel>();
                 group.tabs.Add(tab);
             }
+            for (int i = 0; i < idToggles.GetLength(0); i++)
+            {
+                var ids = FindPath(idToggles[i, 0]).GetComponent<IdWidget>();
+                var toggle = (UnityEngine.UI.Toggle)AddPart(idToggles[i, 0], idToggles[i, 1], "Toggle");
+                toggle.isOn = ids.entries.Count == 0;
+                ids.entries.Add(new IdWidget.Entry { id = idToggles[i, 1], toggle = toggle });
+            }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
                 SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             for (int i = 0; i < listeners.GetLength(0); i++)
                 Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
+            foreach (var window in fadeWindows)
+                AddFade(FindPath(window).GetComponent<GuiPanel>());
+            var booth = (ValdaNo.Tools.PhotoBooth)created["PhotoBooth"];
+            booth.resolutions.Add(portraitSize);
+            booth.avatars.AddRange(avatars.modelsMale.Concat(avatars.modelsFemale).Select(m => m.gameObject));
             building = new GameObject[0];
+        }
+
+        // A fade: a TimelineFx whose open and close timelines tween the alpha of the panel's Image, bound to their track.
+        static void AddFade(GuiPanel panel)
+        {
+            var fx = panel.gameObject.AddComponent<TimelineFx>();
+            var image = panel.GetComponent<UnityEngine.UI.Image>() ?? panel.gameObject.AddComponent<UnityEngine.UI.Image>();
+            fx.open = Fade(fx.director, image, 0, 1);
+            fx.close = Fade(fx.director, image, 1, 0);
+            panel.transitions.Add(fx);
+        }
+
+        static UnityEngine.Timeline.TimelineAsset Fade(UnityEngine.Playables.PlayableDirector director, UnityEngine.UI.Image image, float from, float to)
+        {
+            var timeline = (UnityEngine.Timeline.TimelineAsset)ScriptableObject.CreateInstance(typeof(UnityEngine.Timeline.TimelineAsset));
+            var track = timeline.CreateTrack<UnityEngine.Timeline.PlayableTrack>(null, "fade");
+            var clip = track.CreateClip<ValdaNo.Timeline.TweenImageAlphaAsset>();
+            clip.duration = fadeTime;
+            ((ValdaNo.Timeline.TweenImageAlphaAsset)clip.asset).from = from;
+            ((ValdaNo.Timeline.TweenImageAlphaAsset)clip.asset).to = to;
+            director.SetGenericBinding(track, image);
+            return timeline;
         }
 
         static Component AddPart(string parent, string name, string types)
@@ -406,7 +519,11 @@ namespace ValdaNo.Host
                     Call(words.Skip(1).ToArray());
                     return !Application.quitRequested;
                 case "click":
-                    Click(words.Length > 1 ? FindPath(words[1]) : null);
+                    // A button that an OnGUI method draws: its label after the path of the object that draws it.
+                    if (words.Length > 1 && FindPath(words[1]) == null && words[1].LastIndexOf('/') is var slash && slash > 0 && FindPath(words[1][..slash]) != null)
+                        Engine.guiPresses.Add(words[1][(slash + 1)..]);
+                    else
+                        Click(words.Length > 1 ? FindPath(words[1]) : null);
                     return !Application.quitRequested;
                 case "quit":
                     return false;
@@ -593,15 +710,23 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
-            // A game type made from a number (OptInt) takes the number; a game struct given as an object path (a list item of
-            // a panel) takes that object's components in its component fields.
-            if (type.Assembly == game && type.GetMethod("op_Implicit", new[] { typeof(int) }) is MethodInfo fromNumber && int.TryParse(text, out var number))
-                return fromNumber.Invoke(null, new object[] { number });
+            // A game struct given as an object path (a list item of a panel) takes that object's components in its component fields.
             if (type.Assembly == game && type.IsValueType && FindPath(text) is GameObject holder)
             {
-                var value = Activator.CreateInstance(type);
+                var item = Activator.CreateInstance(type);
                 foreach (var field in type.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
-                    field.SetValue(value, holder.GetComponent(field.FieldType));
+                    field.SetValue(item, holder.GetComponent(field.FieldType));
+                return item;
+            }
+            // An asset is the one a component's field holds: <component type>.<field>.
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && text.Split('.') is var asset && asset.Length == 2)
+                return AllComponents().Where(c => Is(c.GetType(), asset[0])).Select(c => c.GetType().GetField(asset[1])?.GetValue(c)).First(v => type.IsInstanceOfType(v));
+            // A game class made new, its fields set from field=value pairs between commas.
+            if (type.IsClass && type.Assembly == game && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var value = Activator.CreateInstance(type);
+                foreach (var pair in text.Split(',').Select(p => p.Split('=')).Where(p => p.Length == 2))
+                    type.GetField(pair[0]).SetValue(value, Convert(pair[1], type.GetField(pair[0]).FieldType));
                 return value;
             }
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
