@@ -39,8 +39,10 @@ namespace Unity.Services.Analytics
 
         public void RecordEvent(Event e)
         {
-            if (collecting)
-                recorded.Add(e);
+            if (!collecting)
+                return;
+            recorded.Add(e);
+            UnityEngine.Debug.Log($"[ANALYTICS] {e.Name}");
         }
     }
 }

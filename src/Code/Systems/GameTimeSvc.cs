@@ -23,7 +23,7 @@ namespace ValdaNo
         float pendingHours;
         int? startYear, endYear;
 
-        public int startGameYear { get => startYear ?? DB.industries[World.I.industryId]["start-year"]; set => startYear = value; }
+        public int startGameYear { get => startYear ?? DB.industries[World.I.industryId]["start-year"]; set { startYear = value; Game.newGameStartTime = new Date(value, 1); } }
         public int endGameYear { get => endYear ?? DB.industries[World.I.industryId]["end-year"]; set => endYear = value; }
 
         void Awake() => I = this;

@@ -22,6 +22,9 @@ namespace UnityEngine
     {
         const int MaxDepth = 10;
 
+        // Nesting of serialized objects (a list is not a level of its own), as Unity counts its depth limit.
+        static int nesting;
+
         public static string ToJson(object obj) => ToJson(obj, false);
 
         public static string ToJson(object obj, bool prettyPrint)
@@ -88,8 +91,9 @@ namespace UnityEngine
         static void WriteObject(StringBuilder sb, object obj, bool pretty, int depth)
         {
             (obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
-            var fields = depth < MaxDepth ? Fields(obj.GetType()).ToList() : new List<FieldInfo>();
+            var fields = nesting < MaxDepth ? Fields(obj.GetType()).ToList() : new List<FieldInfo>();
             sb.Append('{');
+            nesting++;
             for (var i = 0; i < fields.Count; i++)
             {
                 sb.Append(i > 0 ? "," : "");
@@ -98,6 +102,7 @@ namespace UnityEngine
                 sb.Append(pretty ? ": " : ":");
                 WriteValue(sb, fields[i].GetValue(obj), fields[i].FieldType, pretty, depth + 1);
             }
+            nesting--;
             if (fields.Count > 0)
             {
                 NewLine(sb, pretty, depth);

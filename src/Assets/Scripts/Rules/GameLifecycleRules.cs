@@ -65,6 +65,8 @@ namespace ValdaNo.Rules
         public static void TriggerGameWin()
         {
             StudioReelSvc.I.RecordEvent(Game.time.current,"victory");
+            Game.state.StartSandbox();
+            GameTimeSvc.I.TogglePlayerPause(true);
             InGameUiManager.I.OpenVictoryScreen();
         }
 

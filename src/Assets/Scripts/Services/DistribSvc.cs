@@ -34,9 +34,9 @@ namespace ValdaNo.Services
 
         public IEnumerable<string> DistributorIds() => root.keys;
 
-        public Company Distributor(string id) => root[id];
+        public ICompany Distributor(string id) => id == "player-studio" ? Game.studio : (Company)root[id];
 
-        public string Name(string id) => LocSvc.I.Get(id, this);
+        public string Name(string id) => id == "player-studio" ? Game.studio.name : LocSvc.I.Get(id, this);
 
         public void GenerateOffers(PlayerMovie movie, int releaseDateSpread)
         {

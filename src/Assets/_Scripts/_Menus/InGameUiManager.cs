@@ -232,6 +232,7 @@ namespace ValdaNo.UI {
         public void OpenVictoryScreen() {
             if(demoMode) {
                 demoEndGameScreen.StackModal();
+                Services.DataCollectionSvc.I.RecordEvent(new CustomEvent(Services.DC.DEMO_END));
                 return;
             }
 

@@ -22,7 +22,7 @@ namespace ValdaNo.Rules
         public void NewGameSetup(DifficultySetting diff)
         {
             var studio = Game.studio;
-            studio.ledger[CompanyAccounts.Misc].Credit(diff.seedMoney, "seed-money");
+            studio.ledger[CompanyAccounts.DebtProceeds].Credit(diff.seedMoney, "seed-money");
 
             studio.royaltyDealId = diff.royaltyDealId;
             studio.royaltyDealEnd = GameTimeSvc.I.current.AddMonths(DB.deals[diff.royaltyDealId]["duration-months"]);

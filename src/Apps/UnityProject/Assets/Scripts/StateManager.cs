@@ -162,6 +162,10 @@ public class GameStateManager : MonoBehaviour {
         state = GameState.InGameMenu;
     }
 
+    public void StartSandbox() {
+        state = GameState.Sandbox;
+    }
+
     public void ResumeSession() {
         if (state == GameState.InGameMenu) {
             state = GameState.InGame;

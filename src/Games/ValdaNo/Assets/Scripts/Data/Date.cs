@@ -29,7 +29,7 @@ namespace ValdaNo
 		[SerializeField]private float timestamp;
 
 		public static readonly Date MinValue = new Date(0);
-		public static readonly Date StartOfTime = new Date(0);
+		public static Date StartOfTime => Studio.I?.startDate ?? MinValue;
 		public static readonly Date MaxValue = new Date(int.MaxValue);
 
 		private static readonly string[] MonthNames =

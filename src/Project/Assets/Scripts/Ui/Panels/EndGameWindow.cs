@@ -122,8 +122,8 @@ namespace ValdaNo.UI
 
 			await TriggerScoreLine(awardsCountPanel, awardsSum, awardsCount, awardsCountPmo, awardsCountScore, cts);
 
-			await TriggerScoreLine(cultCountPanel, movies.Count(m => m.size == "cult"), cultCount, cultCountPmo, cultCountScore, cts);
-			await TriggerScoreLine(classicCountPanel, movies.Count(m => m.size == "classic"), classicCount, classicCountPmo, classicCountScore, cts);
+			await TriggerScoreLine(cultCountPanel, movies.Count(m => m.tags.Contains("cult")), cultCount, cultCountPmo, cultCountScore, cts);
+			await TriggerScoreLine(classicCountPanel, movies.Count(m => m.tags.Contains("classic")), classicCount, classicCountPmo, classicCountScore, cts);
 		}
 
 		public enum Criterias
@@ -219,7 +219,7 @@ namespace ValdaNo.UI
 
 			companies.Sort(Sorter);
 
-			return companies.IndexOf(Game.studio);
+			return companies.IndexOf(Game.studio) + 1;
 		}
 
 		private int Sorter(ICompany a, ICompany b)
