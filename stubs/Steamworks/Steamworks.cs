@@ -1,4 +1,5 @@
-// Stand-in for Steamworks.NET and Heathen's Steamworks Integration: settings/initialisation, achievements kept in memory, remote storage in a local folder.
+// Stand-in for Steamworks.NET and Heathen's Steamworks Integration: settings/initialisation, achievements stored in a local file
+// (the settings list the achievements that the store knows), remote storage in a local folder.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -24,7 +25,7 @@ namespace HeathenEngineering.SteamworksIntegration
 {
     public class SteamSettings : ScriptableObject
     {
-        public List<AchievementData> achievements = new List<AchievementData>();
+        public List<AchievementData> achievements => API.StatsAndAchievements.Client.Names().Select(n => (AchievementData)n).ToList();
 
         public static bool HasInitializationError { get; private set; }
 
@@ -52,6 +53,7 @@ namespace HeathenEngineering.SteamworksIntegration
 
         public bool IsAchieved
         {
+            get => API.StatsAndAchievements.Client.GetAchievement(apiName);
             set => API.StatsAndAchievements.Client.SetAchievement(apiName, value);
         }
 
@@ -71,22 +73,23 @@ namespace HeathenEngineering.SteamworksIntegration
         {
             public static class Client
             {
-                static readonly HashSet<string> achieved = new HashSet<string>();
-                static readonly HashSet<string> stored = new HashSet<string>();
+                // One line an achievement the store knows: its name, then 1 when achieved or 0.
+                static string File => Path.Combine(Application.persistentDataPath, "steam_achievements.txt");
 
-                public static void SetAchievement(string apiName, bool value)
-                {
-                    if (value)
-                        achieved.Add(apiName);
-                    else
-                        achieved.Remove(apiName);
-                }
+                static Dictionary<string, bool> achieved;
 
-                public static void StoreStats()
-                {
-                    stored.Clear();
-                    stored.UnionWith(achieved);
-                }
+                static Dictionary<string, bool> Achieved => achieved ??= System.IO.File.Exists(File)
+                    ? System.IO.File.ReadAllLines(File).Select(l => l.Split(' ')).ToDictionary(w => w[0], w => w[1] == "1")
+                    : new Dictionary<string, bool>();
+
+                public static IEnumerable<string> Names() => Achieved.Keys;
+
+                public static bool GetAchievement(string apiName) => Achieved.TryGetValue(apiName, out var value) && value;
+
+                public static void SetAchievement(string apiName, bool value) => Achieved[apiName] = value;
+
+                public static void StoreStats() =>
+                    System.IO.File.WriteAllLines(File, Achieved.Select(p => p.Key + " " + (p.Value ? "1" : "0")));
             }
         }
 

@@ -12,7 +12,7 @@ namespace WelraNix.PlayerTrail
         public bool             reversible = true;
         public List<TrailStep>  steps;
 
-        private int currentIdx;
+        private int currentIdx = -1;
 
         private void OnEnable()
         {

@@ -24,6 +24,7 @@ namespace ValdaNo.Services
                 a.IsAchieved = false;
                 a.Store();
             }
+            Debug.Log("Steam achievements reset");
         }
 
         void Awake() => I = this;
@@ -43,6 +44,8 @@ namespace ValdaNo.Services
 
             if (isRunning)
                 Debug.Log("Steam cloud saves: account=" + API.RemoteStorage.Client.IsEnabledForAccount + ", app=" + API.RemoteStorage.Client.IsEnabledForApp);
+            if (isRunning)
+                Debug.Log("Steam achievements: " + string.Join(", ", settings.achievements.Where(a => a.IsAchieved).Select(a => a.apiName)));
         }
 
         public IEnumerable<string> ListSaveFiles(int slotId)
@@ -58,6 +61,7 @@ namespace ValdaNo.Services
             var achievement = (AchievementData)id;
             achievement.IsAchieved = true;
             achievement.Store();
+            Debug.Log("Steam achievement stored: " + id);
         }
 
         public void CloudWrite(string file, string data) => API.RemoteStorage.Client.FileWrite(file, data, Encoding.UTF8);

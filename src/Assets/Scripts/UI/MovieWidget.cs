@@ -101,7 +101,7 @@ namespace ValdaNo.UI
                 conflict |= context.genre01 == movie.genre01;
                 conflict |= context.genre01 == movie.genre02;
                 conflict |= context.genre02 == movie.genre01;
-                conflict |= context.genre02 == movie.genre02;
+                conflict |= context.genre02.IsFilled() && context.genre02 == movie.genre02;
             }
 
             onConflict?.Invoke(conflict);

@@ -35,7 +35,8 @@ public class TooltipWidget : MonoBehaviour
     private void UpdatePosition()
     {
         TooltipManager instance = TooltipManager.instance;
-        rt.AlignToOther(target, anchor, instance.directionalOffset);
+        if (target == null) rt.AlignToPosition(instance.GetPointerPosition(), anchor, instance.directionalOffset);
+        else rt.AlignToOther(target, anchor, instance.directionalOffset);
         rt.OffsetRootSpacePosition(instance.fixedOffset);
         rt.ConstrainToCanvas();
     }

@@ -33,7 +33,7 @@ public class TutorialCutout : MonoBehaviour
         this.area = area;
 
         maskRt = cutoutMask.transform as RectTransform;
-        maskRt.FitToOther(this.area, this.margin);
+        if (area != null) maskRt.FitToOther(this.area, this.margin);
     }
 
     public void Hide()

@@ -396,7 +396,7 @@ namespace ValdaNo.UI
                 SetupElement(GetDefault(), widget);
                 if (widget is IInteractable m)
                 {
-                    if (m.interactable) m.interactable = !IsAtMaxSelection() || multi.Contains(filtered[index]);
+                    if (m.interactable) m.interactable = !IsAtMaxSelection();
                 }
 
                 return;
