@@ -64,6 +64,23 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/financials", "studio", "FinancialsStudioPanel" },
+            { "InGameUiManager/financials/studio/virtualList", "cell", "AuditWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "rent", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "salaries", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "debtProceeds", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "debtRepayment", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "profit", "AuditPropertyWidget" },
+            { "InGameUiManager/financials", "movies", "FinancialsMoviesPanel" },
+            { "InGameUiManager/financials/movies/virtualList", "cell", "AuditWidget" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "revenue", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "profit", "AuditPropertyWidget" },
+            { "InGameUiManager/financials", "bookValue", "BookValuePanel" },
+            { "InGameUiManager/financials/bookValue", "assets", "BookValueItemWidget" },
+            { "InGameUiManager/financials/bookValue", "liabilities", "BookValueItemWidget" },
+            { "InGameUiManager/financials/bookValue", "total", "BookValueItemWidget" },
+            { "InGameUiManager/bankruptcyWarning", "financials", "Button" },
+            { "InGameUiManager/financials/bankruptcyWarning", "declareBankruptcy", "Button" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -73,6 +90,38 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/financials/studio/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/studio/virtualList/cell" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/rent" },
+            { "InGameUiManager/financials/studio/virtualList/cell/rent", "AuditPropertyWidget", "line", "Rent" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/salaries" },
+            { "InGameUiManager/financials/studio/virtualList/cell/salaries", "AuditPropertyWidget", "line", "Salaries" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtProceeds" },
+            { "InGameUiManager/financials/studio/virtualList/cell/debtProceeds", "AuditPropertyWidget", "line", "DebtProceeds" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtRepayment" },
+            { "InGameUiManager/financials/studio/virtualList/cell/debtRepayment", "AuditPropertyWidget", "line", "DebtRepayment" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/profit" },
+            { "InGameUiManager/financials/studio/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
+            { "InGameUiManager/financials/movies/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/movies/virtualList/cell" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/revenue" },
+            { "InGameUiManager/financials/movies/virtualList/cell/revenue", "AuditPropertyWidget", "line", "TotalMovieRevenue" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/profit" },
+            { "InGameUiManager/financials/movies/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
+            { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/assets" },
+            { "InGameUiManager/financials/bookValue/assets", "BookValueItemWidget", "key", "assets" },
+            { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/liabilities" },
+            { "InGameUiManager/financials/bookValue/liabilities", "BookValueItemWidget", "key", "liabilities" },
+            { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/total" },
+            { "InGameUiManager/financials/bookValue/total", "BookValueItemWidget", "key", "total" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "bookValuePmo", "{ \"power\": 0.5, \"multiplier\": 0.01 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "prestigePmo", "{ \"multiplier\": 10 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "totalBoPmo", "{ \"power\": 0.5, \"multiplier\": 0.01 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "smallMovieCountPmo", "{ \"multiplier\": 1 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "mediumMovieCountPmo", "{ \"multiplier\": 2 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "largeMovieCountPmo", "{ \"multiplier\": 4 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "blockbusterMovieCountPmo", "{ \"multiplier\": 8 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "awardsCountPmo", "{ \"multiplier\": 10 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "cultCountPmo", "{ \"multiplier\": 5 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "classicCountPmo", "{ \"multiplier\": 5 }" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -86,6 +135,8 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/bankruptcyWarning/financials", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenFinancialsBankruptcy" },
+            { "InGameUiManager/financials/bankruptcyWarning/declareBankruptcy", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenLossScreen" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -175,9 +226,9 @@ namespace ValdaNo.Host
                 group.tabs.Add(tab);
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
-                SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+                SetValue(FindPath(sceneValues[i, 0]).GetComponent(AnyType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             for (int i = 0; i < listeners.GetLength(0); i++)
-                Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
+                Listen(FindPath(listeners[i, 0]).GetComponent(AnyType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(AnyType(listeners[i, 4])), listeners[i, 5]);
             building = new GameObject[0];
         }
 
@@ -187,7 +238,7 @@ namespace ValdaNo.Host
             part.transform.SetParent(FindPath(parent).transform, false);
             Component added = null;
             foreach (var type in types.Split('+'))
-                added = part.AddComponent(GameType(type) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == type));
+                added = part.AddComponent(AnyType(type));
             return added;
         }
 
@@ -291,6 +342,9 @@ namespace ValdaNo.Host
         }
 
         static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
+
+        // A game type, else a stand-in's (a Button, a VirtualList).
+        static Type AnyType(string name) => GameType(name) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == name);
 
         static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
 
@@ -457,6 +511,8 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            if (type.GetMethod("op_Implicit", new[] { typeof(JsonNode) }) is MethodInfo fromJson && type.Assembly == game)
+                return fromJson.Invoke(null, new object[] { JsonParser.Parse(text, null) });
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
             return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
                 : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
