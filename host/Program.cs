@@ -175,6 +175,9 @@ namespace ValdaNo.Host
                     Set(component, "scenes", scenes.ToList());
                 if (component != null && name == "DataSvc")
                     Set(component, "source", DataLibrary());
+                // A demo build's scene has DemoSvc enabled: VALDANO_DEMO=1.
+                if (component != null && name == "DemoSvc")
+                    ((Behaviour)component).enabled = Environment.GetEnvironmentVariable("VALDANO_DEMO") == "1";
             }
             foreach (var name in mainLoopOthers)
                 created[name] = Create(name);

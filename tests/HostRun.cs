@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -8,6 +9,9 @@ namespace ValdaNo.Tests
     public sealed class HostRun : IDisposable
     {
         public readonly string persistentPath = Path.Combine(Path.GetTempPath(), "valdano-test-" + Guid.NewGuid().ToString("N"));
+
+        // Start options given to the host as environment variables (VALDANO_DEMO).
+        public readonly Dictionary<string, string> environment = new Dictionary<string, string>();
 
         public string Run(params string[] commands)
         {
@@ -20,6 +24,8 @@ namespace ValdaNo.Tests
                 UseShellExecute = false,
             };
             info.Environment["VALDANO_PERSISTENT_PATH"] = persistentPath;
+            foreach (var pair in environment)
+                info.Environment[pair.Key] = pair.Value;
             using var process = Process.Start(info);
             var error = process.StandardError.ReadToEndAsync();
             foreach (var command in commands)

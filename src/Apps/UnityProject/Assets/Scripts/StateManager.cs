@@ -66,6 +66,7 @@ public class GameStateManager : MonoBehaviour {
             
             // Complete
             new AsyncGenericLoading(() => GameStateBus.I.Publish(Messages.GAME_INIT_DONE), "Publish GAME_INIT_DONE"),
+            new AsyncGenericLoading(() => GameStateBus.I.Publish(Messages.DEMO), "Publish DEMO"),
         };
 
         // Execute

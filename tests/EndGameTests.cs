@@ -1,0 +1,59 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace ValdaNo.Tests
+{
+    public class EndGameTests
+    {
+        // The industry's end year reached on the next day, the clock running.
+        static readonly string[] endYearReached = { "call GameTimeSvc set_endGameYear 1920", "call GameTimeSvc TogglePlayerPause false", "wait 120" };
+
+        static string[] Dates(string output) => Regex.Matches(output, @"\[HOST\] current = (\S+)").Select(m => m.Groups[1].Value).ToArray();
+
+        [Fact]
+        public void EndYearOpensTheEndScreenOnceWithRankAndScoresThenTheReelAndTheMainMenu()
+        {
+            using var host = new HostRun();
+            var output = host.Run(NewGameTests.newGame.Concat(endYearReached).Concat(new[]
+            {
+                "call GameStateManager state", "call GameTimeSvc current", "wait 720", "call GameTimeSvc current", "show InGameUiManager/endGameScreen",
+                "call EndGameWindow NextCmd", "wait 60", "show InGameUiManager/studioReel", "call GameTimeSvc TogglePlayerPause false", "wait 120",
+                "show InGameUiManager/endGameScreen", "call EndGameWindow EndSessionCmd", "wait 600", "call GameStateManager state", "quit",
+            }).ToArray());
+
+            Assert.DoesNotContain("Setup demo mode", output);
+            Assert.Contains("[STATE] Starting new game: year 1920", output);
+            Assert.Contains("[HOST] state = Sandbox", output);
+            var dates = Dates(output);
+            Assert.Equal(dates[0], dates[1]);
+            Assert.Single(Regex.Matches(output, "== GuiWindow endGameScreen"));
+            Assert.Contains("\"#4\"   <InGameUiManager/endGameScreen/company/ranking/field>", output);
+            Assert.Contains("\"Acme Pictures\"   <InGameUiManager/endGameScreen/company/companyName/field>", output);
+            Assert.Contains("\"2.00M$\"   <InGameUiManager/endGameScreen/bookValue/field>", output);
+            Assert.Contains("\"14\"   <InGameUiManager/endGameScreen/bookValueScore/field>", output);
+            Assert.Contains("\"14\"   <InGameUiManager/endGameScreen/finalScore/field>", output);
+            Assert.Contains("== GuiWindow studioReel", output);
+            Assert.Contains("[STATE] Ending session", output);
+            Assert.Contains("[HOST] state = MainMenu", output);
+        }
+
+        [Fact]
+        public void DemoStartsInItsYearAndItsEndOpensTheDemoEndScreenOnceAndSendsDemoEnd()
+        {
+            using var host = new HostRun();
+            host.environment["VALDANO_DEMO"] = "1";
+            var output = host.Run(NewGameTests.newGame.Concat(new[]
+            {
+                "call GameTimeSvc current", "call GameTimeSvc set_endGameYear 1980", "call GameTimeSvc TogglePlayerPause false", "wait 240",
+                "call GameTimeSvc current", "show InGameUiManager/demoEndGameScreen", "quit",
+            }).ToArray());
+
+            Assert.Contains("[STATE] Starting new game: year 1980", output);
+            Assert.Equal("1980/1/1/1/0", Dates(output)[0]);
+            Assert.Single(Regex.Matches(output, @"\[ANALYTICS\] demoEnd"));
+            Assert.Contains("== GuiWindow demoEndGameScreen", output);
+            Assert.DoesNotContain("== GuiWindow endGameScreen", output);
+        }
+    }
+}
