@@ -26,7 +26,7 @@ namespace ValdaNo.Host
         static readonly string[] mainLoopFirst = { "GameCameras", "SteamSvc" };
 
         // Scene objects that no static I reaches.
-        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas" };
+        static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas", "TutorialCanvas" };
 
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
@@ -81,6 +81,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/financials/bookValue", "total", "BookValueItemWidget" },
             { "InGameUiManager/bankruptcyWarning", "financials", "Button" },
             { "InGameUiManager/financials/bankruptcyWarning", "declareBankruptcy", "Button" },
+            { "TutorialCanvas", "gui", "TutorialCanvas" },
+            { "InGameUiManager/financials/studio", "monthly", "Button+TutorialFocus" },
+            { "InGameUiManager/hud/PlayerStatsWidget/cash", "tooltip", "TooltipTrigger" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -112,6 +115,12 @@ namespace ValdaNo.Host
             { "InGameUiManager/financials/bookValue/liabilities", "BookValueItemWidget", "key", "liabilities" },
             { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/total" },
             { "InGameUiManager/financials/bookValue/total", "BookValueItemWidget", "key", "total" },
+            { "TutorialCanvas", "TutorialCanvas", "type", "Popup" },
+            { "TutorialCanvas/gui", "TutorialCanvas", "type", "GUI" },
+            { "InGameUiManager/financials/studio/monthly", "TutorialFocus", "stepId", "tutorial-financials" },
+            { "InGameUiManager/financials/studio/monthly", "TutorialFocus", "watchedButton", "InGameUiManager/financials/studio/monthly" },
+            { "InGameUiManager/hud/PlayerStatsWidget/cash/tooltip", "TooltipTrigger", "key", "TT.Hud.Cash" },
+            { "TooltipManager", "TooltipManager", "floating", "true" },
             { "InGameUiManager/endGameScreen", "EndGameWindow", "bookValuePmo", "{ \"power\": 0.5, \"multiplier\": 0.01 }" },
             { "InGameUiManager/endGameScreen", "EndGameWindow", "prestigePmo", "{ \"multiplier\": 10 }" },
             { "InGameUiManager/endGameScreen", "EndGameWindow", "totalBoPmo", "{ \"power\": 0.5, \"multiplier\": 0.01 }" },
@@ -132,9 +141,17 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff", "candidatesPanel" },
         };
 
+        // The tutorial's steps (TutorialBlock assets in TutorialSvc.activeBlocks): id, type, text key.
+        static readonly string[,] tutorialSteps =
+        {
+            { "tutorial-welcome", "Popup", "Tutorial.Welcome" },
+            { "tutorial-financials", "GUI", "Tutorial.Financials" },
+        };
+
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/financials/studio/monthly", "Button", "onClick", "InGameUiManager/financials/studio", "FinancialsStudioPanel", "SetMonthly" },
             { "InGameUiManager/bankruptcyWarning/financials", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenFinancialsBankruptcy" },
             { "InGameUiManager/financials/bankruptcyWarning/declareBankruptcy", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenLossScreen" },
         };
@@ -230,6 +247,10 @@ namespace ValdaNo.Host
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
                 SetValue(FindPath(sceneValues[i, 0]).GetComponent(AnyType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+            var tutorial = (ValdaNo.UI.Tutorials.TutorialBlock)ScriptableObject.CreateInstance(typeof(ValdaNo.UI.Tutorials.TutorialBlock));
+            tutorial.steps = Enumerable.Range(0, tutorialSteps.GetLength(0)).Select(i => new ValdaNo.UI.Tutorials.TutorialBlock.Step
+                { stepId = tutorialSteps[i, 0], type = Enum.Parse<ValdaNo.UI.Tutorials.BlockTypes>(tutorialSteps[i, 1]), contentKey = tutorialSteps[i, 2] }).ToList();
+            ValdaNo.UI.Tutorials.TutorialSvc.I.activeBlocks.Add(tutorial);
             for (int i = 0; i < listeners.GetLength(0); i++)
                 Listen(FindPath(listeners[i, 0]).GetComponent(AnyType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(AnyType(listeners[i, 4])), listeners[i, 5]);
             building = new GameObject[0];
