@@ -8,51 +8,48 @@ using ValdaNo.UI;
 
 namespace ValdaNo.Services
 {
-    // Shows notifications one at a time on the notification panel, in the order they came.
+    // Shows notifications one at a time on the HUD's notification panel, in the order they came. A clickable one stays
+    // until clicked; one without an action can't be clicked and goes after a few seconds.
     public class NotificationSvc : MonoBehaviour
     {
-        public static NotificationSvc I { get; private set; }
+        const float DURATION = 5f;
 
-        public NotificationPanel panel;
+        public static NotificationSvc I { get; private set; }
 
         readonly Queue<Notification> queue = new();
         Notification current;
+        float shownAt;
 
         void Awake() => I = this;
 
-        public void Show(string message) => Enqueue(new Notification { message = message });
+        public void Show(string message) => queue.Enqueue(new Notification { message = message });
 
         public void Show(string messageKey, ILocalizationScope messageScope, string iconKey, IIconsScope iconScope, Action onClick = null) =>
-            Enqueue(new Notification { message = LocSvc.I.Get(messageKey, messageScope), iconId = IconsSvc.I.BuildKey(iconKey, iconScope), onClick = onClick });
+            queue.Enqueue(new Notification { message = LocSvc.I.Get(messageKey, messageScope), iconId = IconsSvc.I.BuildKey(iconKey, iconScope), onClick = onClick });
 
         public void DismissCurrent()
         {
             current = null;
-            panel.guiPanel.Close();
-            ShowNext();
+            InGameUiManager.I.HideNotification();
         }
 
         public void Clear()
         {
             queue.Clear();
-            current = null;
-            panel.guiPanel.InstantClose();
+            DismissCurrent();
         }
 
-        void Enqueue(Notification notification)
+        void Update()
         {
-            queue.Enqueue(notification);
-            if (current == null)
-                ShowNext();
-        }
+            if (current != null && current.onClick == null && Time.time - shownAt >= DURATION)
+                DismissCurrent();
 
-        void ShowNext()
-        {
-            if (queue.Count == 0)
-                return;
-            current = queue.Dequeue();
-            panel.Set(current.message, current.iconId, current.onClick);
-            panel.guiPanel.Open();
+            if (current == null && queue.Count > 0 && InGameUiManager.I.IsNotificationHidden())
+            {
+                current = queue.Dequeue();
+                shownAt = Time.time;
+                InGameUiManager.I.ShowNotification(current.message, current.iconId, current.onClick);
+            }
         }
     }
 }

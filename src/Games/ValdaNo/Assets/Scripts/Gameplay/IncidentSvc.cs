@@ -74,7 +74,7 @@ namespace WelraNix.Incidents
 		
 		public void ProcessActiveIncidents()
 			{
-			foreach (string key in Game.studio.incidents.Keys)
+			foreach (string key in new List<string>(Game.studio.incidents.Keys))
 				{
 				engine.Process(Game.studio.incidents[key]);
 				}

@@ -13,9 +13,9 @@ namespace ValdaNo.Gameplay
             I = this;
         }
 
-        public bool Check(string id) => Game.studio.markers.ForceGet(id) > 0;
+        public bool Check(string id) => Game.studio.markers[id] > 0;
 
-        public void Modify(string id, int value) => Game.studio.markers[id] = Game.studio.markers.ForceGet(id) + value;
+        public void Modify(string id, int value) => Game.studio.markers[id] += value;
 
         public void ForceSet(string id, int value) => Game.studio.markers[id] = value;
     }
