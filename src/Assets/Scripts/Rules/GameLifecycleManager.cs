@@ -26,6 +26,8 @@ namespace ValdaNo.Rules
                 GameLifecycleRules.DecayStudioPrestige();
                 GameLifecycleRules.ProcessLossConditions();
                 GameLifecycleRules.ProcessVictoryConditions();
+                Services.AwardsSvc.I.CheckForNominations();
+                Services.AwardsSvc.I.CheckForCeremonies();
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)

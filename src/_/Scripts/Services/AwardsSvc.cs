@@ -161,7 +161,7 @@ namespace ValdaNo.Services
                 candidates[i] = (id, score);
             }
 
-            candidates.Sort((a, b) => a.score.CompareTo(b.score));
+            candidates.Sort((a, b) => b.score.CompareTo(a.score));
 
             track.winnerId = candidates[0].id;
 
