@@ -205,6 +205,8 @@ namespace ValdaNo.Rules
             FranchiseSvc.I.UpdateFranchisePopularity(movie);
             World.I.IncreaseTopicFatigue(movie.genre01);
             World.I.IncreaseTopicFatigue(movie.genre02);
+            TrendsSvc.I.DiscoverGenres();
+            TrendsSvc.I.DiscoverThemes();
         }
 
         public static void TheatricalRunCompleted(PlayerMovie movie)

@@ -34,7 +34,7 @@ namespace ValdaNo.Rules
 
         public int GetPeriod(Date at)
         {
-            int semesterMonth = (GameTimeSvc.I.current.Month - 1) / (int)DB.trends["advance-period"] * (int)DB.trends["advance-period"];
+            int semesterMonth = (GameTimeSvc.I.current.Month - 1) / (int)DB.trends["advance-period"] * (int)DB.trends["advance-period"] + 1;
             Date semester = new Date(GameTimeSvc.I.current.Year, semesterMonth, 1, 1 ,0);
             return (int)((at - semester).TotalMonths / (float)DB.trends["advance-period"]);
         }
