@@ -64,6 +64,16 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point0", "TrendPointWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point1", "TrendPointWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point2", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point0", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point1", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point2", "TrendPointWidget" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "critics", "MoviePropertyWidget" },
+            { "InGameUiManager/awardCeremonyWin/winner/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/awardCeremonyLoss/winner/movie", "title", "MoviePropertyWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -73,6 +83,23 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/analytics/themeTrendsPanel", "TrendsPanel", "topic", "THEMES" },
+            { "InGameUiManager/analytics/genreTrendsPanel/progress", "LocTextWidget", "key", "Trends.Progress" },
+            { "InGameUiManager/analytics/themeTrendsPanel/progress", "LocTextWidget", "key", "Trends.Progress" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point0" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point1" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point2" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point0" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point1" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point2" },
+            { "InGameUiManager/awardNominees/desc", "LocTextWidget", "key", "Awards.Nominees.Desc" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "MovieWidget", "properties", "InGameUiManager/awardNominees/nomineePrefab/movie/title" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "MovieWidget", "properties", "InGameUiManager/awardNominees/nomineePrefab/movie/critics" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie/critics", "MoviePropertyWidget", "descriptor", "CRITICS" },
+            { "InGameUiManager/awardCeremonyWin/desc", "LocTextWidget", "key", "Awards.Ceremony.Desc" },
+            { "InGameUiManager/awardCeremonyWin/winner/movie", "MovieWidget", "properties", "InGameUiManager/awardCeremonyWin/winner/movie/title" },
+            { "InGameUiManager/awardCeremonyLoss/desc", "LocTextWidget", "key", "Awards.Ceremony.Desc" },
+            { "InGameUiManager/awardCeremonyLoss/winner/movie", "MovieWidget", "properties", "InGameUiManager/awardCeremonyLoss/winner/movie/title" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -81,6 +108,10 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff", "staffPanel" },
             { "InGameUiManager/staff", "sourcingPanel" },
             { "InGameUiManager/staff", "candidatesPanel" },
+            { "InGameUiManager/analytics", "moviesPanel" },
+            { "InGameUiManager/analytics", "insightsPanel" },
+            { "InGameUiManager/analytics", "genreTrendsPanel" },
+            { "InGameUiManager/analytics", "themeTrendsPanel" },
         };
 
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
