@@ -84,6 +84,24 @@ namespace ValdaNo.Host
             { "TutorialCanvas", "gui", "TutorialCanvas" },
             { "InGameUiManager/financials/studio", "monthly", "Button+TutorialFocus" },
             { "InGameUiManager/hud/PlayerStatsWidget/cash", "tooltip", "TooltipTrigger" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point0", "TrendPointWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point1", "TrendPointWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point2", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point0", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point1", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point2", "TrendPointWidget" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "critics", "MoviePropertyWidget" },
+            { "InGameUiManager/awardCeremonyWin/winner/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/awardCeremonyLoss/winner/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
+            { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
+            { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
+            { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
+            { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -131,6 +149,40 @@ namespace ValdaNo.Host
             { "InGameUiManager/endGameScreen", "EndGameWindow", "awardsCountPmo", "{ \"multiplier\": 10 }" },
             { "InGameUiManager/endGameScreen", "EndGameWindow", "cultCountPmo", "{ \"multiplier\": 5 }" },
             { "InGameUiManager/endGameScreen", "EndGameWindow", "classicCountPmo", "{ \"multiplier\": 5 }" },
+            { "InGameUiManager/analytics/themeTrendsPanel", "TrendsPanel", "topic", "THEMES" },
+            { "InGameUiManager/analytics/genreTrendsPanel/progress", "LocTextWidget", "key", "Trends.Progress" },
+            { "InGameUiManager/analytics/themeTrendsPanel/progress", "LocTextWidget", "key", "Trends.Progress" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point0" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point1" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point2" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point0" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point1" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point2" },
+            { "InGameUiManager/awardNominees/desc", "LocTextWidget", "key", "Awards.Nominees.Desc" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "MovieWidget", "properties", "InGameUiManager/awardNominees/nomineePrefab/movie/title" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "MovieWidget", "properties", "InGameUiManager/awardNominees/nomineePrefab/movie/critics" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie/critics", "MoviePropertyWidget", "descriptor", "CRITICS" },
+            { "InGameUiManager/awardCeremonyWin/desc", "LocTextWidget", "key", "Awards.Ceremony.Desc" },
+            { "InGameUiManager/awardCeremonyWin/winner/movie", "MovieWidget", "properties", "InGameUiManager/awardCeremonyWin/winner/movie/title" },
+            { "InGameUiManager/awardCeremonyLoss/desc", "LocTextWidget", "key", "Awards.Ceremony.Desc" },
+            { "InGameUiManager/awardCeremonyLoss/winner/movie", "MovieWidget", "properties", "InGameUiManager/awardCeremonyLoss/winner/movie/title" },
+            { "InGameUiManager/research/techSelector/lighting", "TechWidget", "id", "lighting" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/lighting" },
+            { "InGameUiManager/research/techSelector/crane-shots", "TechWidget", "id", "crane-shots" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/crane-shots" },
+            { "InGameUiManager/research/techSelector/talkies", "TechWidget", "id", "talkies" },
+            { "InGameUiManager/research/techSelector", "TechSelector", "widgets", "InGameUiManager/research/techSelector/talkies" },
+            { "InGameUiManager/research/techDetails/timeLockFrame", "ResearchReqWidget", "type", "TIME" },
+            { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
+            { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
+            { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
+            { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -139,6 +191,10 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff", "staffPanel" },
             { "InGameUiManager/staff", "sourcingPanel" },
             { "InGameUiManager/staff", "candidatesPanel" },
+            { "InGameUiManager/analytics", "moviesPanel" },
+            { "InGameUiManager/analytics", "insightsPanel" },
+            { "InGameUiManager/analytics", "genreTrendsPanel" },
+            { "InGameUiManager/analytics", "themeTrendsPanel" },
         };
 
         // The tutorial's steps (TutorialBlock assets in TutorialSvc.activeBlocks): id, type, text key.
@@ -154,6 +210,23 @@ namespace ValdaNo.Host
             { "InGameUiManager/financials/studio/monthly", "Button", "onClick", "InGameUiManager/financials/studio", "FinancialsStudioPanel", "SetMonthly" },
             { "InGameUiManager/bankruptcyWarning/financials", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenFinancialsBankruptcy" },
             { "InGameUiManager/financials/bankruptcyWarning/declareBankruptcy", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenLossScreen" },
+            { "InGameUiManager/preProduction/mainPanel/title", "TMP_InputField", "onEndEdit", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalChangeTitle" },
+            { "InGameUiManager/preProduction/mainPanel/themeSelector", "ThemeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre01Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/genre02Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieRating", "MovieRatingSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/movieSizes", "MovieSizeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
+            { "InGameUiManager/preProduction/mainPanel/directorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTalentChange" },
+            { "InGameUiManager/preProduction/mainPanel/candidatesSelector", "EntryCandidatesSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/entryTypesSelector", "EntryTypeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalFranchiseChange" },
+            { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalTeamChange" },
+            { "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "onChange", "InGameUiManager/preProduction", "PreProdWindow", "SignalChange" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/cost", "ProductionCostWidget", "Refresh" },
+            { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/time", "ProductionTimeWidget", "Refresh" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "StartPreProd" },
+            { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction", "GuiWindow", "Destack" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -246,13 +319,13 @@ namespace ValdaNo.Host
                 group.tabs.Add(tab);
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
-                SetValue(FindPath(sceneValues[i, 0]).GetComponent(AnyType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+                SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
             var tutorial = (ValdaNo.UI.Tutorials.TutorialBlock)ScriptableObject.CreateInstance(typeof(ValdaNo.UI.Tutorials.TutorialBlock));
             tutorial.steps = Enumerable.Range(0, tutorialSteps.GetLength(0)).Select(i => new ValdaNo.UI.Tutorials.TutorialBlock.Step
                 { stepId = tutorialSteps[i, 0], type = Enum.Parse<ValdaNo.UI.Tutorials.BlockTypes>(tutorialSteps[i, 1]), contentKey = tutorialSteps[i, 2] }).ToList();
             ValdaNo.UI.Tutorials.TutorialSvc.I.activeBlocks.Add(tutorial);
             for (int i = 0; i < listeners.GetLength(0); i++)
-                Listen(FindPath(listeners[i, 0]).GetComponent(AnyType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(AnyType(listeners[i, 4])), listeners[i, 5]);
+                Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
             building = new GameObject[0];
         }
 
@@ -262,7 +335,7 @@ namespace ValdaNo.Host
             part.transform.SetParent(FindPath(parent).transform, false);
             Component added = null;
             foreach (var type in types.Split('+'))
-                added = part.AddComponent(AnyType(type));
+                added = part.AddComponent(GameType(type) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == type));
             return added;
         }
 
@@ -365,10 +438,7 @@ namespace ValdaNo.Host
             return new GameObject(typeName).AddComponent(type);
         }
 
-        static Type GameType(string name) => game.GetTypes().FirstOrDefault(t => t.Name == name);
-
-        // A game type, else a stand-in's (a Button, a VirtualList).
-        static Type AnyType(string name) => GameType(name) ?? typeof(UnityEngine.UI.Button).Assembly.GetTypes().First(t => t.Name == name);
+        static Type GameType(string name) => game.GetTypes().Concat(typeof(UnityEngine.UI.Button).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name);
 
         static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
 
@@ -454,7 +524,7 @@ namespace ValdaNo.Host
             else if (!control.interactable)
                 Console.WriteLine($"[HOST] {target.name} is disabled");
             else if (control is UnityEngine.UI.Toggle toggle)
-                toggle.isOn = true;
+                Guard(() => toggle.isOn = true);
             else
                 Guard(((UnityEngine.UI.Button)control).onClick.Invoke);
         }
