@@ -30,7 +30,23 @@ namespace ValdaNo.Tests
             Assert.Contains("\"-7.08K$\"   " + Cell + "1/debtRepayment/value/field>", output);
             Assert.Contains("\"-10.58K$\"   " + Cell + "1/profit/value/field>", output);
             Assert.Contains("\"240.83K$\"   <InGameUiManager/financials/bookValue/liabilities/value/field>", output);
-            Assert.Contains("\"1.99M$\"   <InGameUiManager/financials/bookValue/total/value/field>", output);
+            Assert.Contains("\"2.21M$\"   <InGameUiManager/financials/bookValue/assets/value/field>", output);
+            Assert.Contains("\"1.97M$\"   <InGameUiManager/financials/bookValue/total/value/field>", output);
+        }
+
+        [Fact]
+        public void AMoviesLedgerReadsTheSameAfterSaveAndContinue()
+        {
+            var columns = new[] { "click InGameUiManager/hud/financials", "wait 30", "call FinancialsStudioPanel SetMonthly", "show InGameUiManager/financials" };
+            using var host = new HostRun();
+            var saved = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProductionForm).Concat(PreProductionTests.preProductionNext).Concat(columns)
+                .Concat(new[] { "call InGameUiManager/financials Destack", "wait 30", "call InGameUiManager OpenHudMenu", "wait 30",
+                    "call InGameMenuWindow ShowSaveWindow", "wait 30", "call SaveSlotWindow Trigger MainMenuUiManager/saveWindow/slot1", "wait 30", "quit" }).ToArray());
+            var continued = host.Run(new[] { "wait 600", "call MainMenuWindow CmdContinue", "wait 600" }.Concat(columns).Append("quit").ToArray());
+
+            string Cells(string output) => string.Join("\n", output.Split('\n').Where(l => l.Contains("/virtualList/cell ") && !l.Contains("\"\"")));
+            Assert.Contains("\"-19.00K$\"   <InGameUiManager/financials/movies/virtualList/cell 0/profit/value/field>", saved);
+            Assert.Equal(Cells(saved), Cells(continued));
         }
     }
 }
