@@ -102,6 +102,18 @@ namespace ValdaNo.Host
             { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
             { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/hud", "tasks", "TaskListPanel" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "balance", "CurrencyWidget+MoviePropertyWidget" },
+            { "InGameUiManager/productionPlanning", "planning", "ProductionPlanningPanel" },
+            { "InGameUiManager/productionPlanning/planning", "writing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/productionPlanning/planning", "costume", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/productionPlanning/planning", "setDesign", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning", "planning", "ProductionPlanningPanel" },
+            { "InGameUiManager/postProductionPlanning/planning", "specialEffect", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning/planning", "sound", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/postProductionPlanning/planning", "editing", "Slider+RangeSpreadWidget+ProgressBarWidget" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "slot1", "TaskSlotWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it.
@@ -183,6 +195,35 @@ namespace ValdaNo.Host
             { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
             { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
             { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "MovieWidget", "properties", "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance" },
+            { "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance", "MoviePropertyWidget", "descriptor", "BALANCE" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/writing" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/costume" },
+            { "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/productionPlanning/planning/setDesign" },
+            { "InGameUiManager/productionPlanning/planning/writing", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/costume", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/setDesign", "Slider", "max", "60" },
+            { "InGameUiManager/productionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "production" },
+            { "InGameUiManager/productionPlanning/planning/featureSets", "FeatureSetSelector", "category", "production" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/productionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
+            { "InGameUiManager/productionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "steps", "PostProduction" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/specialEffect" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/sound" },
+            { "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "items", "InGameUiManager/postProductionPlanning/planning/editing" },
+            { "InGameUiManager/postProductionPlanning/planning/specialEffect", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/sound", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/editing", "Slider", "max", "60" },
+            { "InGameUiManager/postProductionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "post-production" },
+            { "InGameUiManager/postProductionPlanning/planning/featureSets", "FeatureSetSelector", "category", "post-production" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "maxSelection", "5" },
+            { "InGameUiManager/postProductionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
+            { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot0" },
+            { "InGameUiManager/distributionChoice/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/distributionChoice/taskConfig/slots/slot1" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -227,6 +268,11 @@ namespace ValdaNo.Host
             { "InGameUiManager/preProduction", "PreProdWindow", "onRefresh", "InGameUiManager/preProduction/time", "ProductionTimeWidget", "Refresh" },
             { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "StartPreProd" },
             { "InGameUiManager/preProduction/mainPanel/nextButton", "Button", "onClick", "InGameUiManager/preProduction", "GuiWindow", "Destack" },
+            { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning/planning", "ProductionPlanningPanel", "Submit" },
+            { "InGameUiManager/productionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/productionPlanning", "GuiWindow", "Destack" },
+            { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning/planning", "ProductionPlanningPanel", "Submit" },
+            { "InGameUiManager/postProductionPlanning/planning/nextButton", "Button", "onClick", "InGameUiManager/postProductionPlanning", "GuiWindow", "Destack" },
+            { "InGameUiManager/distributionChoice/submitButton", "Button", "onClick", "InGameUiManager/distributionChoice", "DistributionChoiceWindow", "Submit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -607,6 +653,17 @@ namespace ValdaNo.Host
                 return Enum.Parse(type, text, true);
             if (type.GetMethod("op_Implicit", new[] { typeof(JsonNode) }) is MethodInfo fromJson && type.Assembly == game)
                 return fromJson.Invoke(null, new object[] { JsonParser.Parse(text, null) });
+            // A game type made from a number (OptInt) takes the number; a game struct given as an object path (a list item of
+            // a panel) takes that object's components in its component fields.
+            if (type.Assembly == game && type.GetMethod("op_Implicit", new[] { typeof(int) }) is MethodInfo fromNumber && int.TryParse(text, out var number))
+                return fromNumber.Invoke(null, new object[] { number });
+            if (type.Assembly == game && type.IsValueType && FindPath(text) is GameObject holder)
+            {
+                var value = Activator.CreateInstance(type);
+                foreach (var field in type.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+                    field.SetValue(value, holder.GetComponent(field.FieldType));
+                return value;
+            }
             var parse = type.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
             return parse != null && type.Assembly == game ? parse.Invoke(null, new object[] { text })
                 : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);

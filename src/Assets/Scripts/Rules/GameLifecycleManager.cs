@@ -28,6 +28,7 @@ namespace ValdaNo.Rules
                 GameLifecycleRules.ProcessVictoryConditions();
                 Services.AwardsSvc.I.CheckForNominations();
                 Services.AwardsSvc.I.CheckForCeremonies();
+                ProductionRules.ProcessMovieReleases();
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)
