@@ -63,5 +63,20 @@ namespace ValdaNo.Tests
             Assert.Contains(Popup, at[0]);
             Assert.DoesNotContain("modalWindow", at[1]);
         }
+
+        [Fact]
+        public void TrailMapHighlightsTheFirstFormStepNotYetDone()
+        {
+            const string form = "InGameUiManager/preProduction/mainPanel", trail = form + "/trail";
+            using var host = new HostRun();
+            var output = host.Run(NewGameTests.newGame.Concat(new[]
+            {
+                "click InGameUiManager/hud/preProduction", "wait 30", $"call {trail}/title/mark/tweener enabled",
+                $"call {form}/title set_text The Dusty Road", "wait 5", $"call {trail}/title/mark/tweener enabled", $"call {trail}/theme/mark/tweener enabled",
+                $"click {form}/themeSelector/content/prefab(Clone)/toggle", "wait 5", $"call {trail}/theme/mark/tweener enabled", "quit",
+            }).ToArray());
+
+            Assert.Equal(new[] { "True", "False", "True", "False" }, Regex.Matches(output, @"\[HOST\] enabled = (\w+)").Select(m => m.Groups[1].Value).ToArray());
+        }
     }
 }
