@@ -19,12 +19,13 @@ namespace ValdaNo.Tests
             {
                 "call GameStateManager state", "call GameTimeSvc current", "wait 720", "call GameTimeSvc current", "show InGameUiManager/endGameScreen",
                 "call EndGameWindow NextCmd", "wait 60", "show InGameUiManager/studioReel", "call GameTimeSvc TogglePlayerPause false", "wait 120",
+                "call InGameUiManager/hudMenu Stack", "wait 30", "call InGameUiManager/hudMenu Destack", "wait 120", "call GameStateManager state",
                 "show InGameUiManager/endGameScreen", "call EndGameWindow EndSessionCmd", "wait 600", "call GameStateManager state", "quit",
             }).ToArray());
 
             Assert.DoesNotContain("Setup demo mode", output);
             Assert.Contains("[STATE] Starting new game: year 1920", output);
-            Assert.Contains("[HOST] state = Sandbox", output);
+            Assert.Equal(2, Regex.Matches(output, @"\[HOST\] state = Sandbox").Count);
             var dates = Dates(output);
             Assert.Equal(dates[0], dates[1]);
             Assert.Single(Regex.Matches(output, "== GuiWindow endGameScreen"));

@@ -28,6 +28,7 @@ public class GameStateManager : MonoBehaviour {
     public GameState state { get; private set; }
     public enum GameState { Loading, MainMenu, Intro, InGame, InGameMenu, Sandbox }
     public InGameSubStates subState { get; set; }
+    bool sandbox;
     public enum InGameSubStates { None, Bankruptcy }
 
     void Awake() {
@@ -164,12 +165,13 @@ public class GameStateManager : MonoBehaviour {
     }
 
     public void StartSandbox() {
+        sandbox = true;
         state = GameState.Sandbox;
     }
 
     public void ResumeSession() {
         if (state == GameState.InGameMenu) {
-            state = GameState.InGame;
+            state = sandbox ? GameState.Sandbox : GameState.InGame;
         }
     }
 
@@ -183,6 +185,7 @@ public class GameStateManager : MonoBehaviour {
         MusicPlayer.I.PlayLoader();
         state = GameState.Loading;
         subState = InGameSubStates.None;
+        sandbox = false;
 
         Game.isNewGame = saveSlot == -1;
         
