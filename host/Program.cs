@@ -27,7 +27,7 @@ namespace ValdaNo.Host
 
         // Scene objects that no static I reaches.
         static readonly string[] mainLoopOthers = { "GameLifecycleManager", "TimelapseSvc", "TrendsManager", "GameServicesManager", "GameStateCommands", "TooltipManager", "TooltipCanvas",
-            "TestReviews", "TestPersistence", "TestUi", "TestGraphicSettings", "PhotoBooth" };
+            "TestReviews", "TestPersistence", "TestUi", "TestGraphicSettings", "PhotoBooth", "TutorialCanvas" };
 
         // The office scenes: a level with a desk a seat; and the avatar models that AvatarSvc spawns in them.
         static readonly string[] officeScenes = { "Office - Garage", "Office - Loft", "Office - Lot" };
@@ -73,6 +73,54 @@ namespace ValdaNo.Host
         static readonly string[,] parts =
         {
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
+            { "InGameUiManager/financials", "studio", "FinancialsStudioPanel" },
+            { "InGameUiManager/financials/studio/virtualList", "cell", "AuditWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "rent", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "salaries", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "debtProceeds", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "debtRepayment", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "profit", "AuditPropertyWidget" },
+            { "InGameUiManager/financials", "movies", "FinancialsMoviesPanel" },
+            { "InGameUiManager/financials/movies/virtualList", "cell", "AuditWidget" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "revenue", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "profit", "AuditPropertyWidget" },
+            { "InGameUiManager/financials", "bookValue", "BookValuePanel" },
+            { "InGameUiManager/financials/bookValue", "assets", "BookValueItemWidget" },
+            { "InGameUiManager/financials/bookValue", "liabilities", "BookValueItemWidget" },
+            { "InGameUiManager/financials/bookValue", "total", "BookValueItemWidget" },
+            { "InGameUiManager/bankruptcyWarning", "financials", "Button" },
+            { "InGameUiManager/financials/bankruptcyWarning", "declareBankruptcy", "Button" },
+            { "TutorialCanvas", "gui", "TutorialCanvas" },
+            { "InGameUiManager/financials/studio", "monthly", "Button+TutorialFocus" },
+            { "InGameUiManager/hud/PlayerStatsWidget/cash", "tooltip", "TooltipTrigger" },
+            { "InGameUiManager/preProduction/mainPanel", "trail", "TrailMap" },
+            { "InGameUiManager/preProduction/mainPanel/trail", "title", "TrailStep" },
+            { "InGameUiManager/preProduction/mainPanel/trail/title", "check", "TrailCheckInputField" },
+            { "InGameUiManager/preProduction/mainPanel/trail/title", "mark", "TrailMarkUiEffectTweener" },
+            { "InGameUiManager/preProduction/mainPanel/trail", "theme", "TrailStep" },
+            { "InGameUiManager/preProduction/mainPanel/trail/theme", "check", "TrailCheckSelector" },
+            { "InGameUiManager/preProduction/mainPanel/trail/theme", "mark", "TrailMarkUiEffectTweener" },
+            { "InGameUiManager/movieLibrary", "franchises", "FranchiseCatalogPanel" },
+            { "InGameUiManager/franchiseFile", "summary", "FranchiseSummaryPanel" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "boxOffice", "MoviePropertyWidget" },
+            { "InGameUiManager/movieFile", "summary", "MovieSummaryPanel" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "genre", "MoviePropertyWidget" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "rating", "MoviePropertyWidget" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "boxOffice", "MoviePropertyWidget" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "releaseDate", "MoviePropertyWidget" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "franchise", "MoviePropertyWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point0", "TrendPointWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point1", "TrendPointWidget" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "point2", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point0", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point1", "TrendPointWidget" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "point2", "TrendPointWidget" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "critics", "MoviePropertyWidget" },
+            { "InGameUiManager/awardCeremonyWin/winner/movie", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/awardCeremonyLoss/winner/movie", "title", "MoviePropertyWidget" },
             { "InGameUiManager/staff/sourcingPanel", "sourcing", "StaffSourcingPanel" },
             { "InGameUiManager/staff/candidatesPanel", "candidates", "StaffRecruitmentPanel" },
             { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
@@ -101,9 +149,6 @@ namespace ValdaNo.Host
             { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "title", "MoviePropertyWidget" },
             { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "edition", "MoviePropertyWidget" },
             { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "balance", "MoviePropertyWidget" },
-            { "InGameUiManager/movieLibrary", "franchises", "FranchiseCatalogPanel" },
-            { "InGameUiManager/franchiseFile", "summary", "FranchiseSummaryPanel" },
-            { "InGameUiManager/franchiseFile/summary/movies/prefab", "title", "MoviePropertyWidget" },
             { "InGameUiManager/preProduction", "cost", "ProductionCostWidget" },
             { "InGameUiManager/preProduction", "time", "ProductionTimeWidget" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "slot0", "TaskSlotWidget" },
@@ -156,6 +201,86 @@ namespace ValdaNo.Host
         static readonly string[,] sceneValues =
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
+            { "InGameUiManager/financials/studio/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/studio/virtualList/cell" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/rent" },
+            { "InGameUiManager/financials/studio/virtualList/cell/rent", "AuditPropertyWidget", "line", "Rent" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/salaries" },
+            { "InGameUiManager/financials/studio/virtualList/cell/salaries", "AuditPropertyWidget", "line", "Salaries" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtProceeds" },
+            { "InGameUiManager/financials/studio/virtualList/cell/debtProceeds", "AuditPropertyWidget", "line", "DebtProceeds" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtRepayment" },
+            { "InGameUiManager/financials/studio/virtualList/cell/debtRepayment", "AuditPropertyWidget", "line", "DebtRepayment" },
+            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/profit" },
+            { "InGameUiManager/financials/studio/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
+            { "InGameUiManager/financials/movies/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/movies/virtualList/cell" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/revenue" },
+            { "InGameUiManager/financials/movies/virtualList/cell/revenue", "AuditPropertyWidget", "line", "TotalMovieRevenue" },
+            { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/profit" },
+            { "InGameUiManager/financials/movies/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
+            { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/assets" },
+            { "InGameUiManager/financials/bookValue/assets", "BookValueItemWidget", "key", "assets" },
+            { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/liabilities" },
+            { "InGameUiManager/financials/bookValue/liabilities", "BookValueItemWidget", "key", "liabilities" },
+            { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/total" },
+            { "InGameUiManager/financials/bookValue/total", "BookValueItemWidget", "key", "total" },
+            { "TutorialCanvas", "TutorialCanvas", "type", "Popup" },
+            { "TutorialCanvas/gui", "TutorialCanvas", "type", "GUI" },
+            { "InGameUiManager/financials/studio/monthly", "TutorialFocus", "stepId", "tutorial-financials" },
+            { "InGameUiManager/financials/studio/monthly", "TutorialFocus", "watchedButton", "InGameUiManager/financials/studio/monthly" },
+            { "InGameUiManager/hud/PlayerStatsWidget/cash/tooltip", "TooltipTrigger", "key", "TT.Hud.Cash" },
+            { "TooltipManager", "TooltipManager", "floating", "true" },
+            { "InGameUiManager/preProduction/mainPanel/trail", "TrailMap", "refreshOnUpdate", "true" },
+            { "InGameUiManager/preProduction/mainPanel/trail", "TrailMap", "steps", "InGameUiManager/preProduction/mainPanel/trail/title" },
+            { "InGameUiManager/preProduction/mainPanel/trail", "TrailMap", "steps", "InGameUiManager/preProduction/mainPanel/trail/theme" },
+            { "InGameUiManager/preProduction/mainPanel/trail/title", "TrailStep", "requirements", "InGameUiManager/preProduction/mainPanel/trail/title/check" },
+            { "InGameUiManager/preProduction/mainPanel/trail/title", "TrailStep", "visuals", "InGameUiManager/preProduction/mainPanel/trail/title/mark" },
+            { "InGameUiManager/preProduction/mainPanel/trail/title/check", "TrailCheckInputField", "inputField", "InGameUiManager/preProduction/mainPanel/title" },
+            { "InGameUiManager/preProduction/mainPanel/trail/theme", "TrailStep", "requirements", "InGameUiManager/preProduction/mainPanel/trail/theme/check" },
+            { "InGameUiManager/preProduction/mainPanel/trail/theme", "TrailStep", "visuals", "InGameUiManager/preProduction/mainPanel/trail/theme/mark" },
+            { "InGameUiManager/preProduction/mainPanel/trail/theme/check", "TrailCheckSelector", "selector", "InGameUiManager/preProduction/mainPanel/themeSelector" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab/title", "MoviePropertyWidget", "descriptor", "TITLE" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/boxOffice" },
+            { "InGameUiManager/franchiseFile/summary/movies/prefab/boxOffice", "MoviePropertyWidget", "descriptor", "BOXOFFICE_TOT" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "MovieWidget", "properties", "InGameUiManager/movieFile/summary/movieWidget/title" },
+            { "InGameUiManager/movieFile/summary/movieWidget/title", "MoviePropertyWidget", "descriptor", "TITLE" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "MovieWidget", "properties", "InGameUiManager/movieFile/summary/movieWidget/genre" },
+            { "InGameUiManager/movieFile/summary/movieWidget/genre", "MoviePropertyWidget", "descriptor", "GENRE" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "MovieWidget", "properties", "InGameUiManager/movieFile/summary/movieWidget/rating" },
+            { "InGameUiManager/movieFile/summary/movieWidget/rating", "MoviePropertyWidget", "descriptor", "RATING" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "MovieWidget", "properties", "InGameUiManager/movieFile/summary/movieWidget/boxOffice" },
+            { "InGameUiManager/movieFile/summary/movieWidget/boxOffice", "MoviePropertyWidget", "descriptor", "BOXOFFICE_TOT" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "MovieWidget", "properties", "InGameUiManager/movieFile/summary/movieWidget/releaseDate" },
+            { "InGameUiManager/movieFile/summary/movieWidget/releaseDate", "MoviePropertyWidget", "descriptor", "RELEASE_DATE" },
+            { "InGameUiManager/movieFile/summary/movieWidget", "MovieWidget", "properties", "InGameUiManager/movieFile/summary/movieWidget/franchise" },
+            { "InGameUiManager/movieFile/summary/movieWidget/franchise", "MoviePropertyWidget", "descriptor", "FRANCHISE_TITLE" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "bookValuePmo", "{ \"power\": 0.5, \"multiplier\": 0.01 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "prestigePmo", "{ \"multiplier\": 10 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "totalBoPmo", "{ \"power\": 0.5, \"multiplier\": 0.01 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "smallMovieCountPmo", "{ \"multiplier\": 1 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "mediumMovieCountPmo", "{ \"multiplier\": 2 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "largeMovieCountPmo", "{ \"multiplier\": 4 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "blockbusterMovieCountPmo", "{ \"multiplier\": 8 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "awardsCountPmo", "{ \"multiplier\": 10 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "cultCountPmo", "{ \"multiplier\": 5 }" },
+            { "InGameUiManager/endGameScreen", "EndGameWindow", "classicCountPmo", "{ \"multiplier\": 5 }" },
+            { "InGameUiManager/analytics/themeTrendsPanel", "TrendsPanel", "topic", "THEMES" },
+            { "InGameUiManager/analytics/genreTrendsPanel/progress", "LocTextWidget", "key", "Trends.Progress" },
+            { "InGameUiManager/analytics/themeTrendsPanel/progress", "LocTextWidget", "key", "Trends.Progress" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point0" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point1" },
+            { "InGameUiManager/analytics/genreTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/genreTrendsPanel/trendPrefab/point2" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point0" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point1" },
+            { "InGameUiManager/analytics/themeTrendsPanel/trendPrefab", "TrendWidget", "points", "InGameUiManager/analytics/themeTrendsPanel/trendPrefab/point2" },
+            { "InGameUiManager/awardNominees/desc", "LocTextWidget", "key", "Awards.Nominees.Desc" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "MovieWidget", "properties", "InGameUiManager/awardNominees/nomineePrefab/movie/title" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie", "MovieWidget", "properties", "InGameUiManager/awardNominees/nomineePrefab/movie/critics" },
+            { "InGameUiManager/awardNominees/nomineePrefab/movie/critics", "MoviePropertyWidget", "descriptor", "CRITICS" },
+            { "InGameUiManager/awardCeremonyWin/desc", "LocTextWidget", "key", "Awards.Ceremony.Desc" },
+            { "InGameUiManager/awardCeremonyWin/winner/movie", "MovieWidget", "properties", "InGameUiManager/awardCeremonyWin/winner/movie/title" },
+            { "InGameUiManager/awardCeremonyLoss/desc", "LocTextWidget", "key", "Awards.Ceremony.Desc" },
+            { "InGameUiManager/awardCeremonyLoss/winner/movie", "MovieWidget", "properties", "InGameUiManager/awardCeremonyLoss/winner/movie/title" },
             { "InGameUiManager/staff/sourcingPanel/sourcing/selector/prefab/count", "LocTextWidget", "key", "Staffing.CandidateCount" },
             { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/xpPerMonth", "LocTextWidget", "key", "Staffing.XpPerMonth" },
             { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/rpPerMonth", "LocTextWidget", "key", "Staffing.RpPerMonth" },
@@ -210,7 +335,6 @@ namespace ValdaNo.Host
             { "InGameUiManager/movieLibrary/franchises/selector/prefab/fatigue", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/summaryBar/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/franchiseFile/summary/summaryBar/fatigue", "NumberWidget", "format", "P0" },
-            { "InGameUiManager/franchiseFile/summary/movies/prefab", "MovieWidget", "properties", "InGameUiManager/franchiseFile/summary/movies/prefab/title" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig", "TaskConfigPanel", "templateId", "task-pre-prod" },
             { "InGameUiManager/preProduction/time/value", "LocTextWidget", "key", "PreProd.Months" },
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
@@ -278,6 +402,17 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff", "staffPanel" },
             { "InGameUiManager/staff", "sourcingPanel" },
             { "InGameUiManager/staff", "candidatesPanel" },
+            { "InGameUiManager/analytics", "moviesPanel" },
+            { "InGameUiManager/analytics", "insightsPanel" },
+            { "InGameUiManager/analytics", "genreTrendsPanel" },
+            { "InGameUiManager/analytics", "themeTrendsPanel" },
+        };
+
+        // The tutorial's steps (TutorialBlock assets in TutorialSvc.activeBlocks): id, type, text key.
+        static readonly string[,] tutorialSteps =
+        {
+            { "tutorial-welcome", "Popup", "Tutorial.Welcome" },
+            { "tutorial-financials", "GUI", "Tutorial.Financials" },
         };
 
         // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on.
@@ -290,7 +425,11 @@ namespace ValdaNo.Host
         // Listeners that the inspector wires: the event of a component at a path calls a public method of another.
         static readonly string[,] listeners =
         {
+            { "InGameUiManager/financials/studio/monthly", "Button", "onClick", "InGameUiManager/financials/studio", "FinancialsStudioPanel", "SetMonthly" },
             { "InGameUiManager/movieLibrary/franchises/selector", "FranchiseSelector", "onSelected", "InGameUiManager/movieLibrary/franchises", "FranchiseCatalogPanel", "SignalChange" },
+            { "InGameUiManager/franchiseFile/summary/movies", "MovieSelector", "onSelected", "InGameUiManager/franchiseFile/summary", "FranchiseSummaryPanel", "OnMovieSelected" },
+            { "InGameUiManager/bankruptcyWarning/financials", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenFinancialsBankruptcy" },
+            { "InGameUiManager/financials/bankruptcyWarning/declareBankruptcy", "Button", "onClick", "InGameUiManager", "InGameUiManager", "OpenLossScreen" },
             { "InGameUiManager/preProduction/mainPanel/title", "TMP_InputField", "onEndEdit", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalChangeTitle" },
             { "InGameUiManager/preProduction/mainPanel/themeSelector", "ThemeSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
             { "InGameUiManager/preProduction/mainPanel/genre01Selector", "GenreSelector", "onSelected", "InGameUiManager/preProduction/mainPanel", "PreProdMainPanel", "SignalStructureChange" },
@@ -356,6 +495,9 @@ namespace ValdaNo.Host
                     Set(component, "scenes", scenes.ToList());
                 if (component != null && name == "DataSvc")
                     Set(component, "source", DataLibrary());
+                // A demo build's scene has DemoSvc enabled: VALDANO_DEMO=1.
+                if (component != null && name == "DemoSvc")
+                    ((Behaviour)component).enabled = Environment.GetEnvironmentVariable("VALDANO_DEMO") == "1";
             }
             foreach (var name in mainLoopOthers)
                 created[name] = Create(name);
@@ -421,6 +563,10 @@ namespace ValdaNo.Host
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
                 SetValue(FindPath(sceneValues[i, 0]).GetComponent(GameType(sceneValues[i, 1])), sceneValues[i, 2], sceneValues[i, 3]);
+            var tutorial = (ValdaNo.UI.Tutorials.TutorialBlock)ScriptableObject.CreateInstance(typeof(ValdaNo.UI.Tutorials.TutorialBlock));
+            tutorial.steps = Enumerable.Range(0, tutorialSteps.GetLength(0)).Select(i => new ValdaNo.UI.Tutorials.TutorialBlock.Step
+                { stepId = tutorialSteps[i, 0], type = Enum.Parse<ValdaNo.UI.Tutorials.BlockTypes>(tutorialSteps[i, 1]), contentKey = tutorialSteps[i, 2] }).ToList();
+            ValdaNo.UI.Tutorials.TutorialSvc.I.activeBlocks.Add(tutorial);
             for (int i = 0; i < listeners.GetLength(0); i++)
                 Listen(FindPath(listeners[i, 0]).GetComponent(GameType(listeners[i, 1])), listeners[i, 2], FindPath(listeners[i, 3]).GetComponent(GameType(listeners[i, 4])), listeners[i, 5]);
             foreach (var window in fadeWindows)
@@ -733,13 +879,18 @@ namespace ValdaNo.Host
                 return Activator.CreateInstance(type);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
-            // A game struct given as an object path (a list item of a panel) takes that object's components in its component fields.
+            if (type.GetMethod("op_Implicit", new[] { typeof(JsonNode) }) is MethodInfo fromJson && type.Assembly == game)
+                return fromJson.Invoke(null, new object[] { JsonParser.Parse(text, null) });
+            // A game type made from a number (OptInt) takes the number; a game struct given as an object path (a list item of
+            // a panel) takes that object's components in its component fields.
+            if (type.Assembly == game && type.GetMethod("op_Implicit", new[] { typeof(int) }) is MethodInfo fromNumber && int.TryParse(text, out var number))
+                return fromNumber.Invoke(null, new object[] { number });
             if (type.Assembly == game && type.IsValueType && FindPath(text) is GameObject holder)
             {
-                var item = Activator.CreateInstance(type);
+                var value = Activator.CreateInstance(type);
                 foreach (var field in type.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
-                    field.SetValue(item, holder.GetComponent(field.FieldType));
-                return item;
+                    field.SetValue(value, holder.GetComponent(field.FieldType));
+                return value;
             }
             // An asset is the one a component's field holds: <component type>.<field>.
             if (typeof(ScriptableObject).IsAssignableFrom(type) && text.Split('.') is var asset && asset.Length == 2)

@@ -27,6 +27,8 @@ namespace ValdaNo.Rules
                 GameLifecycleRules.DecayStudioPrestige();
                 GameLifecycleRules.ProcessLossConditions();
                 GameLifecycleRules.ProcessVictoryConditions();
+                Services.AwardsSvc.I.CheckForNominations();
+                Services.AwardsSvc.I.CheckForCeremonies();
                 ProductionRules.ProcessMovieReleases();
             }
 

@@ -28,6 +28,7 @@ public class GameStateManager : MonoBehaviour {
     public GameState state { get; private set; }
     public enum GameState { Loading, MainMenu, Intro, InGame, InGameMenu, Sandbox }
     public InGameSubStates subState { get; set; }
+    bool sandbox;
     public enum InGameSubStates { None, Bankruptcy }
 
     void Awake() {
@@ -66,6 +67,7 @@ public class GameStateManager : MonoBehaviour {
             
             // Complete
             new AsyncGenericLoading(() => GameStateBus.I.Publish(Messages.GAME_INIT_DONE), "Publish GAME_INIT_DONE"),
+            new AsyncGenericLoading(() => GameStateBus.I.Publish(Messages.DEMO), "Publish DEMO"),
         };
 
         // Execute
@@ -162,9 +164,14 @@ public class GameStateManager : MonoBehaviour {
         state = GameState.InGameMenu;
     }
 
+    public void StartSandbox() {
+        sandbox = true;
+        state = GameState.Sandbox;
+    }
+
     public void ResumeSession() {
         if (state == GameState.InGameMenu) {
-            state = GameState.InGame;
+            state = sandbox ? GameState.Sandbox : GameState.InGame;
         }
     }
 
@@ -178,6 +185,7 @@ public class GameStateManager : MonoBehaviour {
         MusicPlayer.I.PlayLoader();
         state = GameState.Loading;
         subState = InGameSubStates.None;
+        sandbox = false;
 
         Game.isNewGame = saveSlot == -1;
         
