@@ -7,6 +7,7 @@ namespace ValdaNo.Tests
 {
     public class IncidentTests
     {
+        const string report = "InGameUiManager/incidentReport";
         const string decision = "InGameUiManager/incidentDecision";
         const string stats = "InGameUiManager/hud/PlayerStatsWidget";
 
@@ -17,27 +18,28 @@ namespace ValdaNo.Tests
         public void StudioIncidentAsksForAChoiceAndAppliesItHistoryReportComesOnce()
         {
             using var host = new HostRun();
-            var output = host.Run(QuestTests.toFirstIncidents.Concat(new[]
+            // The history report of 1921/3; once it is closed, the first studio incident (1921/5 to 1921/6), time paused.
+            var output = host.Run(NewGameTests.newGame.Concat(new[]
             {
-                "show InGameUiManager/incidentReport", "call GameTimeSvc TogglePlayerPause true", "wait 5", "show " + decision, "show " + stats,
+                "call GameTimeSvc SetPlayerSpeed FASTER", "wait 5950", "show " + report, "call " + report + " OnConfirmCmd", "wait 1320",
+                "call GameTimeSvc TogglePlayerPause true", "wait 5", "show " + decision, "show " + stats,
                 "click " + decision + "/choices/choicePrefab(Clone)/toggle", "wait 5", "show " + decision + "/nextButton",
-                "call InGameUiManager/incidentReport OnConfirmCmd", "call " + decision + " OnConfirmCmd", "call InGameUiManager/incidentReport OnConfirmCmd",
-                "wait 5", "show " + stats,
-                "call GameTimeSvc TogglePlayerPause false", "wait 100", "show InGameUiManager/incidentReport", "quit",
+                "call " + decision + " OnConfirmCmd", "wait 5", "show " + stats, "show " + report, "quit",
             }).ToArray());
 
-            Assert.Contains("\"Hollywood's royal wedding\"   <InGameUiManager/incidentReport/title/field>", output);
+            Assert.Contains("\"A star is born\"   <" + report + "/title/field>", output);
             var choosing = output.Substring(output.IndexOf("== GuiWindow incidentDecision"));
             Assert.Contains("(nextButton) (disabled)   <" + decision + "/nextButton>", choosing);
             var backer = choosing.Contains("\"A backer calls on Acme Pictures\"");
             Assert.True(backer || choosing.Contains("\"Crew walkout at Acme Pictures\""));
             Assert.Contains(backer ? "\"Take the money\"" : "\"Give them their raise\"", choosing);
 
+            // The choice's cash applies; the report's research points stay and the report does not come back.
             var chosen = choosing.Substring(choosing.IndexOf("(nextButton)   <" + decision + "/nextButton>"));
             var cash = Cash(choosing);
             Assert.Equal(backer ? 0.04f : -0.03f, cash[1] - cash[0], 2);
             Assert.Contains("\"5\"   <" + stats + "/researchPoints/field>", chosen);
-            Assert.DoesNotContain("Hollywood's royal wedding", chosen);
+            Assert.DoesNotContain("A star is born", chosen);
         }
     }
 }
