@@ -24,7 +24,8 @@ namespace ValdaNo.Tests
                 "call GameTimeSvc SetPlayerSpeed FASTER", "wait 5950", "show " + report, "call " + report + " OnConfirmCmd", "wait 1320",
                 "call GameTimeSvc TogglePlayerPause true", "wait 5", "show " + decision, "show " + stats,
                 "click " + decision + "/choices/choicePrefab(Clone)/toggle", "wait 5", "show " + decision + "/nextButton",
-                "call " + decision + " OnConfirmCmd", "wait 5", "show " + stats, "show " + report, "quit",
+                "call " + decision + " OnConfirmCmd", "wait 5", "show " + stats, "show " + report, "call GameTimeSvc TogglePlayerPause false",
+                "wait 16", "show InGameUiManager/hud", "quit",
             }).ToArray());
 
             Assert.Contains("\"A star is born\"   <" + report + "/title/field>", output);
@@ -40,6 +41,13 @@ namespace ValdaNo.Tests
             Assert.Equal(backer ? 0.04f : -0.03f, cash[1] - cash[0], 2);
             Assert.Contains("\"5\"   <" + stats + "/researchPoints/field>", chosen);
             Assert.DoesNotContain("A star is born", chosen);
+
+            // The studio incident settled, the crisis quest pays 20K$ (less a month's upkeep if one began) and 15 research
+            // points and gives way to its follow-up.
+            var paid = chosen.Substring(chosen.IndexOf("== GuiPanel hud"));
+            Assert.InRange(Cash(paid)[0] - cash[1], 0.005f, 0.025f);
+            Assert.Contains("\"20\"   <" + stats + "/researchPoints/field>", paid);
+            Assert.Contains("\"Old hand at trouble\"", paid);
         }
     }
 }

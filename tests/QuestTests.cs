@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ValdaNo.Tests
@@ -14,7 +13,7 @@ namespace ValdaNo.Tests
             using var host = new HostRun();
             var failed = host.Run(NewGameTests.newGame.Concat(new[]
             {
-                "show " + hudQuests, "call " + hudQuests + "/list/questPrefab(Clone) GetContent",
+                "show " + hudQuests, "call " + hudQuests + "/list/questPrefab(Clone)[1] GetContent",
                 "call GameTimeSvc SetPlayerSpeed FASTER", "wait 950", "show InGameUiManager/hud", "quit",
             }).ToArray());
             var met = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProductionForm).Concat(PreProductionTests.preProductionNext)
@@ -27,7 +26,7 @@ namespace ValdaNo.Tests
             Assert.Contains("\"2\"   <" + hudQuests + "/list/questPrefab(Clone)/timeout/field>", start);
             Assert.Contains("\"Weather your first crisis\"", start);
             Assert.Contains("\"24\"   <" + hudQuests + "/list/questPrefab(Clone)[1]/timeout/field>", start);
-            Assert.Contains("GetContent = Time left: 2 months 0 days\n\nOn success:\n• Cash 25.00K$\n• Research points 10\nOn failure:\n• Cash -20.00K$", failed);
+            Assert.Contains("GetContent = Time left: 24 months 0 days\n\nOn success:\n• Cash 20.00K$\n• Research points 15\nOn failure:\n• Cash -10.00K$", failed);
 
             // Two months on, the greenlight quest failed and took its 20K$ penalty with the two months' upkeep.
             var late = failed.Substring(failed.IndexOf("[HOST] GetContent"));
@@ -35,15 +34,13 @@ namespace ValdaNo.Tests
             Assert.Contains("\"Weather your first crisis\"", late);
             Assert.Contains("\"2.21M$\"   <InGameUiManager/hud/PlayerStatsWidget/cash/field>", late);
 
-            // A movie started: the greenlight quest pays its research points, sets its marker, unlocks its achievement and
-            // gives way to its follow-up.
+            // A movie started: the greenlight quest sets its marker, unlocks its achievement and gives way to its follow-up
+            // (the crisis quest's cash and research points: IncidentTests).
             var done = met.Substring(met.IndexOf("Unlocked achievement"));
             Assert.StartsWith("Unlocked achievement ACH_GREENLIGHT", done);
             Assert.DoesNotContain("Greenlight your first movie", done);
             Assert.Contains("\"Release your first movie\"", done);
             Assert.Contains("\"• Release a movie\"", done);
-            var points = int.Parse(Regex.Match(done, "\"(\\d+)\"   <InGameUiManager/hud/PlayerStatsWidget/researchPoints/field>").Groups[1].Value);
-            Assert.InRange(points, 10, 100);
             Assert.Contains("[HOST] Check = True", done);
         }
     }
