@@ -26,6 +26,8 @@ namespace UnityEngine
 
         public static Func<Type, string, Placement> placement = (type, name) => Placement.Ancestor;
         public static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
+        // The labels of the immediate-mode GUI buttons that the player presses in the next OnGUI pass.
+        public static readonly List<string> guiPresses = new List<string>();
 
         internal enum Message
         {
@@ -36,6 +38,7 @@ namespace UnityEngine
             LateUpdate,
             OnDisable,
             OnDestroy,
+            OnGUI,
         }
 
         static readonly Dictionary<Type, MethodInfo[]> messages = new Dictionary<Type, MethodInfo[]>();
@@ -96,6 +99,14 @@ namespace UnityEngine
                     Send(b, Message.LateUpdate);
                 }
             }
+            foreach (var b in behaviours.ToArray())
+            {
+                if (b.started && b.live)
+                {
+                    Send(b, Message.OnGUI);
+                }
+            }
+            guiPresses.Clear();
             inEndPhase = true;
             Resume(true);
             inEndPhase = false;

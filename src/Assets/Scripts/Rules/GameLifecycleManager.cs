@@ -19,6 +19,7 @@ namespace ValdaNo.Rules
             if (message.type == CoreLoopEvents.DAY_CHANGE)
             {
                 GameLifecycleRules.DecayStaffCandidatesTimeout();
+                GameLifecycleRules.ProcessStaffCrisis();
                 GameLifecycleRules.DecayAncillaryOffersTimeout();
                 GameLifecycleRules.DecayCurrentAncillaryDeals();
                 GameLifecycleRules.DecayFranchiseFatigue();
@@ -32,7 +33,13 @@ namespace ValdaNo.Rules
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)
+            {
                 CompanyRules.UpdateScore();
+                Services.AncillariesSvc.I.SortMoviesIntoCatalogs();
+                Services.AncillariesSvc.I.AssignLegendaryStatus();
+                foreach (PlayerMovie movie in Services.AncillariesSvc.I.GetHomeEntCatalog())
+                    Services.AncillariesSvc.I.ComputeHomeEntRevenue(movie);
+            }
         }
     }
 }
