@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ValdaNo.Tests
@@ -8,7 +9,7 @@ namespace ValdaNo.Tests
         const string analytics = "InGameUiManager/analytics";
 
         [Fact]
-        public void SemestersCountFromTheirFirstMonthAndTheAnalyticsTabsListGenresAndThemes()
+        public void SemestersCountFromTheirFirstMonthAndTheAnalyticsTabsShowTheTrendsAReleaseReveals()
         {
             using var host = new HostRun();
             var output = host.Run(NewGameTests.newGame.Concat(new[]
@@ -18,6 +19,10 @@ namespace ValdaNo.Tests
                 "call " + analytics + " Destack", "wait 20", "click InGameUiManager/hud/research", "wait 20",
                 "call InGameUiManager/research/themes OpenTrendsCmd", "wait 20", "show " + analytics, "quit",
             }).ToArray());
+            const string point = analytics + "/genreTrendsPanel/trends/trendPrefab(Clone){0}/point0/nullable";
+            var released = host.Run(NewGameTests.newGame.Concat(ReleaseTests.released).Concat(new[]
+                { "click InGameUiManager/hud/analytics", "wait 20", "click " + analytics + "/tabGroup/genreTrendsPanel", "wait 20", "show " + analytics + "/genreTrendsPanel" })
+                .Concat(Enumerable.Range(0, 5).Select(i => "call " + string.Format(point, i > 0 ? $"[{i}]" : "") + " isNull")).Append("quit").ToArray());
 
             // At 1920/1/1 the semester is 1920/1 to 1920/6.
             Assert.Contains("[HOST] GetPeriod = 0\n[HOST] GetPeriod = 1\n[HOST] GetPeriod = 1\n", output);
@@ -31,6 +36,11 @@ namespace ValdaNo.Tests
             Assert.Contains("[x] themeTrendsPanel   <" + analytics + "/tabGroup/themeTrendsPanel>", themes);
             Assert.Contains("[ ] genreTrendsPanel (disabled)", themes);
             Assert.Contains("\"Monsters\"   <" + analytics + "/themeTrendsPanel/trends/trendPrefab(Clone)[5]/title/field>", themes);
+
+            // After the release (its pre-production gave the studio its insight), genre trends are known and their points show.
+            var known = int.Parse(Regex.Match(released, "\"(\\d+) of 15 trends known\"").Groups[1].Value);
+            Assert.InRange(known, 1, 15);
+            Assert.Contains("[HOST] isNull = False", released);
         }
     }
 }
