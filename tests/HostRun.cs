@@ -10,8 +10,8 @@ namespace ValdaNo.Tests
     {
         public readonly string persistentPath = Path.Combine(Path.GetTempPath(), "valdano-test-" + Guid.NewGuid().ToString("N"));
 
-        // Start options given to the host as environment variables (VALDANO_DEMO).
-        public readonly Dictionary<string, string> environment = new Dictionary<string, string>();
+        // Start options given to the host as environment variables (VALDANO_DEMO); a fixed seed makes each run draw the same.
+        public readonly Dictionary<string, string> environment = new Dictionary<string, string> { ["VALDANO_SEED"] = "1" };
 
         public string Run(params string[] commands)
         {

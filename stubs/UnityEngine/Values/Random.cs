@@ -13,7 +13,8 @@ namespace UnityEngine
         static State current;
         static System.Random generator;
 
-        static Random() => InitState(System.Environment.TickCount);
+        // VALDANO_SEED sets the start seed (a run that replays the same draws); Unity seeds from the clock.
+        static Random() => InitState(int.TryParse(System.Environment.GetEnvironmentVariable("VALDANO_SEED"), out var seed) ? seed : System.Environment.TickCount);
 
         public static State state
         {
