@@ -20,5 +20,23 @@ namespace ValdaNo.Tests
             Assert.Contains("[HOST] IsIn = False", output);
             Assert.DoesNotContain("[EXCEPTION]", output);
         }
+
+        [Fact]
+        public void WithTwoMoviesTheLibraryListsTheirFranchiseAndAMoviePickedInItsFileOpensTheMovieFile()
+        {
+            const string franchise = "InGameUiManager/movieLibrary/franchises/selector/content/prefab(Clone)";
+            const string movie = "InGameUiManager/movieFile/summary/movieWidget";
+            var output = FranchiseTests.sequelRun.Value;
+
+            Assert.Contains($"\"The Dusty Road\"   <{franchise}/title/field>", output);
+            Assert.Contains($"\"2\"   <{franchise}/movieCount/field>", output);
+            Assert.True(ReleaseTests.Amount(output, $"{franchise}/boxOffice") > 0);
+            Assert.Contains($"\"The Dusty Road II\"   <{movie}/title/rawText/field>", output);
+            Assert.Contains($"\"Western\"   <{movie}/genre/locText/field>", output);
+            Assert.True(ReleaseTests.Amount(output, $"{movie}/boxOffice/currency") > 0);
+            Assert.Contains($"\"September 1, 1921\"   <{movie}/releaseDate/date/field>", output);
+            Assert.Contains($"\"The Dusty Road\"   <{movie}/franchise/rawText/field>", output);
+            Assert.DoesNotContain("[EXCEPTION]", output);
+        }
     }
 }
