@@ -881,16 +881,13 @@ namespace ValdaNo.Host
                 return Enum.Parse(type, text, true);
             if (type.GetMethod("op_Implicit", new[] { typeof(JsonNode) }) is MethodInfo fromJson && type.Assembly == game)
                 return fromJson.Invoke(null, new object[] { JsonParser.Parse(text, null) });
-            // A game type made from a number (OptInt) takes the number; a game struct given as an object path (a list item of
-            // a panel) takes that object's components in its component fields.
-            if (type.Assembly == game && type.GetMethod("op_Implicit", new[] { typeof(int) }) is MethodInfo fromNumber && int.TryParse(text, out var number))
-                return fromNumber.Invoke(null, new object[] { number });
+            // A game struct given as an object path (a list item of a panel) takes that object's components in its component fields.
             if (type.Assembly == game && type.IsValueType && FindPath(text) is GameObject holder)
             {
-                var value = Activator.CreateInstance(type);
+                var item = Activator.CreateInstance(type);
                 foreach (var field in type.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
-                    field.SetValue(value, holder.GetComponent(field.FieldType));
-                return value;
+                    field.SetValue(item, holder.GetComponent(field.FieldType));
+                return item;
             }
             // An asset is the one a component's field holds: <component type>.<field>.
             if (typeof(ScriptableObject).IsAssignableFrom(type) && text.Split('.') is var asset && asset.Length == 2)
