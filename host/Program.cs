@@ -385,6 +385,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/youth" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/families" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector", "CampaignSelector", "multiSelector", "true" },
+            { "InGameUiManager/distributionSelf/monthSelector", "MonthSelector", "policy", "ONE_TO_ONE" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio", "NumberWidget", "format", "P0" },
             { "InGameUiManager/distribution3rdParty/fee", "NumberWidget", "format", "P0" },
             { "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "templateId", "analyze-movie" },

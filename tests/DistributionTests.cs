@@ -19,11 +19,10 @@ namespace ValdaNo.Tests
             $"call {self}/panelSwapper SwapTo {self}/marketingFocus", "wait 30",
         };
 
-        // The radio campaign, the second month offered, release.
+        // The radio campaign, the second month offered (the first is chosen as the window opens), release.
         public static readonly string[] campaignAndMonth =
         {
-            $"click {focus}/selector/content/prefab(Clone)[1]/toggle", "call DistributionSelfWindow SelectNextMonth",
-            "call DistributionSelfWindow SelectNextMonth", $"click {focus}/releaseButton",
+            $"click {focus}/selector/content/prefab(Clone)[1]/toggle", "call DistributionSelfWindow SelectNextMonth", $"click {focus}/releaseButton",
         };
 
         // After ProductionTests.production: the movie self-distributed, with a release date.
@@ -36,7 +35,7 @@ namespace ValdaNo.Tests
             var skill = $"{choice}/taskConfig/skillReqsContainer/skillReqPrefab(Clone)/current";
             var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProduction).Concat(ProductionTests.production)
                 .Append($"show {choice}/submitButton").Concat(selfDistribution.Take(3)).Append($"show {skill}").Concat(selfDistribution.Skip(3))
-                .Concat(campaignAndMonth.Take(3)).Append($"show {focus}").Append($"show {self}/monthSelector/display/date").Concat(campaignAndMonth.Skip(3))
+                .Append($"show {self}/monthSelector/display/date").Concat(campaignAndMonth.Take(2)).Append($"show {focus}").Append($"show {self}/monthSelector/display/date").Concat(campaignAndMonth.Skip(2))
                 .Concat(new[] { "wait 1000", "quit" }).ToArray());
 
             Assert.Contains($"(submitButton) (disabled)   <{choice}/submitButton>", output);
@@ -50,8 +49,13 @@ namespace ValdaNo.Tests
             Assert.InRange(shown, reach - 1, reach + 1);
             Assert.Contains($"(releaseButton)   <{focus}/releaseButton>", output);
             Assert.Contains("[movie-00001] Starting self distribution", output);
-            var month = System.DateTime.ParseExact(Regex.Match(output, $"\"(\\w+ 1, \\d+)\"   <{Regex.Escape(self)}/monthSelector/display/date/field>").Groups[1].Value,
-                "MMMM d, yyyy", CultureInfo.InvariantCulture);
+            // The window opens on the first month offered, the current one; the next one is the release month.
+            var months = Regex.Matches(output, $"\"(\\w+ 1, \\d+)\"   <{Regex.Escape(self)}/monthSelector/display/date/field>")
+                .Select(m => System.DateTime.ParseExact(m.Groups[1].Value, "MMMM d, yyyy", CultureInfo.InvariantCulture)).ToArray();
+            Assert.Equal(2, months.Length);
+            var month = months[1];
+            Assert.Equal(months[0].AddMonths(1), month);
+            Assert.Matches($"\\[PROD\\] \\[{months[0]:yyyy-MM}-\\d+T\\d+\\] \\[movie-00001\\] Starting self distribution", output);
             Assert.Matches($"\\[PROD\\] \\[{month:yyyy-MM}-01T\\d+\\] \\[movie-00001\\] Releasing", output);
         }
 
