@@ -3,6 +3,7 @@ using System.Linq;
 using ValdaNo.Data;
 using ValdaNo.Services;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace ValdaNo.UI
 {
@@ -27,8 +28,10 @@ namespace ValdaNo.UI
 
         [Space]
         public TaskConfigPanel sourcing;
+        public Button sourcingButton;
         public SpecialEditionSelector specialEditions;
         public MovieSelector specialEditionMovies;
+        public Button specialEditionButton;
 
         private Tabs tabPreselection;
 
@@ -60,6 +63,7 @@ namespace ValdaNo.UI
         {
             AncillariesSvc.I.StartDealSourcing(sourcing.templateId, sourcing.slots.selected);
             sourcing.Clear();
+            SignalChange();
         }
 
         public void CreateSpecialEdition()
@@ -77,6 +81,13 @@ namespace ValdaNo.UI
             specialEditions.SetSource(DB.ancillaries["special-editions"].keys);
             specialEditionMovies.SetPricing(m => (float)AncillariesSvc.I.GetSpecialEdition(specialEditions.single).price[m?.size]);
             specialEditionMovies.SetSource(AncillariesSvc.I.GetHomeEntCatalog().ToList());
+            SignalChange();
+        }
+
+        public void SignalChange()
+        {
+            sourcingButton.interactable = sourcing.isValid;
+            specialEditionButton.interactable = specialEditionMovies.single != null && specialEditions.single != null;
         }
 
         private List<string> OfferIds()
