@@ -36,7 +36,7 @@ namespace ValdaNo.UI
             fatigue?.Set(candidate.fatigue);
             movieCount?.Set(FranchiseSvc.I.GetMovieCount(candidateId));
             timeout?.Set(candidate.timeout == Date.MinValue ? null : candidate.timeout);
-            boxOffice?.Set(FranchiseSvc.I.Movies(candidateId).Sum(m => m.totalBoxOffice));
+            boxOffice?.Set(candidate is PlayerMovie movie ? movie.totalBoxOffice : FranchiseSvc.I.Movies(candidateId).Sum(m => m.totalBoxOffice));
         }
 
         public bool interactable { get => toggle.interactable; set => toggle.interactable = value; }
