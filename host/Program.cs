@@ -123,6 +123,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/awardCeremonyLoss/winner/movie", "title", "MoviePropertyWidget" },
             { "InGameUiManager/staff/sourcingPanel", "sourcing", "StaffSourcingPanel" },
             { "InGameUiManager/staff/candidatesPanel", "candidates", "StaffRecruitmentPanel" },
+            { "InGameUiManager/staff/candidatesPanel/candidates", "hire", "Button" },
+            { "InGameUiManager/staff/candidatesPanel/candidates", "discard", "Button" },
             { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
             { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
             { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
@@ -455,6 +457,13 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector", "MovieSelector", "onSelected", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/generateButton", "Button", "onClick", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "Submit" },
+            { "InGameUiManager/staff/sourcingPanel/sourcing/buttonStart", "Button", "onClick", "InGameUiManager/staff/sourcingPanel/sourcing", "StaffSourcingPanel", "Submit" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/hire", "Button", "onClick", "InGameUiManager/staff/candidatesPanel/candidates", "StaffRecruitmentPanel", "Hire" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/discard", "Button", "onClick", "InGameUiManager/staff/candidatesPanel/candidates", "StaffRecruitmentPanel", "Discard" },
+            { "InGameUiManager/staff/staffPanel/assignTraining", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "AssignTraining" },
+            { "InGameUiManager/staff/staffPanel/stopTraining", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "StopTraining" },
+            { "InGameUiManager/staff/staffPanel/fireStaff", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "Fire" },
+            { "InGameUiManager/office/moveButton", "Button", "onClick", "InGameUiManager/office", "OfficeChangeWindow", "Submit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };

@@ -14,15 +14,16 @@ namespace ValdaNo.Tests
         public void MovingToTheLoftPaysItsPriceAndSeatsTheStaffAtItsDesks()
         {
             using var host = new HostRun();
-            var output = host.Run(Then("click InGameUiManager/hud/office", "wait 30", "show InGameUiManager/office",
+            var output = host.Run(Then("click InGameUiManager/hud/office", "wait 30", "show InGameUiManager/office", "click InGameUiManager/office/moveButton",
                 $"click {offices}/prefab(Clone)/toggle", $"click {offices}/prefab(Clone)[1]/toggle", "show InGameUiManager/office/moveButton",
-                "call OfficeChangeWindow Submit", "wait 60", "call OfficeSvc currentId", "show InGameUiManager/hud/PlayerStatsWidget/cash",
+                "click InGameUiManager/office/moveButton", "wait 60", "call OfficeSvc currentId", "show InGameUiManager/hud/PlayerStatsWidget/cash",
                 "call OfficeLevel IsOccupied \"Office - Loft/desk0\"", "call WindowStacker IsIn InGameUiManager/office"));
 
             Assert.Contains($"[ ] toggle (disabled)   <{offices}/prefab(Clone)/toggle>", output);
             Assert.Contains($"\"Garage\"   <{offices}/prefab(Clone)/officeName/field>", output);
             Assert.Contains($"\"Needs a research\"   <{offices}/prefab(Clone)[2]/lockTechText/field>", output);
             Assert.Contains("(moveButton) (disabled)   <InGameUiManager/office/moveButton>", output);
+            Assert.Contains("[HOST] moveButton is disabled", output);
             Assert.Contains("[HOST] toggle is disabled", output);
             Assert.Contains("(moveButton)   <InGameUiManager/office/moveButton>", output);
             Assert.Contains("[HOST] currentId = loft", output);
