@@ -286,6 +286,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff/sourcingPanel/sourcing/selector/prefab/count", "LocTextWidget", "key", "Staffing.CandidateCount" },
             { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/xpPerMonth", "LocTextWidget", "key", "Staffing.XpPerMonth" },
             { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/rpPerMonth", "LocTextWidget", "key", "Staffing.RpPerMonth" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector", "StaffSelector", "policy", "ONE_TO_ONE" },
             { "InGameUiManager/staffRaise/desc", "LocTextWidget", "key", "Staffing.Raise.Desc" },
             { "InGameUiManager/staffQuit/descWithRaise", "LocTextWidget", "key", "Staffing.Quit.DescWithRaise" },
             { "InGameUiManager/staffQuit/descForceQuit", "LocTextWidget", "key", "Staffing.Quit.DescForceQuit" },

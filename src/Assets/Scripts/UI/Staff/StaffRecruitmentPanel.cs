@@ -47,7 +47,7 @@ namespace ValdaNo.UI
 
         public void Hire()
         {
-            if (Game.studio.CanHire)
+            if (Game.studio.CanHire && selector.single != null)
                 StaffSvc.I.HireCandidate(selector.single);
             Refresh();
         }
