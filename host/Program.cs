@@ -416,7 +416,8 @@ namespace ValdaNo.Host
             { "tutorial-financials", "GUI", "Tutorial.Financials" },
         };
 
-        // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on.
+        // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on; one choice, in a
+        // ToggleGroup on the widget.
         static readonly string[,] idToggles =
         {
             { "InGameUiManager/staff/sourcingPanel/sourcing/roles", "producer" },
@@ -567,6 +568,7 @@ namespace ValdaNo.Host
                 var ids = FindPath(idToggles[i, 0]).GetComponent<IdWidget>();
                 var toggle = (UnityEngine.UI.Toggle)AddPart(idToggles[i, 0], idToggles[i, 1], "Toggle");
                 toggle.isOn = ids.entries.Count == 0;
+                toggle.group = ids.GetComponent<UnityEngine.UI.ToggleGroup>() ?? ids.gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
                 ids.entries.Add(new IdWidget.Entry { id = idToggles[i, 1], toggle = toggle });
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
