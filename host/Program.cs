@@ -123,6 +123,15 @@ namespace ValdaNo.Host
             { "InGameUiManager/awardCeremonyLoss/winner/movie", "title", "MoviePropertyWidget" },
             { "InGameUiManager/staff/sourcingPanel", "sourcing", "StaffSourcingPanel" },
             { "InGameUiManager/staff/candidatesPanel", "candidates", "StaffRecruitmentPanel" },
+            { "InGameUiManager/staff/candidatesPanel/candidates", "hire", "Button" },
+            { "InGameUiManager/staff/candidatesPanel/candidates", "discard", "Button" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/officeFullWarning", "text", "LocTextWidget" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab", "skill0", "SkillWidget" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab", "skill1", "SkillWidget" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab", "skill2", "SkillWidget" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab", "skill0", "SkillWidget" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab", "skill1", "SkillWidget" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab", "skill2", "SkillWidget" },
             { "InGameUiManager/research/techSelector", "lighting", "TechWidget" },
             { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
             { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
@@ -286,6 +295,14 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff/sourcingPanel/sourcing/selector/prefab/count", "LocTextWidget", "key", "Staffing.CandidateCount" },
             { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/xpPerMonth", "LocTextWidget", "key", "Staffing.XpPerMonth" },
             { "InGameUiManager/staff/staffPanel/trainingPanel/selector/prefab/rpPerMonth", "LocTextWidget", "key", "Staffing.RpPerMonth" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector", "StaffSelector", "policy", "ONE_TO_ONE" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/officeFullWarning/text", "LocTextWidget", "key", "Staffing.OfficeFull" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab", "StaffWidget", "skills", "InGameUiManager/staff/staffPanel/staffSelector/prefab/skill0" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab", "StaffWidget", "skills", "InGameUiManager/staff/staffPanel/staffSelector/prefab/skill1" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab", "StaffWidget", "skills", "InGameUiManager/staff/staffPanel/staffSelector/prefab/skill2" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab", "StaffWidget", "skills", "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab/skill0" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab", "StaffWidget", "skills", "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab/skill1" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab", "StaffWidget", "skills", "InGameUiManager/staff/candidatesPanel/candidates/selector/prefab/skill2" },
             { "InGameUiManager/staffRaise/desc", "LocTextWidget", "key", "Staffing.Raise.Desc" },
             { "InGameUiManager/staffQuit/descWithRaise", "LocTextWidget", "key", "Staffing.Quit.DescWithRaise" },
             { "InGameUiManager/staffQuit/descForceQuit", "LocTextWidget", "key", "Staffing.Quit.DescForceQuit" },
@@ -418,7 +435,8 @@ namespace ValdaNo.Host
             { "tutorial-financials", "GUI", "Tutorial.Financials" },
         };
 
-        // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on.
+        // The toggles of an IdWidget: under the widget at a path, a toggle for an id, the first one on; one choice, in a
+        // ToggleGroup on the widget.
         static readonly string[,] idToggles =
         {
             { "InGameUiManager/staff/sourcingPanel/sourcing/roles", "producer" },
@@ -465,6 +483,13 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector", "MovieSelector", "onSelected", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/generateButton", "Button", "onClick", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "Submit" },
+            { "InGameUiManager/staff/sourcingPanel/sourcing/buttonStart", "Button", "onClick", "InGameUiManager/staff/sourcingPanel/sourcing", "StaffSourcingPanel", "Submit" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/hire", "Button", "onClick", "InGameUiManager/staff/candidatesPanel/candidates", "StaffRecruitmentPanel", "Hire" },
+            { "InGameUiManager/staff/candidatesPanel/candidates/discard", "Button", "onClick", "InGameUiManager/staff/candidatesPanel/candidates", "StaffRecruitmentPanel", "Discard" },
+            { "InGameUiManager/staff/staffPanel/assignTraining", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "AssignTraining" },
+            { "InGameUiManager/staff/staffPanel/stopTraining", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "StopTraining" },
+            { "InGameUiManager/staff/staffPanel/fireStaff", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "Fire" },
+            { "InGameUiManager/office/moveButton", "Button", "onClick", "InGameUiManager/office", "OfficeChangeWindow", "Submit" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -567,6 +592,7 @@ namespace ValdaNo.Host
                 var ids = FindPath(idToggles[i, 0]).GetComponent<IdWidget>();
                 var toggle = (UnityEngine.UI.Toggle)AddPart(idToggles[i, 0], idToggles[i, 1], "Toggle");
                 toggle.isOn = ids.entries.Count == 0;
+                toggle.group = ids.GetComponent<UnityEngine.UI.ToggleGroup>() ?? ids.gameObject.AddComponent<UnityEngine.UI.ToggleGroup>();
                 ids.entries.Add(new IdWidget.Entry { id = idToggles[i, 1], toggle = toggle });
             }
             for (int i = 0; i < sceneValues.GetLength(0); i++)
