@@ -31,11 +31,16 @@ namespace ValdaNo.Tests
         {
             using var host = new HostRun();
             var output = host.Run(NewGameTests.newGame.Concat(preProductionForm)
-                .Concat(new[] { $"show {panel}/nextButton", "show InGameUiManager/preProduction/cost", "show InGameUiManager/preProduction/time", $"call {panel}/title set_text \"\"", $"show {panel}/nextButton",
+                .Concat(new[] { $"click {panel}/genre01Selector/content/prefab(Clone)[1]/toggle", $"show {panel}/genre01Selector/content",
+                    $"click {panel}/genre01Selector/content/prefab(Clone)[4]/toggle", $"show {panel}/nextButton", "show InGameUiManager/preProduction/cost", "show InGameUiManager/preProduction/time", $"call {panel}/title set_text \"\"", $"show {panel}/nextButton",
                     $"call {panel}/title set_text The Dusty Road" })
                 .Concat(preProductionNext).Append("show InGameUiManager/hud/PlayerStatsWidget/cash").Concat(preProductionTask)
                 .Concat(new[] { "call WindowStacker IsIn InGameUiManager/productionPlanning", "quit" }).ToArray());
 
+            // A single-choice list moves its choice to the row clicked, and back.
+            Assert.Contains($"[x] toggle   <{panel}/genre01Selector/content/prefab(Clone)[1]/toggle>", output);
+            Assert.Contains($"[ ] toggle   <{panel}/genre01Selector/content/prefab(Clone)[4]/toggle>", output);
+            Assert.DoesNotContain("toggle is disabled", output);
             Assert.Contains($"(nextButton)   <{panel}/nextButton>", output);
             Assert.Contains($"(nextButton) (disabled)   <{panel}/nextButton>", output);
             Assert.Contains("\"58.00K$\"   <InGameUiManager/preProduction/cost/value/field>", output);
