@@ -30,6 +30,8 @@ namespace ValdaNo.Rules
                 Services.AwardsSvc.I.CheckForNominations();
                 Services.AwardsSvc.I.CheckForCeremonies();
                 ProductionRules.ProcessMovieReleases();
+                foreach (PlayerMovie movie in Game.studio.Movies(MovieStates.POST_RELEASE))
+                    Research.TalentsSvc.I.ComputeParticipation(movie);
             }
 
             if (message.type == CoreLoopEvents.MONTH_CHANGE)
