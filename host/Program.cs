@@ -41,6 +41,9 @@ namespace ValdaNo.Host
             { "triggerIdle", "Idle", "isInIdles", "2" },
         };
 
+        // The icons register asset's records that the shown parts use: a placeholder sprite named after its key.
+        static readonly string[] icons = { "markers.generic.lightbulbon-24x24", "markers.generic.lightbulboff-24x24" };
+
         // The save window's slot widgets, as many as SavesSvc keeps.
         const int saveSlots = 5;
 
@@ -181,6 +184,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel", "generation", "InsightsGenerationPanel" },
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab", "title", "RawTextWidget+MoviePropertyWidget" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "slot0", "TaskSlotWidget" },
+            { "InGameUiManager/analytics/moviesPanel", "movieSelector", "MovieSelector" },
+            { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab", "title", "RawTextWidget+MoviePropertyWidget" },
+            { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab", "reportState", "IconWidget+MoviePropertyWidget" },
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
@@ -390,6 +396,10 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "templateId", "analyze-movie" },
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab", "MovieWidget", "properties", "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab/title" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots/slot0" },
+            { "InGameUiManager/analytics", "AnalyticsWindow", "movieSelector", "InGameUiManager/analytics/moviesPanel/movieSelector" },
+            { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab", "MovieWidget", "properties", "InGameUiManager/analytics/moviesPanel/movieSelector/prefab/title" },
+            { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab", "MovieWidget", "properties", "InGameUiManager/analytics/moviesPanel/movieSelector/prefab/reportState" },
+            { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab/reportState", "MoviePropertyWidget", "descriptor", "REPORT_STATE" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
         };
@@ -500,6 +510,8 @@ namespace ValdaNo.Host
             foreach (var name in mainLoopOthers)
                 created[name] = Create(name);
             building = created.Values.Where(c => c != null).Select(c => c.gameObject).ToArray();
+            foreach (var key in icons)
+                ((IconsSvc)created["IconsSvc"]).register.records.Add(new IconsRegister.Record { key = key, icon = new Sprite { name = key } });
             var avatars = (AvatarSvc)created["AvatarSvc"];
             var prefabs = new GameObject("prefabs");
             prefabs.SetActive(false);

@@ -40,6 +40,7 @@ namespace ValdaNo.UI
 
         private void OnEnable()
         {
+            movieSelector.SetSource(binder.company.Movies(MovieStates.POST_RELEASE));
             switch (tabPreselection)
             {
                 case Tabs.MOVIES:
