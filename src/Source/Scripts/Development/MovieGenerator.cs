@@ -280,9 +280,6 @@ namespace ValdaNo.Tools
             //Start PreProd
             var movie = new PlayerMovie(creationDate, "gen-" + movieId++.ToString("00000"));
 
-            //Override time
-            Game.batchDateOverride = creationDate;
-
             PreProdStep(movie, profile);
 
             ProductionRules.InitializeNewMovie(movie, creationDate);
@@ -311,7 +308,10 @@ namespace ValdaNo.Tools
                 TaskSvc.ForceChainComplete(movie);
             
             //Start Distribution
+            //Override time
+            Game.batchDateOverride = creationDate;
             DistributionStep(movie, profile);
+            Game.batchDateOverride = Date.MinValue;
             
             if (!batchMode)
                 ProductionRules.StartDistribution(movie, null);
