@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace ValdaNo.Rules
 {
-    // Power, multiplier, offset: x => x^power * multiplier + offset.
+    // Power, multiplier, offset: x => sign(x) |x|^power * multiplier + offset (a negative x stays negative).
     [Serializable]
     public struct PmoBlock
     {
@@ -12,7 +12,7 @@ namespace ValdaNo.Rules
         public float multiplier;
         public float offset;
 
-        public float Transform(float value) => Mathf.Pow(value, power) * multiplier + offset;
+        public float Transform(float value) => (value < 0 ? -1 : 1) * Mathf.Pow(Mathf.Abs(value), power) * multiplier + offset;
 
         public static implicit operator PmoBlock(JsonNode n) => new PmoBlock
         {
