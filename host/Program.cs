@@ -329,6 +329,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/review/reviewPanel/avocadoScore", "NumberWidget", "format", "N1" },
             { "InGameUiManager/review/reviewPanel/sodaScore", "NumberWidget", "format", "N1" },
             { "InGameUiManager/boxOffice/boxOfficePanel/prestigeMovieSizeMult", "NumberWidget", "format", "N1" },
+            { "InGameUiManager/boxOffice/boxOfficePanel/prestigeReview", "NumberWidget", "format", "N1" },
             { "InGameUiManager/boxOffice/boxOfficePanel/prestigeReviewGain", "NumberWidget", "format", "N1" },
             { "InGameUiManager/ancillaries/sourcing/slots", "TaskSlotSelector", "slots", "InGameUiManager/ancillaries/sourcing/slots/slot0" },
             { "InGameUiManager/ancillaries/specialEditionMovies/prefab", "MovieWidget", "properties", "InGameUiManager/ancillaries/specialEditionMovies/prefab/title" },
