@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -37,6 +39,31 @@ namespace ValdaNo.Tests
             Assert.Contains("== GuiWindow studioReel", output);
             Assert.Contains("[STATE] Ending session", output);
             Assert.Contains("[HOST] state = MainMenu", output);
+        }
+
+        [Fact]
+        public void ABankruptStudioDeclaresBankruptcyAndTheLossScreenScoresItsNegativeBookValue()
+        {
+            // The new game saved, its seed money turned into a 1M$ debt in the save; continued, the day finds the studio
+            // bankrupt, the month books its negative book value, and the player declares bankruptcy from the financials.
+            using var host = new HostRun();
+            host.Run(NewGameTests.newGame.Concat(new[] { "call InGameUiManager OpenHudMenu", "wait 30", "call InGameMenuWindow ShowSaveWindow", "wait 30",
+                "call SaveSlotWindow Trigger MainMenuUiManager/saveWindow/slot1", "wait 30", "quit" }).ToArray());
+            var save = Path.Combine(host.persistentPath, "steam_remote", "1-Studio.json");
+            var studio = JsonNode.Parse(File.ReadAllText(save));
+            studio["ledger"]["values"][0]["entries"][0]["amount"] = -1000000;
+            File.WriteAllText(save, studio.ToJsonString());
+            var output = host.Run("wait 600", "call MainMenuWindow CmdContinue", "wait 600", "call GameTimeSvc SetPlayerSpeed FASTER",
+                "call GameTimeSvc TogglePlayerPause false", "wait 560", "click InGameUiManager/bankruptcyWarning/financials", "wait 30",
+                "click InGameUiManager/financials/bankruptcyWarning/declareBankruptcy", "wait 720", "show InGameUiManager/endGameScreen", "quit");
+
+            // The book value line's 0.5 power keeps its sign: minus the root of the debt, a hundredth, as the final score.
+            var bookValue = ReleaseTests.Amount(output, "InGameUiManager/endGameScreen/bookValue");
+            Assert.InRange(bookValue, -1.1e6, -1e6);
+            var score = System.Math.Round(-System.Math.Sqrt(-bookValue) * 0.01);
+            Assert.Contains($"\"{score}\"   <InGameUiManager/endGameScreen/bookValueScore/field>", output);
+            Assert.Contains($"\"{score}\"   <InGameUiManager/endGameScreen/finalScore/field>", output);
+            Assert.DoesNotContain("NaN", output);
         }
 
         [Fact]

@@ -52,7 +52,8 @@ namespace ValdaNo.Tests
                 }
             }
             Assert.True(Number(b, $"{review}/avocadoScore") > Number(a, $"{review}/avocadoScore"));
-            Assert.True(Number(b, $"{review}/sodaScore") >= Number(a, $"{review}/sodaScore"));
+            // The audience, scored before the critics, reads the talents too.
+            Assert.True(Number(b, $"{review}/sodaScore") > Number(a, $"{review}/sodaScore"));
             Assert.Contains("[movie-00002] Starting pre-production", a);
             Assert.DoesNotContain("[movie-00002] Releasing", a);
         }
@@ -60,8 +61,11 @@ namespace ValdaNo.Tests
         [Fact]
         public void TheTheatricalRunBooksItsShareMonthByMonthThenTheBoxOfficeShowsItAndTheStudioGainsPrestige()
         {
+            const string reach = "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio";
+            var release = System.Array.FindIndex(released, c => c.EndsWith("/releaseButton"));
             using var host = new HostRun();
-            var output = host.Run(Run(released.Concat(new[] { "call InGameUiManager/review Destack", $"show {stats}", "wait 480", $"show {stats}/cash",
+            var output = host.Run(Run(released.Take(release).Append($"show {reach}").Concat(released.Skip(release)).Concat(new[] { "call AffinitySvc get_Item western",
+                "call InGameUiManager/review Destack", $"show {stats}", "wait 480", $"show {stats}/cash",
                 "wait 480", $"show {stats}/cash", "call WindowStacker IsIn InGameUiManager/boxOffice", "wait 480",
                 "call WindowStacker IsIn InGameUiManager/boxOffice", $"show {boxOffice}", $"show {stats}/prestige" }).ToArray()));
 
@@ -75,6 +79,18 @@ namespace ValdaNo.Tests
             Assert.Equal(domestic / 2, Amount(output, $"{boxOffice}/studioRevenue"), 0.01 * domestic);
             Assert.Equal(-domestic / 2, Amount(output, $"{boxOffice}/theaterFee"), 0.01 * domestic);
             Assert.True(Regex.Matches(output, $"\"([\\d.]+)\"   <{Regex.Escape(stats)}/prestige/field>").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).Last() > 0);
+            // Its grades: the campaign's reach in the buckets 0, 30, 60, 90 %, a western about crime's affinity (genre-vs-theme 2),
+            // the western's trend when it was released.
+            var grades = new[] { "Bad", "Average", "Good", "Excellent" };
+            var reached = int.Parse(Regex.Match(output, $"\"(\\d+) %\"   <{reach}/field>").Groups[1].Value);
+            Assert.Contains($"\"{grades[reached < 30 ? 0 : reached < 60 ? 1 : reached < 90 ? 2 : 3]}\"   <{boxOffice}/marketingScore/field>", output);
+            Assert.Contains($"\"Good\"   <{boxOffice}/affinityScore/field>", output);
+            var trend = int.Parse(Regex.Match(output, @"\[HOST\] get_Item = (\d)").Groups[1].Value);
+            Assert.Contains($"\"{grades[trend]}\"   <{boxOffice}/trendsScore/field>", output);
+            // The talents' shares, director and lead 2 %, support 1 % of the profit before them (talent data), and the review to a decimal.
+            var (shares, profit) = (Amount(output, $"{boxOffice}/talentShares"), Amount(output, $"{boxOffice}/profitLoss"));
+            Assert.Equal(-0.05 * (profit - shares), shares, 0.01 * -shares);
+            Assert.Matches($"\"\\d\\.\\d\"   <{boxOffice}/prestigeReview/field>", output);
         }
     }
 }
