@@ -59,8 +59,8 @@ namespace ValdaNo.Tests
             Assert.Equal(4.0f, ruleset[0].BracketLerp(550000f), 3);
             Assert.Equal(1.0f, ruleset[0].BracketLerp(0f), 3);
             Assert.Equal(5.0f, ruleset[0].BracketLerp(5000000f), 3);
-            Assert.Equal(0.5f, ruleset[1].BucketStep(5f), 3);
-            Assert.Equal(1.5f, ruleset[1].BucketStep(9f), 3);
+            Assert.Equal(0.5f, ruleset[3].BucketStep(2f), 3);
+            Assert.Equal(1.0f, ruleset[3].BucketStep(3f), 3);
             Assert.Equal(2.5f, DB.audience["baseline"].Pmo(2f, "pmo"), 3);
         }
     }
