@@ -455,6 +455,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector", "MovieSelector", "onSelected", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/generateButton", "Button", "onClick", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "Submit" },
+            { "MainMenuUiManager/mainMenu/tutorials", "Toggle", "onValueChanged", "MainMenuUiManager/mainMenu", "NewGameWindow", "SetTutorials" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };

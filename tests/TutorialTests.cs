@@ -8,7 +8,7 @@ namespace ValdaNo.Tests
     {
         // A new game with the tutorials option on.
         public static readonly string[] newGameWithTutorials =
-            NewGameTests.newGame.Take(4).Append("call NewGameWindow SetTutorials true").Concat(NewGameTests.newGame.Skip(4)).ToArray();
+            NewGameTests.newGame.Take(4).Append("click MainMenuUiManager/mainMenu/tutorials").Concat(NewGameTests.newGame.Skip(4)).ToArray();
 
         const string Popup = "== GuiWindow modalWindow   <TutorialCanvas/widget/modalWindow>";
         const string GuiStep = "== GuiWindow modalWindow   <TutorialCanvas/gui/widget/modalWindow>";
