@@ -392,6 +392,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots/slot0" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
+            { "MainMenuUiManager/mainMenu/startYear", "NumberWidget", "format", "0" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.

@@ -25,6 +25,7 @@ namespace ValdaNo.Tests
             using var host = new HostRun();
             var output = host.Run(Then("show InGameUiManager/hud", "call GameTimeSvc current"));
 
+            Assert.Contains("\"1920\"   <MainMenuUiManager/mainMenu/startYear/field>", output);
             Assert.Contains("[STATE] Entering session", output);
             Assert.Contains("\"Acme Pictures\"   <InGameUiManager/naming/studioName>", output);
             Assert.Contains("\"2.25M$\"   <InGameUiManager/hud/PlayerStatsWidget/cash/field>", output);
