@@ -457,6 +457,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig", "TaskConfigPanel", "onChange", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "SignalChange" },
             { "InGameUiManager/analytics/insightsPanel/generation/generateButton", "Button", "onClick", "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "Submit" },
             { "MainMenuUiManager/mainMenu/tutorials", "Toggle", "onValueChanged", "MainMenuUiManager/mainMenu", "NewGameWindow", "SetTutorials" },
+            { "InGameUiManager/incidentDecision/nextButton", "Button", "onClick", "InGameUiManager/incidentDecision", "IncidentWindow", "OnConfirmCmd" },
+            { "InGameUiManager/incidentReport/nextButton", "Button", "onClick", "InGameUiManager/incidentReport", "IncidentWindow", "OnConfirmCmd" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };

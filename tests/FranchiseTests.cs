@@ -25,11 +25,12 @@ namespace ValdaNo.Tests
                 })
                 .Concat(PreProductionTests.preProductionForm.Skip(2).Select(c => c.Replace("The Dusty Road", "The Dusty Road II")))
                 .Concat(PreProductionTests.preProductionNext).Concat(PreProductionTests.preProductionTask.Take(2))
-                .Concat(new[] { "wait 300", "call InGameUiManager/incidentReport OnConfirmCmd", "wait 50" })
+                .Concat(new[] { "wait 300", "click InGameUiManager/incidentReport/nextButton", "wait 50" })
                 .Concat(ProductionTests.productionPlanning.Take(5)).Append("wait 400").Concat(ProductionTests.postProductionPlanning.Take(1))
                 .Concat(new[]
                 {
-                    "wait 500", "click InGameUiManager/incidentDecision/choices/choicePrefab(Clone)/toggle", "call InGameUiManager/incidentDecision OnConfirmCmd",
+                    "wait 500", "click InGameUiManager/incidentDecision/choices/choicePrefab(Clone)/toggle", "wait 5",
+                    "click InGameUiManager/incidentDecision/nextButton",
                     "wait 300", "call InGameUiManager/awardNominees Destack", "wait 350",
                 })
                 .Concat(DistributionTests.selfDistribution.Take(4)).Concat(new[] { "wait 50", "call InGameUiManager/awardCeremonyLoss Destack", "wait 400" })

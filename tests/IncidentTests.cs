@@ -21,10 +21,10 @@ namespace ValdaNo.Tests
             // The history report of 1921/3; once it is closed, the first studio incident (1921/5 to 1921/6), time paused.
             var output = host.Run(NewGameTests.newGame.Concat(new[]
             {
-                "call GameTimeSvc SetPlayerSpeed FASTER", "wait 5950", "show " + report, "call " + report + " OnConfirmCmd", "wait 1320",
+                "call GameTimeSvc SetPlayerSpeed FASTER", "wait 5950", "show " + report, "click " + report + "/nextButton", "wait 1320",
                 "call GameTimeSvc TogglePlayerPause true", "wait 5", "show " + decision, "show " + stats,
                 "click " + decision + "/choices/choicePrefab(Clone)/toggle", "wait 5", "show " + decision + "/nextButton",
-                "call " + decision + " OnConfirmCmd", "wait 5", "show " + stats, "show " + report, "call GameTimeSvc TogglePlayerPause false",
+                "click " + decision + "/nextButton", "wait 5", "show " + stats, "show " + report, "call GameTimeSvc TogglePlayerPause false",
                 "wait 16", "show InGameUiManager/hud", "quit",
             }).ToArray());
 
