@@ -56,10 +56,6 @@ namespace WelraNix.Incidents
 			if(message.type == CoreLoopEvents.TIME_UPDATE)
 				DecayIncidentsPen();
 
-			// An incident waits until the player has closed the windows open, as the quest list does.
-			if(message.type == CoreLoopEvents.DAY_CHANGE && ValdaNo.UI.WindowStacker.I.isInStack)
-				return;
-
 			if(message.type == CoreLoopEvents.DAY_CHANGE )
 				SpawnStudio();
 
