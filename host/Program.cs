@@ -75,15 +75,11 @@ namespace ValdaNo.Host
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
             { "InGameUiManager/financials", "studio", "FinancialsStudioPanel" },
             { "InGameUiManager/financials/studio/virtualList", "cell", "AuditWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "rent", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "salaries", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "debtProceeds", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "debtRepayment", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "profit", "AuditPropertyWidget" },
             { "InGameUiManager/financials", "movies", "FinancialsMoviesPanel" },
             { "InGameUiManager/financials/movies/virtualList", "cell", "AuditWidget" },
             { "InGameUiManager/financials/movies/virtualList/cell", "revenue", "AuditPropertyWidget" },
             { "InGameUiManager/financials/movies/virtualList/cell", "profit", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/movies/virtualList/cell/movie", "title", "MoviePropertyWidget" },
             { "InGameUiManager/financials", "bookValue", "BookValuePanel" },
             { "InGameUiManager/financials/bookValue", "assets", "BookValueItemWidget" },
             { "InGameUiManager/financials/bookValue", "liabilities", "BookValueItemWidget" },
@@ -183,6 +179,16 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "slot0", "TaskSlotWidget" },
         };
 
+        // The lines that the auditor fills for the studio, a property widget a line (named after it) in each of the studio's
+        // audits: the financials' columns and its year to date.
+        static readonly string[] studioAudits = { "InGameUiManager/financials/studio/virtualList/cell", "InGameUiManager/financials/audit" };
+        static readonly string[] studioAuditLines =
+        {
+            "VenuesTheatrical", "VenuesAirlines", "VenuesAll", "HomeEntPhysical", "HomeEntDigital", "HomeEntAll", "PaidTv", "FreeTv", "TotalMovieRevenue",
+            "Distribution", "NetProduction", "MarketingMovie", "MarketingHomeVideo", "MarketingAll", "RedistResiduals", "RedistShares", "RedistAll",
+            "TotalMovieCost", "Rent", "Salaries", "Misc", "TotalFixedCost", "DebtProceeds", "DebtRepayment", "TotalFinancing", "TotalProfit",
+        };
+
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
         // control whose profile punches its scale when pressed.
         static readonly string[] hudWindows = { "preProduction", "movieLibrary", "analytics", "research", "staff", "ancillaries", "financials", "office" };
@@ -202,21 +208,12 @@ namespace ValdaNo.Host
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
             { "InGameUiManager/financials/studio/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/studio/virtualList/cell" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/rent" },
-            { "InGameUiManager/financials/studio/virtualList/cell/rent", "AuditPropertyWidget", "line", "Rent" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/salaries" },
-            { "InGameUiManager/financials/studio/virtualList/cell/salaries", "AuditPropertyWidget", "line", "Salaries" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtProceeds" },
-            { "InGameUiManager/financials/studio/virtualList/cell/debtProceeds", "AuditPropertyWidget", "line", "DebtProceeds" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtRepayment" },
-            { "InGameUiManager/financials/studio/virtualList/cell/debtRepayment", "AuditPropertyWidget", "line", "DebtRepayment" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/profit" },
-            { "InGameUiManager/financials/studio/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
             { "InGameUiManager/financials/movies/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/movies/virtualList/cell" },
             { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/revenue" },
             { "InGameUiManager/financials/movies/virtualList/cell/revenue", "AuditPropertyWidget", "line", "TotalMovieRevenue" },
             { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/profit" },
             { "InGameUiManager/financials/movies/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
+            { "InGameUiManager/financials/movies/virtualList/cell/movie", "MovieWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/movie/title" },
             { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/assets" },
             { "InGameUiManager/financials/bookValue/assets", "BookValueItemWidget", "key", "assets" },
             { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/liabilities" },
@@ -545,6 +542,13 @@ namespace ValdaNo.Host
             }
             for (int i = 0; i < parts.GetLength(0); i++)
                 AddPart(parts[i, 0], parts[i, 1], parts[i, 2]);
+            foreach (var audit in studioAudits)
+                foreach (var line in studioAuditLines)
+                {
+                    var property = AddPart(audit, char.ToLowerInvariant(line[0]) + line.Substring(1), "AuditPropertyWidget");
+                    SetValue(property, "line", line);
+                    FindPath(audit).GetComponent<AuditWidget>().properties.Add((AuditPropertyWidget)property);
+                }
             foreach (var window in hudWindows)
                 SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+LiveControlButton+LiveControlTrigger+HudButtonWidget"), "target", "InGameUiManager/" + window);
             foreach (var window in hudWindows)

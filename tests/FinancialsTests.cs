@@ -28,7 +28,12 @@ namespace ValdaNo.Tests
             Assert.Contains("\"-2.00K$\"   " + Cell + "1/rent/value/field>", output);
             Assert.Contains("\"-1.50K$\"   " + Cell + "1/salaries/value/field>", output);
             Assert.Contains("\"-7.08K$\"   " + Cell + "1/debtRepayment/value/field>", output);
-            Assert.Contains("\"-10.58K$\"   " + Cell + "1/profit/value/field>", output);
+            Assert.Contains("\"-10.58K$\"   " + Cell + "1/totalProfit/value/field>", output);
+            // March's quest penalty in Misc: the month's profit adds up from the lines shown, as does the year to date.
+            Assert.Contains("\"-20.00K$\"   " + Cell + "2/misc/value/field>", output);
+            Assert.Contains("\"-30.58K$\"   " + Cell + "2/totalProfit/value/field>", output);
+            Assert.Contains("\"-20.00K$\"   <InGameUiManager/financials/audit/misc/value/field>", output);
+            Assert.Contains("\"2.21M$\"   <InGameUiManager/financials/audit/totalProfit/value/field>", output);
             Assert.Contains("\"240.83K$\"   <InGameUiManager/financials/bookValue/liabilities/value/field>", output);
             Assert.Contains("\"2.21M$\"   <InGameUiManager/financials/bookValue/assets/value/field>", output);
             Assert.Contains("\"1.97M$\"   <InGameUiManager/financials/bookValue/total/value/field>", output);
@@ -46,6 +51,7 @@ namespace ValdaNo.Tests
 
             string Cells(string output) => string.Join("\n", output.Split('\n').Where(l => l.Contains("/virtualList/cell ") && !l.Contains("\"\"")));
             Assert.Contains("\"-19.00K$\"   <InGameUiManager/financials/movies/virtualList/cell 0/profit/value/field>", saved);
+            Assert.Contains("\"The Dusty Road\"   <InGameUiManager/financials/movies/virtualList/cell 0/movie/title/rawText/field>", saved);
             Assert.Equal(Cells(saved), Cells(continued));
         }
     }
