@@ -36,7 +36,11 @@ namespace ValdaNo.Tests
             var skill = $"{choice}/taskConfig/skillReqsContainer/skillReqPrefab(Clone)/current";
             var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProduction).Concat(ProductionTests.production)
                 .Append($"show {choice}/submitButton").Concat(selfDistribution.Take(3)).Append($"show {skill}").Concat(selfDistribution.Skip(3))
-                .Concat(campaignAndMonth.Take(3)).Append($"show {focus}").Append($"show {self}/monthSelector/display/date").Concat(campaignAndMonth.Skip(3))
+                .Concat(campaignAndMonth.Take(3)).Append($"show {focus}").Append($"show {self}/monthSelector/display/date").Concat(new[]
+                {
+                    $"show {self}/monthSelector/content", $"call {self}/monthSelector/content/prefab(Clone)[3]/event/tooltip OnPointerEnter x", "wait 30",
+                    "show TooltipCanvas", $"call {self}/monthSelector/content/prefab(Clone)[3]/event/tooltip OnPointerExit x",
+                }).Concat(campaignAndMonth.Skip(3))
                 .Concat(new[] { "wait 1000", "quit" }).ToArray());
 
             Assert.Contains($"(submitButton) (disabled)   <{choice}/submitButton>", output);
@@ -53,6 +57,10 @@ namespace ValdaNo.Tests
             var month = System.DateTime.ParseExact(Regex.Match(output, $"\"(\\w+ 1, \\d+)\"   <{Regex.Escape(self)}/monthSelector/display/date/field>").Groups[1].Value,
                 "MMMM d, yyyy", CultureInfo.InvariantCulture);
             Assert.Matches($"\\[PROD\\] \\[{month:yyyy-MM}-01T\\d+\\] \\[movie-00001\\] Releasing", output);
+            // The months offered from September 1920: October's row lists its rival, December's season shows on its event.
+            Assert.Contains($"\"The Crypt\"   <{self}/monthSelector/content/prefab(Clone)[1]/moviesContent/moviesPrefab(Clone)/title/locText/field>", output);
+            Assert.Contains($"\"Horror\"   <{self}/monthSelector/content/prefab(Clone)[1]/moviesContent/moviesPrefab(Clone)/genre/locText/field>", output);
+            Assert.Contains("\"Christmas\"   <TooltipCanvas/widget/header/field>", output);
         }
 
         [Fact]

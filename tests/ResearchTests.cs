@@ -18,7 +18,8 @@ namespace ValdaNo.Tests
             {
                 "click InGameUiManager/hud/research", "wait 30", $"click {research}/techSelector/lighting/toggle", $"show {research}/techDetails",
                 $"click {research}/techDetails/unlockButton", "wait 5", $"show {rp}", $"click {research}/techSelector/talkies/toggle", $"show {research}/techDetails",
-                $"click {research}/techSelector/crane-shots/toggle", $"show {research}/techDetails", $"click {research}/themeUnlock/unlockButton", "wait 30",
+                $"click {research}/techSelector/crane-shots/toggle", "wait 1", $"show {research}/techDetails",
+                $"show {research}/techSelector", $"click {research}/themeUnlock/unlockButton", "wait 30",
                 "show InGameUiManager/carousel/selector/content", "click InGameUiManager/carousel/selector/content/themePrefab(Clone)/toggle", "wait 30",
                 $"show {rp}", "call WindowStacker IsIn InGameUiManager/carousel", "click InGameUiManager/hud/preProduction", "wait 30",
                 "show InGameUiManager/preProduction/mainPanel/themeSelector/content", "quit",
@@ -30,7 +31,9 @@ namespace ValdaNo.Tests
             Assert.Contains("\"January 1, 1927\"   <InGameUiManager/research/techDetails/timeLockFrame/before/field>", output);
             var crane = output.Substring(output.IndexOf("\"Crane Shots\""));
             Assert.Contains("\"40\"   <InGameUiManager/research/techDetails/cost/field>", crane);
-            Assert.Contains("\"Not enough research points\"", crane);
+            Assert.Contains("\"Not enough research points\"   <InGameUiManager/research/techDetails/noFundFrame/label/field>", crane);
+            // The tree's toggles are one group: crane shots chosen, talkies is off again.
+            Assert.Single(Regex.Matches(crane.Substring(0, crane.IndexOf("[HOST]")), @"\[x\] toggle   <InGameUiManager/research/techSelector/"));
             Assert.DoesNotContain("techDetails/unlockButton>", crane);
 
             var picked = Regex.Match(output, "\"([^\"]+)\"   <InGameUiManager/carousel/selector/content/themePrefab\\(Clone\\)/title/field>").Groups[1].Value;

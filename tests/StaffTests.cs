@@ -68,7 +68,8 @@ namespace ValdaNo.Tests
                 "call InGameUiManager/staff Destack", "call InGameUiManager OpenStaffing STAFF staff-00001", "wait 10",
                 "show " + staffPanel + "/fireStaff", "call StaffManagementPanel AssignTraining", "wait 30", "show " + staffPanel + "/trainingPanel",
                 "click " + staffPanel + "/trainingPanel/selector/content/prefab(Clone)/toggle", "wait 30", "show " + staffPanel + "/staffSelector/display",
-                "call StaffSvc AddXp staff-00001 all 200", "call InGameUiManager/staff Destack", "call InGameUiManager OpenStaffing STAFF staff-00001",
+                "call " + staffPanel + "/staffSelector/display/passiveMarkerTooltip OnPointerEnter x", "wait 30", "show TooltipCanvas",
+                "call " + staffPanel + "/staffSelector/display/passiveMarkerTooltip OnPointerExit x", "call StaffSvc AddXp staff-00001 all 200", "call InGameUiManager/staff Destack", "call InGameUiManager OpenStaffing STAFF staff-00001",
                 "wait 10", "show " + staffPanel + "/staffSelector/display", "call StaffManagementPanel Fire", "wait 10",
                 "show " + staffPanel + "/staffSelector/content", "call OfficeLevel IsOccupied \"Office - Garage/desk1\""));
 
@@ -77,6 +78,8 @@ namespace ValdaNo.Tests
             Assert.Contains($"[ ] toggle (disabled)   <{staffPanel}/trainingPanel/selector/content/prefab(Clone)[1]/toggle>", output);
             Assert.Contains($"\"Writing training\"   <{staffPanel}/trainingPanel/selector/content/prefab(Clone)[1]/desc/field>", output);
             Assert.Contains($"\"Training\"   <{staffPanel}/staffSelector/display/status/field>", output);
+            Assert.Contains("\"Passive task\"   <TooltipCanvas/widget/header/field>", output);
+            Assert.Contains("\"Training: runs alongside the staff member's other work.\"   <TooltipCanvas/widget/content/field>", output);
             var seniority = Regex.Matches(output, @"""(\w+)""   <" + Regex.Escape(staffPanel) + "/staffSelector/display/seniority/field>").Select(m => m.Groups[1].Value).ToArray();
             var salary = Regex.Matches(output, @"""([\d.]+)K\$""   <" + Regex.Escape(staffPanel) + "/staffSelector/display/salary/field>").Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
             Assert.Equal("Junior", seniority[^2]);

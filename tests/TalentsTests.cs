@@ -24,7 +24,9 @@ namespace ValdaNo.Tests
                 $"call {panel}/directorSelector SortByCost ASCENDING", $"show {panel}/directorSelector/content", mark,
                 $"call {panel}/leadActorSelector FilterByName Mae", $"show {panel}/leadActorSelector/content", mark,
                 $"call {panel}/leadActorSelector FilterByName \"\"", $"click {panel}/leadActorSelector/content/prefab(Clone)/toggle",
-                $"show {panel}/leadActorSelector/content", $"show {panel}/suppActorSelector/content", "quit",
+                $"show {panel}/leadActorSelector/content", $"show {panel}/suppActorSelector/content", mark,
+                $"click {panel}/suppActorSelector/content/prefab(Clone)[1]/toggle", $"click {panel}/suppActorSelector/content/prefab(Clone)[2]/toggle",
+                $"show {panel}/suppActorSelector/display", mark, $"call {panel} ClearSuppActor", $"show {panel}/suppActorSelector/display", "quit",
             }).ToArray()).Split("[HOST] state = InGame");
 
             var directors = Names(parts[0], "directorSelector");
@@ -39,6 +41,10 @@ namespace ValdaNo.Tests
             var lead = Names(parts[3], "leadActorSelector")[0];
             Assert.Matches($"\\[ \\] toggle \\(disabled\\)   <[^>]*suppActorSelector[^>]*>\\s*\"{lead}\"", parts[3]);
             Assert.Equal(2, Regex.Matches(parts[3], "\\[ \\] toggle   <[^>]*suppActorSelector").Count);
+
+            // A support chosen shows in its display; cleared, the display shows no one.
+            Assert.Matches($"\"[^\"]+\"   <{panel}/suppActorSelector/display/talentName/field>", parts[4]);
+            Assert.DoesNotContain("suppActorSelector/display", parts[5]);
         }
     }
 }
