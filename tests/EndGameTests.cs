@@ -44,13 +44,18 @@ namespace ValdaNo.Tests
         {
             using var host = new HostRun();
             host.environment["VALDANO_DEMO"] = "1";
-            var output = host.Run(NewGameTests.newGame.Concat(new[]
+            // The industry chosen in the menu keeps the demo's year; the demo's talents fill the form, then it is closed.
+            var output = host.Run(NewGameTests.newGame.Take(2).Append("call NewGameWindow SelectIndustry hollywood").Concat(NewGameTests.newGame.Skip(2))
+                .Concat(PreProductionTests.preProductionForm).Concat(new[]
             {
+                "show InGameUiManager/preProduction/mainPanel/nextButton", "call InGameUiManager/preProduction Destack",
                 "call GameTimeSvc current", "call GameTimeSvc set_endGameYear 1980", "call GameTimeSvc TogglePlayerPause false", "wait 240",
                 "call GameTimeSvc current", "show InGameUiManager/demoEndGameScreen", "quit",
             }).ToArray());
 
+            Assert.Contains("\"1980\"   <MainMenuUiManager/mainMenu/startYear/field>", output);
             Assert.Contains("[STATE] Starting new game: year 1980", output);
+            Assert.Contains("(nextButton)   <InGameUiManager/preProduction/mainPanel/nextButton>", output);
             Assert.Equal("1980/1/1/1/0", Dates(output)[0]);
             Assert.Single(Regex.Matches(output, @"\[ANALYTICS\] demoEnd"));
             Assert.Contains("== GuiWindow demoEndGameScreen", output);

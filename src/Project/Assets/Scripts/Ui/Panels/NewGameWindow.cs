@@ -21,7 +21,6 @@ namespace ValdaNo.UI
         public void SelectIndustry(string id)
         {
             Game.newGameIndustryId = id;
-            Game.newGameStartTime = new Date(DB.industries[id]["start-year"], 1);
             Refresh();
         }
 
