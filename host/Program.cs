@@ -78,15 +78,11 @@ namespace ValdaNo.Host
             { "InGameUiManager/hud", "PlayerStatsWidget", "PlayerStatsWidget" },
             { "InGameUiManager/financials", "studio", "FinancialsStudioPanel" },
             { "InGameUiManager/financials/studio/virtualList", "cell", "AuditWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "rent", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "salaries", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "debtProceeds", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "debtRepayment", "AuditPropertyWidget" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "profit", "AuditPropertyWidget" },
             { "InGameUiManager/financials", "movies", "FinancialsMoviesPanel" },
             { "InGameUiManager/financials/movies/virtualList", "cell", "AuditWidget" },
             { "InGameUiManager/financials/movies/virtualList/cell", "revenue", "AuditPropertyWidget" },
             { "InGameUiManager/financials/movies/virtualList/cell", "profit", "AuditPropertyWidget" },
+            { "InGameUiManager/financials/movies/virtualList/cell/movie", "title", "MoviePropertyWidget" },
             { "InGameUiManager/financials", "bookValue", "BookValuePanel" },
             { "InGameUiManager/financials/bookValue", "assets", "BookValueItemWidget" },
             { "InGameUiManager/financials/bookValue", "liabilities", "BookValueItemWidget" },
@@ -139,7 +135,8 @@ namespace ValdaNo.Host
             { "InGameUiManager/research/techSelector", "crane-shots", "TechWidget" },
             { "InGameUiManager/research/techSelector", "talkies", "TechWidget" },
             { "InGameUiManager/research", "themes", "ThemeSelectorPanel" },
-            { "InGameUiManager/research/techDetails/noFundFrame", "label", "TMP_Text" },
+            { "InGameUiManager/research/techDetails/noFundFrame", "label", "LocTextWidget" },
+            { "InGameUiManager/research/techSelector", "group", "ToggleGroup" },
             { "MainMenuUiManager/uiCanvas", "TestUiToolbox", "TestUiToolbox" },
             { "InGameUiManager/review/reviewPanel", "review0", "CanvasGroup" },
             { "InGameUiManager/review/reviewPanel/review0", "score", "TextMeshProUGUI" },
@@ -192,12 +189,26 @@ namespace ValdaNo.Host
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "adults", "SegmentCoverageWidget" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "youth", "SegmentCoverageWidget" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "families", "SegmentCoverageWidget" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab", "event", "SeasonWidget" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/event", "tooltip", "TooltipTrigger" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab", "title", "MoviePropertyWidget" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab", "genre", "MoviePropertyWidget" },
             { "InGameUiManager/analytics/insightsPanel", "generation", "InsightsGenerationPanel" },
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab", "title", "RawTextWidget+MoviePropertyWidget" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "slot0", "TaskSlotWidget" },
             { "InGameUiManager/analytics/moviesPanel", "movieSelector", "MovieSelector" },
             { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab", "title", "RawTextWidget+MoviePropertyWidget" },
             { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab", "reportState", "IconWidget+MoviePropertyWidget" },
+        };
+
+        // The lines that the auditor fills for the studio, a property widget a line (named after it) in each of the studio's
+        // audits: the financials' columns and its year to date.
+        static readonly string[] studioAudits = { "InGameUiManager/financials/studio/virtualList/cell", "InGameUiManager/financials/audit" };
+        static readonly string[] studioAuditLines =
+        {
+            "VenuesTheatrical", "VenuesAirlines", "VenuesAll", "HomeEntPhysical", "HomeEntDigital", "HomeEntAll", "PaidTv", "FreeTv", "TotalMovieRevenue",
+            "Distribution", "NetProduction", "MarketingMovie", "MarketingHomeVideo", "MarketingAll", "RedistResiduals", "RedistShares", "RedistAll",
+            "TotalMovieCost", "Rent", "Salaries", "Misc", "TotalFixedCost", "DebtProceeds", "DebtRepayment", "TotalFinancing", "TotalProfit",
         };
 
         // The HUD's buttons, one a window that the player opens from the HUD: a HudButtonWidget that stacks it, and a live
@@ -219,21 +230,12 @@ namespace ValdaNo.Host
         {
             { "InGameUiManager/preProduction", "MovieBinder", "autoBindToNew", "true" },
             { "InGameUiManager/financials/studio/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/studio/virtualList/cell" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/rent" },
-            { "InGameUiManager/financials/studio/virtualList/cell/rent", "AuditPropertyWidget", "line", "Rent" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/salaries" },
-            { "InGameUiManager/financials/studio/virtualList/cell/salaries", "AuditPropertyWidget", "line", "Salaries" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtProceeds" },
-            { "InGameUiManager/financials/studio/virtualList/cell/debtProceeds", "AuditPropertyWidget", "line", "DebtProceeds" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/debtRepayment" },
-            { "InGameUiManager/financials/studio/virtualList/cell/debtRepayment", "AuditPropertyWidget", "line", "DebtRepayment" },
-            { "InGameUiManager/financials/studio/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/studio/virtualList/cell/profit" },
-            { "InGameUiManager/financials/studio/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
             { "InGameUiManager/financials/movies/virtualList", "VirtualHorizontalList", "prefabCell", "InGameUiManager/financials/movies/virtualList/cell" },
             { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/revenue" },
             { "InGameUiManager/financials/movies/virtualList/cell/revenue", "AuditPropertyWidget", "line", "TotalMovieRevenue" },
             { "InGameUiManager/financials/movies/virtualList/cell", "AuditWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/profit" },
             { "InGameUiManager/financials/movies/virtualList/cell/profit", "AuditPropertyWidget", "line", "TotalProfit" },
+            { "InGameUiManager/financials/movies/virtualList/cell/movie", "MovieWidget", "properties", "InGameUiManager/financials/movies/virtualList/cell/movie/title" },
             { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/assets" },
             { "InGameUiManager/financials/bookValue/assets", "BookValueItemWidget", "key", "assets" },
             { "InGameUiManager/financials/bookValue", "BookValuePanel", "items", "InGameUiManager/financials/bookValue/liabilities" },
@@ -329,7 +331,13 @@ namespace ValdaNo.Host
             { "InGameUiManager/research/techDetails/prestigeLockFrame", "ResearchReqWidget", "type", "PRESTIGE" },
             { "InGameUiManager/research/techDetails/officeLockFrame", "ResearchReqWidget", "type", "OFFICE" },
             { "InGameUiManager/research/themes/titleAndProgress", "LocTextWidget", "key", "Research.Themes" },
-            { "InGameUiManager/research/techDetails/noFundFrame/label", "TMP_Text", "content", "Not enough research points" },
+            { "InGameUiManager/research/techDetails/noFundFrame/label", "LocTextWidget", "key", "Research.NoFunds" },
+            { "InGameUiManager/research/techSelector/group", "ToggleGroup", "allowSwitchOff", "true" },
+            { "InGameUiManager/research/techSelector/lighting/toggle", "Toggle", "toggleGroup", "InGameUiManager/research/techSelector/group" },
+            { "InGameUiManager/research/techSelector/crane-shots/toggle", "Toggle", "toggleGroup", "InGameUiManager/research/techSelector/group" },
+            { "InGameUiManager/research/techSelector/talkies/toggle", "Toggle", "toggleGroup", "InGameUiManager/research/techSelector/group" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/prefab/passiveMarkerTooltip", "TooltipTrigger", "key", "TT.Staff.Passive" },
+            { "InGameUiManager/staff/staffPanel/staffSelector/display/passiveMarkerTooltip", "TooltipTrigger", "key", "TT.Staff.Passive" },
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "reviewCanvasGroups", "InGameUiManager/review/reviewPanel/review0" },
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "scoreFields", "InGameUiManager/review/reviewPanel/review0/score" },
             { "InGameUiManager/review/reviewPanel", "ReviewPanel", "blurbFields", "InGameUiManager/review/reviewPanel/review0/blurb" },
@@ -368,6 +376,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/preProduction/mainPanel/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/preProduction/mainPanel/taskConfig/slots/slot0" },
             { "InGameUiManager/preProduction/mainPanel/leadActorSelector", "TalentSelector", "role", "LEAD" },
             { "InGameUiManager/preProduction/mainPanel/suppActorSelector", "TalentSelector", "role", "SUPPORT" },
+            { "InGameUiManager/preProduction/mainPanel/suppActorSelector/display/nullable", "NullableWidget", "valueVisuals", "InGameUiManager/preProduction/mainPanel/suppActorSelector/display" },
             { "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/techLockable", "TechLockableWidget", "selectable", "InGameUiManager/preProduction/mainPanel/themeSelector/prefab/toggle" },
             { "InGameUiManager/hud/tasks/groupPrefab/movieInfo", "MovieWidget", "properties", "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance" },
             { "InGameUiManager/hud/tasks/groupPrefab/movieInfo/balance", "MoviePropertyWidget", "descriptor", "BALANCE" },
@@ -416,6 +425,13 @@ namespace ValdaNo.Host
             { "InGameUiManager/distributionSelf/monthSelector", "MonthSelector", "policy", "ONE_TO_ONE" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio", "NumberWidget", "format", "P0" },
             { "InGameUiManager/distribution3rdParty/fee", "NumberWidget", "format", "P0" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab", "MonthWidget", "eventWidgets", "InGameUiManager/distributionSelf/monthSelector/prefab/event" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/event/tooltip", "TooltipTrigger", "dynamicSource", "InGameUiManager/distributionSelf/monthSelector/prefab/event/eventIcon" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/event/tooltip", "TooltipTrigger", "dynamicHeader", "true" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/event/tooltip", "TooltipTrigger", "dynamicContent", "true" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab", "MovieWidget", "properties", "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab/title" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab", "MovieWidget", "properties", "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab/genre" },
+            { "InGameUiManager/distributionSelf/monthSelector/prefab/moviesPrefab/genre", "MoviePropertyWidget", "descriptor", "GENRE" },
             { "InGameUiManager/analytics/insightsPanel/generation", "InsightsGenerationPanel", "templateId", "analyze-movie" },
             { "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab", "MovieWidget", "properties", "InGameUiManager/analytics/insightsPanel/generation/movieSelector/prefab/title" },
             { "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots", "TaskSlotSelector", "slots", "InGameUiManager/analytics/insightsPanel/generation/taskConfig/slots/slot0" },
@@ -425,6 +441,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/analytics/moviesPanel/movieSelector/prefab/reportState", "MoviePropertyWidget", "descriptor", "REPORT_STATE" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/popularity", "NumberWidget", "format", "P0" },
             { "InGameUiManager/preProduction/mainPanel/candidatesSelector/prefab/fatigue", "NumberWidget", "format", "P0" },
+            { "MainMenuUiManager/mainMenu/startYear", "NumberWidget", "format", "0" },
         };
 
         // The tabs of a window's TabGroup: a toggle for a panel under the window, the first the default.
@@ -501,6 +518,9 @@ namespace ValdaNo.Host
             { "InGameUiManager/staff/staffPanel/stopTraining", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "StopTraining" },
             { "InGameUiManager/staff/staffPanel/fireStaff", "Button", "onClick", "InGameUiManager/staff/staffPanel", "StaffManagementPanel", "Fire" },
             { "InGameUiManager/office/moveButton", "Button", "onClick", "InGameUiManager/office", "OfficeChangeWindow", "Submit" },
+            { "MainMenuUiManager/mainMenu/tutorials", "Toggle", "onValueChanged", "MainMenuUiManager/mainMenu", "NewGameWindow", "SetTutorials" },
+            { "InGameUiManager/incidentDecision/nextButton", "Button", "onClick", "InGameUiManager/incidentDecision", "IncidentWindow", "OnConfirmCmd" },
+            { "InGameUiManager/incidentReport/nextButton", "Button", "onClick", "InGameUiManager/incidentReport", "IncidentWindow", "OnConfirmCmd" },
         };
 
         public static readonly string[] scenes = { "Core - UI", "Core - Office", "Core - Audio" };
@@ -589,6 +609,13 @@ namespace ValdaNo.Host
             }
             for (int i = 0; i < parts.GetLength(0); i++)
                 AddPart(parts[i, 0], parts[i, 1], parts[i, 2]);
+            foreach (var audit in studioAudits)
+                foreach (var line in studioAuditLines)
+                {
+                    var property = AddPart(audit, char.ToLowerInvariant(line[0]) + line.Substring(1), "AuditPropertyWidget");
+                    SetValue(property, "line", line);
+                    FindPath(audit).GetComponent<AuditWidget>().properties.Add((AuditPropertyWidget)property);
+                }
             foreach (var window in hudWindows)
                 SetValue(AddPart("InGameUiManager/hud", window, "Button+LockableWidget+LiveControlButton+LiveControlTrigger+HudButtonWidget"), "target", "InGameUiManager/" + window);
             foreach (var window in hudWindows)

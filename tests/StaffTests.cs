@@ -97,6 +97,8 @@ namespace ValdaNo.Tests
                 "call InGameUiManager/staff Destack", "call InGameUiManager OpenStaffing STAFF staff-00001", "wait 10",
                 "show " + staffPanel + "/fireStaff", "click " + staffPanel + "/assignTraining", "wait 30", "show " + staffPanel + "/trainingPanel",
                 "click " + staffPanel + "/trainingPanel/selector/content/prefab(Clone)/toggle", "wait 30", "show " + staffPanel + "/staffSelector/display",
+                "call " + staffPanel + "/staffSelector/display/passiveMarkerTooltip OnPointerEnter x", "wait 30", "show TooltipCanvas",
+                "call " + staffPanel + "/staffSelector/display/passiveMarkerTooltip OnPointerExit x",
                 "show " + staffPanel + "/stopTraining", "click " + staffPanel + "/stopTraining", "wait 10", "show " + staffPanel,
                 "call StaffSvc AddXp staff-00001 all 200", "call InGameUiManager/staff Destack", "call InGameUiManager OpenStaffing STAFF staff-00001",
                 "wait 10", "show " + staffPanel + "/staffSelector/display", "click " + staffPanel + "/fireStaff", "wait 10",
@@ -111,6 +113,8 @@ namespace ValdaNo.Tests
             var stopped = After(output, $"(stopTraining)   <{staffPanel}/stopTraining>");
             Assert.Contains($"\"Idle\"   <{staffPanel}/staffSelector/display/status/field>", stopped);
             Assert.Contains($"(assignTraining)   <{staffPanel}/assignTraining>", stopped);
+            Assert.Contains("\"Passive task\"   <TooltipCanvas/widget/header/field>", output);
+            Assert.Contains("\"Training: runs alongside the staff member's other work.\"   <TooltipCanvas/widget/content/field>", output);
             var seniority = Regex.Matches(output, @"""(\w+)""   <" + Regex.Escape(staffPanel) + "/staffSelector/display/seniority/field>").Select(m => m.Groups[1].Value).ToArray();
             var salary = Regex.Matches(output, @"""([\d.]+)K\$""   <" + Regex.Escape(staffPanel) + "/staffSelector/display/salary/field>").Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
             Assert.Equal("Junior", seniority[^2]);
