@@ -389,6 +389,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/productionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "production" },
             { "InGameUiManager/productionPlanning/planning/featureSets", "FeatureSetSelector", "category", "production" },
             { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/productionPlanning/planning/featureList", "FeatureSelector", "policy", "NONE_TO_NONE" },
             { "InGameUiManager/productionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
             { "InGameUiManager/productionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
             { "InGameUiManager/productionPlanning/planning/featuresPanel/pool", "LocTextWidget", "key", "Features.Pool" },
@@ -403,6 +404,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/postProductionPlanning/planning/featuresPanel", "FeaturesPanel", "category", "post-production" },
             { "InGameUiManager/postProductionPlanning/planning/featureSets", "FeatureSetSelector", "category", "post-production" },
             { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "multiSelector", "true" },
+            { "InGameUiManager/postProductionPlanning/planning/featureList", "FeatureSelector", "policy", "NONE_TO_NONE" },
             { "InGameUiManager/postProductionPlanning/planning/allocationTotal", "LocTextWidget", "key", "Planning.AllocationTotal" },
             { "InGameUiManager/postProductionPlanning/planning/errorTextLocalized", "LocTextWidget", "key", "Planning.AllocationError" },
             { "InGameUiManager/postProductionPlanning/planning/featuresPanel/pool", "LocTextWidget", "key", "Features.Pool" },
@@ -422,6 +424,7 @@ namespace ValdaNo.Host
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/youth" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display", "MarketingCampaignWidget", "segments", "InGameUiManager/distributionSelf/marketingFocus/focus/selector/display/families" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/selector", "CampaignSelector", "multiSelector", "true" },
+            { "InGameUiManager/distributionSelf/marketingFocus/focus/selector", "CampaignSelector", "policy", "NONE_TO_NONE" },
             { "InGameUiManager/distributionSelf/monthSelector", "MonthSelector", "policy", "ONE_TO_ONE" },
             { "InGameUiManager/distributionSelf/marketingFocus/focus/marketDom/reachRatio", "NumberWidget", "format", "P0" },
             { "InGameUiManager/distribution3rdParty/fee", "NumberWidget", "format", "P0" },
@@ -863,7 +866,7 @@ namespace ValdaNo.Host
             return Is(c.GetType(), "GuiPanel") ? $"== {c.GetType().Name} {c.name}" : null;
         }
 
-        // Presses a button or turns on a toggle, as a click on it does when it can be used.
+        // Presses a button or flips a toggle, as a click on it does when it can be used.
         static void Click(GameObject target)
         {
             var control = target?.GetComponent<UnityEngine.UI.Selectable>();
@@ -872,7 +875,7 @@ namespace ValdaNo.Host
             else if (!control.interactable)
                 Console.WriteLine($"[HOST] {target.name} is disabled");
             else if (control is UnityEngine.UI.Toggle toggle)
-                Guard(() => toggle.isOn = true);
+                Guard(() => toggle.isOn = !toggle.isOn);
             else
                 Guard(((UnityEngine.UI.Button)control).onClick.Invoke);
         }

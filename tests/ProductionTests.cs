@@ -36,16 +36,20 @@ namespace ValdaNo.Tests
         {
             using var host = new HostRun();
             var skill = "InGameUiManager/preProduction/mainPanel/taskConfig/skillReqsContainer/skillReqPrefab(Clone)/current";
+            var pool = $"{planning}/featuresPanel/pool";
             var output = host.Run(NewGameTests.newGame.Concat(PreProductionTests.preProductionForm).Append($"show {skill}")
                 .Concat(PreProductionTests.preProductionNext).Concat(PreProductionTests.preProductionTask)
                 .Concat(new[] { $"show {task}/movieInfo/balance", $"call {planning}/writing set_value 50", $"call {planning}/costume set_value 50",
                     $"show {planning}/nextButton", $"call {planning}/costume set_value 30" })
-                .Concat(productionPlanning.Take(5))
+                .Concat(productionPlanning.Take(3)).Concat(new[] { $"show {pool}", productionPlanning[2], $"show {pool}", productionPlanning[2] })
+                .Concat(productionPlanning.Skip(3).Take(2))
                 .Concat(new[] { "wait 200", $"show {task}", $"call {task}/contents/taskPrefab(Clone)/progress current" })
                 .Concat(productionPlanning.Skip(5)).Concat(postProductionPlanning)
                 .Concat(new[] { "call WindowStacker IsIn InGameUiManager/distributionChoice", "quit" }).ToArray());
 
             Assert.Contains($"(nextButton) (disabled)   <{planning}/nextButton>", output);
+            // A second click on a picked feature takes it back.
+            Assert.Equal(new[] { "1", "0" }, Regex.Matches(output, $"\"Features: (\\d+)/").Select(m => m.Groups[1].Value).ToArray());
             Assert.Contains("[movie-00001] Starting screenwriting", output);
             // The producer's business against the small movie's 20: production tasks cost 15% more under it, 10% less from twice it.
             var business = float.Parse(Regex.Match(output, $"\"(\\d+)\"   <{Regex.Escape(skill)}/field>").Groups[1].Value);

@@ -6,9 +6,11 @@ namespace ValdaNo.Tests
 {
     public class TutorialTests
     {
+        const string tutorials = "click MainMenuUiManager/mainMenu/tutorials";
+
         // A new game with the tutorials option on.
         public static readonly string[] newGameWithTutorials =
-            NewGameTests.newGame.Take(4).Append("click MainMenuUiManager/mainMenu/tutorials").Concat(NewGameTests.newGame.Skip(4)).ToArray();
+            NewGameTests.newGame.Take(4).Append(tutorials).Concat(NewGameTests.newGame.Skip(4)).ToArray();
 
         const string Popup = "== GuiWindow modalWindow   <TutorialCanvas/widget/modalWindow>";
         const string GuiStep = "== GuiWindow modalWindow   <TutorialCanvas/gui/widget/modalWindow>";
@@ -22,7 +24,8 @@ namespace ValdaNo.Tests
         public void PopupPausesTimeNextResumesGuiStepShowsOnItsWindowAndTooltipShowsOnPointer()
         {
             using var host = new HostRun();
-            var output = host.Run(newGameWithTutorials.Concat(new[]
+            var output = host.Run(newGameWithTutorials.Take(5).Concat(new[] { "call Game newGameTutorials", tutorials, "call Game newGameTutorials", tutorials })
+                .Concat(newGameWithTutorials.Skip(5)).Concat(new[]
             {
                 "call GameTimeSvc TogglePlayerPause false", "call GameTimeSvc current", "wait 120", "call GameTimeSvc current", "show TutorialCanvas",
                 "call TutorialCanvas/widget NextTutorialCmd", "wait 120", "call GameTimeSvc TogglePlayerPause true", "call GameTimeSvc current",
@@ -33,6 +36,8 @@ namespace ValdaNo.Tests
                 "call InGameUiManager/hud/PlayerStatsWidget/cash/tooltip OnPointerExit x", "wait 30", "call GameTimeSvc current", "show TooltipCanvas", "quit",
             }).ToArray());
 
+            // The box unticks on a second click, and ticks again.
+            Assert.Equal(new[] { "True", "False" }, Regex.Matches(output, @"\[HOST\] newGameTutorials = (\w+)").Select(m => m.Groups[1].Value).ToArray());
             var dates = Dates(output);
             var at = Segments(output);
             Assert.Equal(dates[0], dates[1]);
