@@ -45,16 +45,16 @@ namespace WelraNix.GameFlow
         {
             if (!scene.IsFilled())
             {
-                progress = 1f;
+                progress = 1f - (float)--counter / scenes.Length;
                 return;
             }
 
             Debug.Log($"[LOADER] Loading scene: '{scene}'");
             await SceneManager.LoadSceneAsync(scene, LoadSceneMode.Additive);
             
-            progress = 1f;
+            progress = 1f - (float)--counter / scenes.Length;
             
-            if (--counter == 0 && setLastActive)
+            if (counter == 0 && setLastActive)
                 SceneManager.SetActiveScene(SceneManager.GetSceneByName(scenes[^1]));
         }
     }
