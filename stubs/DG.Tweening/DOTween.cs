@@ -6,7 +6,7 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static Tweener To<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration = 1f) => TweenManager.Add(new TweenerCore<T>(getter, setter, endValue, duration, TweenMath.Lerp));
+        public static Tweener To<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration) => TweenManager.Add(new TweenerCore<T>(getter, setter, endValue, duration, TweenMath.Lerp));
 
         public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration) => To(() => startValue, setter, endValue, duration);
 
@@ -67,6 +67,12 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween
         {
             t.id = id;
+            return t;
+        }
+
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
+        {
+            t.autoKill = autoKillOnCompletion;
             return t;
         }
 

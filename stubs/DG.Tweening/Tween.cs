@@ -103,6 +103,8 @@ namespace DG.Tweening
             backwards = false;
             waited = delay;
             MoveTo(to);
+            if (complete && autoKill)
+                Kill();
         }
 
         public void Complete()

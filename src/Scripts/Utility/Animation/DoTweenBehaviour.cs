@@ -38,8 +38,9 @@ namespace ValdaNo.Timeline
         {
             onFloatUpdate = onUpdate;
             floatValue = from;
-            floatTween = DOTween.To(() => floatValue, f => floatValue = f, to)
+            floatTween = DOTween.To(() => floatValue, f => floatValue = f, to, 1f)
                                 .SetEase(ease)
+                                .SetAutoKill(false)
                                 .SetUpdate(UpdateType.Manual)
                                 .SetId(id);
             if (owner != null)
@@ -50,8 +51,9 @@ namespace ValdaNo.Timeline
         {
             onVector3Update = onUpdate;
             vector3Value = from;
-            vector3Tween = DOTween.To(() => vector3Value, f => vector3Value = f, to)
+            vector3Tween = DOTween.To(() => vector3Value, f => vector3Value = f, to, 1f)
                                 .SetEase(ease)
+                                .SetAutoKill(false)
                                 .SetUpdate(UpdateType.Manual)
                                 .SetId(id);
             if (owner != null)
@@ -62,8 +64,9 @@ namespace ValdaNo.Timeline
         {
             onVector4Update = onUpdate;
             vector4Value = from;
-            vector4Tween = DOTween.To(() => vector4Value, f => vector4Value = f, to)
+            vector4Tween = DOTween.To(() => vector4Value, f => vector4Value = f, to, 1f)
                                 .SetEase(ease)
+                                .SetAutoKill(false)
                                 .SetUpdate(UpdateType.Manual)
                                 .SetId(id);
             if (owner != null)
@@ -74,8 +77,9 @@ namespace ValdaNo.Timeline
         {
             onColorUpdate = onUpdate;
             colorValue = from;
-            colorTween = DOTween.To(() => colorValue, f => colorValue = f, to)
+            colorTween = DOTween.To(() => colorValue, f => colorValue = f, to, 1f)
                                 .SetEase(ease)
+                                .SetAutoKill(false)
                                 .SetUpdate(UpdateType.Manual)
                                 .SetId(id);
             if (owner != null)
@@ -115,6 +119,7 @@ namespace ValdaNo.Timeline
             {
                 PlayableDirector playableDirector = playable.GetGraph().GetResolver() as PlayableDirector;
                 Debug.LogError($"Cast failed in {playableDirector?.gameObject.FullPath()}: {(data as Object)?.name} - {data?.GetType()} is not {typeof(T)} in {clip?.asset}");
+                return;
             }
             Update((T)data);
         }
