@@ -21,19 +21,33 @@ namespace FuseBox
             }
         }
 
-        // Runs a coroutine on the owner and completes when it ends.
+        // Runs a coroutine on the owner and completes when it ends, throws, or stops with its owner.
         public static async Awaitable StartCoroutineAsync(this MonoBehaviour owner, System.Collections.IEnumerator routine)
         {
             bool done = false;
             owner.StartCoroutine(Run(routine, () => done = true));
-            while (!done)
+            while (!done && owner != null && owner.gameObject.activeInHierarchy)
                 await Awaitable.NextFrameAsync();
         }
 
         static System.Collections.IEnumerator Run(System.Collections.IEnumerator routine, Action onEnd)
         {
-            yield return routine;
+            while (MoveNext(routine))
+                yield return routine.Current;
             onEnd();
+        }
+
+        static bool MoveNext(System.Collections.IEnumerator routine)
+        {
+            try
+            {
+                return routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                return false;
+            }
         }
 
         // Waits in real (unscaled) time; returns early once the flag is raised.

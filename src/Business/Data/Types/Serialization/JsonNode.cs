@@ -66,7 +66,7 @@ namespace ValdaNo.Data
             return value;
         }
 
-        // Deep merge: dictionaries are merged key by key, anything else is replaced.
+        // Deep merge: dictionaries are merged key by key (copied when new here), anything else is replaced.
         public void Merge(JsonNode other)
         {
             foreach (string key in other.order)
@@ -74,6 +74,8 @@ namespace ValdaNo.Data
                 JsonNode incoming = other.dict[key];
                 if (dict.TryGetValue(key, out JsonNode mine) && mine.dict != null && incoming.dict != null)
                     mine.Merge(incoming);
+                else if (incoming.dict != null)
+                    Add(key).Merge(incoming);
                 else
                     Add(key, incoming);
             }
