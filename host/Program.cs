@@ -754,7 +754,7 @@ namespace ValdaNo.Host
                 return true;
             switch (words[0])
             {
-                case "wait":
+                case "wait" when words.Length < 2 || int.TryParse(words[1], out _):
                     for (int n = words.Length > 1 ? int.Parse(words[1]) : 1; n > 0 && !Application.quitRequested; n--)
                         Engine.Frame();
                     return !Application.quitRequested;

@@ -58,6 +58,8 @@ namespace WelraNix.UI.LiveControls
         public override void Run(ILiveControl control)
         {
             DOTween.Kill(control.transform, SCALE, true); // default ID for now...
+            if (type is Types.PunchRotation or Types.FromRotation)
+                DOTween.Kill(control.transform, ROTATION, true);
             var scale = control.transform.localScale;
             var rotation = control.transform.localRotation;
 
@@ -83,7 +85,7 @@ namespace WelraNix.UI.LiveControls
                     });
                     break;
                 case Types.FromRotation:
-                    control.transform.rotation = Quaternion.Euler(fromRotationAngle);
+                    control.transform.localRotation = Quaternion.Euler(fromRotationAngle);
                     control.transform.DOLocalRotate(rotation.eulerAngles, duration)
                         .SetId(ROTATION)
                         .SetUpdate(UpdateType.Normal, true)
@@ -96,6 +98,7 @@ namespace WelraNix.UI.LiveControls
                     var group = control.transform.GetComponent<CanvasGroup>();
                     if (group != null)
                     {
+                        DOTween.Kill(group, ALPHA, true);
                         var alpha = group.alpha;
                         group.alpha = fromAlpha;
                         group.DOFade(alpha, duration)

@@ -53,6 +53,8 @@ namespace ValdaNo.Tools
                 await Awaitable.EndOfFrameAsync();
 
                 var anchorTransform = RecursiveFindChild(instance.transform, anchor);
+                if (anchorTransform == null)
+                    continue;
                 var cameraPosition = photoCamera.transform.position;
                 photoCamera.transform.position = new Vector3(cameraPosition.x,
                                                 anchorTransform.position.y +
@@ -84,6 +86,7 @@ namespace ValdaNo.Tools
 
             photoCamera.targetTexture = null;
             renderTexture.Release();
+            Destroy(renderTexture);
 
             photoCamera.enabled = true;
 

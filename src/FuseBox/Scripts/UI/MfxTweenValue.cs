@@ -97,14 +97,14 @@ namespace WelraNix.UI.LiveControls
 
         private void DisplayA(ILiveControl<(float, float)> control, float value)
         {
-            GetState(control).display = (value, control.value.Item2);
-            control.display = (value, control.value.Item2);
+            GetState(control).display = (value, GetState(control).display.Item2);
+            control.display = GetState(control).display;
         }
 
         private void DisplayB(ILiveControl<(float, float)> control, float value)
         {
-            GetState(control).display = (control.value.Item1, value);
-            control.display = (control.value.Item1, value);
+            GetState(control).display = (GetState(control).display.Item1, value);
+            control.display = GetState(control).display;
         }
     }
 }

@@ -15,6 +15,7 @@ public class TestUi : MonoBehaviour
 
     public void OnValidate()
     {
-        Test();
+        if (numberWidget != null)
+            Test();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using ValdaNo.Data;
 using UnityEngine;
 
@@ -31,7 +32,7 @@ namespace ValdaNo
             string[] parts = s.Split('/');
             for (int i = 0; i < Math.Min(4, parts.Length); i++)
                 int.TryParse(parts[i], out v[i]);
-            float.TryParse(parts.Length > 4 ? parts[4] : "0", out float h);
+            float.TryParse(parts.Length > 4 ? parts[4] : "0", NumberStyles.Float, CultureInfo.InvariantCulture, out float h);
             return new Duration(v[0], v[1], v[2], v[3], h);
         }
 
