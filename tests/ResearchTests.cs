@@ -21,7 +21,8 @@ namespace ValdaNo.Tests
                 "click InGameUiManager/hud/research", "wait 30", $"click {research}/techSelector/lighting/toggle", $"show {research}/techDetails",
                 $"click {research}/techDetails/unlockButton", "wait 5", $"show {rp}", $"click {research}/techSelector/talkies/toggle", $"show {research}/techDetails",
                 $"click {research}/techSelector/crane-shots/toggle", "wait 1", $"show {research}/techDetails",
-                $"show {research}/techSelector", $"click {research}/themeUnlock/unlockButton", "wait 30",
+                $"show {research}/techSelector", $"click {research}/techSelector/crane-shots/toggle", $"show {research}/techDetails",
+                $"click {research}/themeUnlock/unlockButton", "wait 30",
                 "show InGameUiManager/carousel/selector/content", "click InGameUiManager/carousel/selector/content/themePrefab(Clone)/toggle", "wait 30",
                 $"show {rp}", "call WindowStacker IsIn InGameUiManager/carousel", "click InGameUiManager/hud/preProduction", "wait 30",
                 "show InGameUiManager/preProduction/mainPanel/themeSelector/content", $"show {blockbuster}", $"click {blockbuster}/toggle",
@@ -38,6 +39,8 @@ namespace ValdaNo.Tests
             // The tree's toggles are one group: crane shots chosen, talkies is off again.
             Assert.Single(Regex.Matches(crane.Substring(0, crane.IndexOf("[HOST]")), @"\[x\] toggle   <InGameUiManager/research/techSelector/"));
             Assert.DoesNotContain("techDetails/unlockButton>", crane);
+            // Crane shots unticked again: no tech is selected and the details empty.
+            Assert.Contains("\"\"   <InGameUiManager/research/techDetails/techName/field>", crane);
 
             var picked = Regex.Match(output, "\"([^\"]+)\"   <InGameUiManager/carousel/selector/content/themePrefab\\(Clone\\)/title/field>").Groups[1].Value;
             var themes = output.Substring(output.LastIndexOf("[HOST] IsIn"));

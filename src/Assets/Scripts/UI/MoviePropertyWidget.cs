@@ -137,9 +137,9 @@ namespace ValdaNo.UI
                         currency?.Set(movie.fullProductionBudget);
                         break;
                     case Descriptors.THEME:
-                        icon?.Set(p?.theme, null, DB.themes);
-                        locText?.Set(p?.theme, DB.themes);
-                        marker?.Set(p?.theme, Eval(movie, context, Affinities.THEME), DB.themes, DB.themes);
+                        icon?.Set(movie.theme, null, DB.themes);
+                        locText?.Set(movie.theme, DB.themes);
+                        marker?.Set(movie.theme, Eval(movie, context, Affinities.THEME), DB.themes, DB.themes);
                         break;
                     case Descriptors.GENRE:
                         icon?.Set(movie.genre01, null, DB.genres);

@@ -37,9 +37,9 @@ namespace ValdaNo.UI
          companyName?.Set( DistribSvc.I.Name(id));
          companyLogo?.Set(item.logo, ImgDB.logos);
 
-         var staffId = Game.studio.staffIds.FirstOrDefault( staffId => StaffSvc.I[staffId].roleId=="ceo" );
+         var staffId = id != "player-studio" ? null : Game.studio.staffIds.FirstOrDefault( staffId => StaffSvc.I[staffId].roleId=="ceo" );
          var staffer = StaffSvc.I[staffId];
-         companyCeo?.Set(staffer.name);
+         companyCeo?.Set(staffer?.name);
 
          prestigeBar?.Set(item.prestige);
          finScoreBar?.Set(item.finScore);

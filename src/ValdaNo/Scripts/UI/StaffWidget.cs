@@ -77,9 +77,9 @@ namespace ValdaNo.UI
 			seniorityIcon?.Set( staff?.seniorityId, DB.staff, DB.staff );
 			personality?.Set( DB.staff[LK.personalityTypes][staff?.personality][LK.iconKey], DB.staff, DB.staff );
 			var isCeo = staff?.roleId == RoleDefs.ceo;
-			marketRate?.Set( isCeo ? null : DB.staff[LK.marketRates][staff.marketRate][LK.iconKey], DB.staff, DB.staff );
+			marketRate?.Set( isCeo ? null : DB.staff[LK.marketRates][staff?.marketRate][LK.iconKey], DB.staff, DB.staff );
 
-			happiness?.Set( isCeo ? null : DB.staff[LK.happiness][StaffSvc.I.GetHappinessKey( staff.id )][LK.iconKey], DB.staff, DB.staff );
+			happiness?.Set( isCeo ? null : DB.staff[LK.happiness][StaffSvc.I.GetHappinessKey( staff?.id )][LK.iconKey], DB.staff, DB.staff );
 			salary?.Set( staff?.salary );
 			timeout?.Set( staff?.timeout );
 			var statusKey = staff == null ? "" :

@@ -112,7 +112,7 @@ public class QuestList : MonoBehaviour, IMessageSubscriber<Messages> {
 			widget.guiPanel.Close();;
 		}
 		quests.Remove(id);
-		idBuffer.ForceFill(objectives.Keys.Where(k => k.StartsWith(id)));
+		idBuffer.ForceFill(objectives.Keys.Where(k => k.StartsWith(id + ".")));
 		foreach (var p in idBuffer) {
 			objectives.Remove(p);
 		}

@@ -120,7 +120,7 @@ namespace ValdaNo.UI
         {
             for (var i = 0; i < 3; i++)
             {
-                movie.planning[types[i]] = (int)items[i].slider.value * step;
+                movie.planning[types[i]] = items[i].slider.value * step;
             }
 
             var cost = movie.featureIds.Where(id => FeatureSvc.I.GetSet(FeatureSvc.I[id].setId).category == featuresPanel.category).Sum(
@@ -217,7 +217,7 @@ namespace ValdaNo.UI
 
             // Store values
             for (var i = 0; i < 3; i++)
-                movie.planning[types[i]] = (int)items[i].slider.value * step;
+                movie.planning[types[i]] = items[i].slider.value * step;
 
             featureList.Refresh();
             featuresPanel.Refresh();

@@ -27,7 +27,8 @@ namespace ValdaNo.UI {
 		}
 
 		public void SignalChange(MonoBehaviour caller) {
-			selected = ((TechWidget) caller).id;
+			var widget = (TechWidget) caller;
+			selected = widget.toggle.isOn ? widget.id : null;
 			onChange.Invoke();
 		}
 

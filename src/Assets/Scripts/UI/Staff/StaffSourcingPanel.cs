@@ -20,6 +20,7 @@ namespace ValdaNo.UI
             if (Game.isLoading) return;
 
             selector.SetSource(Data.DB.tasks.keys.Where(id => TaskSvc.I.Template(id).set == "staff-sourcing"));
+            selector.onSelected.RemoveListener(Refresh);
             selector.onSelected.AddListener(Refresh);
 
             Refresh();

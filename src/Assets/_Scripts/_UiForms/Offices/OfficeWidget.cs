@@ -49,7 +49,7 @@ namespace ValdaNo.UI {
             if(toggle != null) {
                 toggle.interactable &= !isCurrent;
             }
-            status?.Set(toggle.interactable?null:(isCurrent?"markers.generic.active":"markers.generic.lock"));
+            status?.Set((toggle?.interactable ?? !isCurrent)?null:(isCurrent?"markers.generic.active":"markers.generic.lock"));
  
             // Fields
             var locks = OfficeSvc.I.GetLocks(id);

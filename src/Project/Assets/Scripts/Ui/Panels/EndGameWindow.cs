@@ -144,6 +144,8 @@ namespace ValdaNo.UI
 
 			sourceWidget?.Set(value);
 
+			await AwaitableX.WaitForRealtimeSecondsAsync(fieldDelay, flag);
+
 			await ComputeScoreLine(panel, value, pmo, scoreWidget, flag);
 		}
 

@@ -72,7 +72,7 @@ namespace ValdaNo.UI
             leftoverCampaigns?.Set(Mathf.Max(0, movie.campaignsCount - campaignsCount));
 
             releaseButton.gameObject.SetActive(movie.releaseDate == Date.MinValue);
-            releaseButton.interactable = campaignsCount >= 0 && campaignsCount <= movie.campaignsCount && cost < Game.studio.cash;
+            releaseButton.interactable = campaignsCount >= 0 && campaignsCount <= movie.campaignsCount && cost <= Game.studio.cash;
 
             noCashWarning.gameObject.SetActive(cost > Game.studio.cash);
         }
