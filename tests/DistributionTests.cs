@@ -40,7 +40,7 @@ namespace ValdaNo.Tests
                     $"show {self}/monthSelector/content", $"call {self}/monthSelector/content/prefab(Clone)[3]/event/tooltip OnPointerEnter x", "wait 30",
                     "show TooltipCanvas", $"call {self}/monthSelector/content/prefab(Clone)[3]/event/tooltip OnPointerExit x",
                 }).Concat(campaignAndMonth.Skip(2))
-                .Concat(new[] { "wait 1000", "quit" }).ToArray());
+                .Concat(new[] { "wait 1000", "call GuiFlags isInTransition", "quit" }).ToArray());
 
             Assert.Contains($"(submitButton) (disabled)   <{choice}/submitButton>", output);
             // The CEO's business against 20: campaigns cost 20% more and cover 10% less under it, cost 10% less and cover 20% more from twice it.
@@ -65,6 +65,8 @@ namespace ValdaNo.Tests
             Assert.Contains($"\"The Crypt\"   <{self}/monthSelector/content/prefab(Clone)[1]/moviesContent/moviesPrefab(Clone)/title/locText/field>", output);
             Assert.Contains($"\"Horror\"   <{self}/monthSelector/content/prefab(Clone)[1]/moviesContent/moviesPrefab(Clone)/genre/locText/field>", output);
             Assert.Contains("\"Christmas\"   <TooltipCanvas/widget/header/field>", output);
+            // The window closed with its panels, no panel swap is left in transition.
+            Assert.Contains("[HOST] isInTransition = False", output);
         }
 
         [Fact]

@@ -49,5 +49,16 @@ namespace ValdaNo.Tests
             Assert.Contains("\"2.23M$\"   <InGameUiManager/hud/PlayerStatsWidget/cash/field>", output);
             Assert.Contains("[HOST] IsIn = True", output);
         }
+
+        // Opened again, the form's panel is shown as it was left, not played in anew.
+        [Fact]
+        public void TheFormOpenedAgainIsOpenAtOnce()
+        {
+            using var host = new HostRun();
+            var output = host.Run(NewGameTests.newGame.Concat(new[] { "click InGameUiManager/hud/preProduction", "wait 30",
+                "call InGameUiManager/preProduction Destack", "wait 60", "click InGameUiManager/hud/preProduction", $"call {panel} state", "quit" }).ToArray());
+
+            Assert.Contains("[HOST] state = OPENED", output);
+        }
     }
 }

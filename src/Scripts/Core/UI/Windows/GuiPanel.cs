@@ -170,7 +170,7 @@ public class GuiPanel : MonoBehaviour, ILiveControlOwner
 
 		instant |= Game.isLoading;
 
-        if ((!instant && !Application.isPlaying &&
+        if ((!instant && Application.isPlaying &&
              open && (state == States.OPENING || state == States.OPENED)) ||
             (!open && (state == States.CLOSING || state == States.CLOSED)))
                 return;

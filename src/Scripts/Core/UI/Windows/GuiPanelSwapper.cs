@@ -66,6 +66,7 @@ public class GuiPanelSwapper : MonoBehaviour
             previous?.InstantClose();
 
             previous = current;
+            current = null;
 
             previous?.InstantClose();
 
@@ -108,6 +109,7 @@ public class GuiPanelSwapper : MonoBehaviour
             previous?.InstantClose();
 
             previous = current;
+            current = null;
 
             previous?.Close();
 
