@@ -19,6 +19,7 @@ namespace WelraNix.UI.LiveControls
             
             // get all child controls
             children.AddRange(GetComponentsInChildren<ILiveControl>(true));
+            children.Remove(control);
         }
 
         public void OnPointerEnter(PointerEventData eventData)

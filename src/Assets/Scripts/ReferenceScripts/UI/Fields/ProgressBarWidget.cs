@@ -64,7 +64,7 @@ namespace ValdaNo.UI
       }
     }
 
-    public bool isNull => nullValue == false;
+    public bool isNull => nullValue;
 
     private void OnEnable()
     {
@@ -80,7 +80,7 @@ namespace ValdaNo.UI
     {
       this.min = min;
       this.max = max;
-      Set(currentValue * scale);
+      Set(currentValue);
     }
 
     public void Set(float? value)
@@ -137,7 +137,7 @@ namespace ValdaNo.UI
       remainingFullBarPerc -= (minPadPerc + maxPadPerc);
 
       float minPadRatio = Mathf.Min(fillPerc, minPadEnd) / (minPadEnd == 0 ? 1 : minPadEnd);
-      float maxPadRatio = Mathf.Max(fillPerc - maxPadEnd, 0) / (fillPerc - maxPadEnd == 0 ? 1 : fillPerc - maxPadEnd);
+      float maxPadRatio = Mathf.Max(fillPerc - maxPadEnd, 0) / (1 - maxPadEnd == 0 ? 1 : 1 - maxPadEnd);
 
       float normFillDistance = fillPerc * remainingFullBarPerc;
       float fillResult = minCapPerc + (minPadPerc * minPadRatio) + normFillDistance + (maxPadPerc * maxPadRatio);
