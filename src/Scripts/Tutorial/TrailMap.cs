@@ -33,7 +33,7 @@ namespace WelraNix.PlayerTrail
         public void Refresh()
         {
             var startIdx = reversible ? 0 : currentIdx;
-            if (startIdx == -1) return;
+            if (startIdx == -1) startIdx = 0;
             var idx = FindFirstInvalid(startIdx);
             if (idx == currentIdx) return;
                 

@@ -1,12 +1,18 @@
-// Stand-in for UnityEngine.UI (Unity's uGUI module): Selectable, Button.
+// Stand-in for UnityEngine.UI (Unity's uGUI module): Selectable (with its pressed state), Button.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public bool interactable = true;
+
+        protected bool isPointerDown { get; set; }
+
+        public virtual void OnPointerDown(PointerEventData eventData) => isPointerDown = true;
+
+        public virtual void OnPointerUp(PointerEventData eventData) => isPointerDown = false;
     }
 
     public class Button : Selectable

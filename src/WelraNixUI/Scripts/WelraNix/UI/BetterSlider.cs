@@ -8,6 +8,10 @@ namespace WelraNix.UI
     {
         public SliderEvent onEndEdit = new SliderEvent();
 
-        public void OnPointerUp(PointerEventData eventData) => onEndEdit.Invoke(value);
+        public override void OnPointerUp(PointerEventData eventData)
+        {
+            base.OnPointerUp(eventData);
+            onEndEdit.Invoke(value);
+        }
     }
 }

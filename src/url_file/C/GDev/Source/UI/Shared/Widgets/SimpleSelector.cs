@@ -6,7 +6,7 @@ namespace ValdaNo.UI
 {
     public class SimpleSelector : ISingleSelector
     {
-        public int selectedIdx { get; private set; }
+        public int selectedIdx { get; private set; } = -1;
         public Action onSelected;
         System.Action ISingleSelector.onSelected { get; set; }
 
@@ -16,7 +16,11 @@ namespace ValdaNo.UI
         {
             var old = selectedIdx;
             selectedIdx = idx;
-            if (notify && old != selectedIdx) (this as ISingleSelector).onSelected?.Invoke();
+            if (notify && old != selectedIdx)
+            {
+                onSelected?.Invoke();
+                (this as ISingleSelector).onSelected?.Invoke();
+            }
         }
 
         public void Update<T>(RectTransform contents, T prefab, int count,

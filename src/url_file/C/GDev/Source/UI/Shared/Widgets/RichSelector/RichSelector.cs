@@ -223,7 +223,7 @@ namespace ValdaNo.UI
         {
             if (IsDefault(data))
             {
-                Clear(false);
+                Clear(notify);
                 return;
             }
 
@@ -239,7 +239,7 @@ namespace ValdaNo.UI
         {
             foreach (var current in source)
             {
-                if (!disabled.Contains(current)) return current;
+                if (!disabled.Contains(current) && !locked.Contains(current) && (filter == null || filter(current))) return current;
             }
 
             return GetDefault();
