@@ -18,7 +18,7 @@ namespace WelraNix.UI
             var refMousePosition = Mouse.current.position.ReadValue();
 
             if (RectTransformUtility.ScreenPointToLocalPointInRectangle(
-                root, refMousePosition, Camera.main, out var rootSpacePosition))
+                root, refMousePosition, canvas.rootCanvas.worldCamera ?? Camera.main, out var rootSpacePosition))
             {
                 return rootSpacePosition + new Vector2(root.rect.width * 0.5f, root.rect.height * 0.5f);
             }

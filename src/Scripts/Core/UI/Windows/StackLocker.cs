@@ -49,7 +49,8 @@ public class StackLocker : MonoBehaviour
     void OnDisable()
     {
         // Release all locks
-        Update();
+        locked = false;
+        SetLock();
     }
 
 

@@ -118,7 +118,10 @@ public class LerpScaleFx : TransitionFx
             target.localScale = Vector3.one;
         }
         else
+        {
+            tween?.Kill();
             tween = target.DOScale(Vector3.one, duration);
+        }
     }
 
 
@@ -130,7 +133,10 @@ public class LerpScaleFx : TransitionFx
             target.localScale = Vector3.zero;
         }
         else
+        {
+            tween?.Kill();
             tween = target.DOScale(Vector3.zero, duration);
+        }
     }
 }
 #endregion

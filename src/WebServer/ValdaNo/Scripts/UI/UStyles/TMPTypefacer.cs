@@ -29,6 +29,7 @@ public class TMPTypefacer : MonoBehaviour, IMessageSubscriber<Messages>
         {
             if(ovr.useFont)     text.font = ovr.font;
             if(ovr.useFontSize) text.fontSize = ovr.fontSize;
+            if(ovr.useStyles)   text.fontStyle = ovr.styles;
 
             if(ovr.forceBold)
             {
@@ -36,7 +37,6 @@ public class TMPTypefacer : MonoBehaviour, IMessageSubscriber<Messages>
                 else text.fontStyle &= ~FontStyles.Bold;
             }
 
-            if(ovr.useStyles)      text.fontStyle = ovr.styles;
             if(ovr.useLineSpacing) text.lineSpacing = ovr.lineSpacing;
         }
         else
