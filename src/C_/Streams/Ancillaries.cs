@@ -142,7 +142,7 @@ namespace ValdaNo.Services
         public IEnumerable<PlayerMovie> GetBackCatalog(params string[] tags)
         {
             return Game.studio.Movies(MovieStates.ANCILLARY).Where(m => m.tags.Contains(TAG_BACK_CATALOG))
-                .Where(m => tags.Length == 0 || tags.Any(t => m.tags.Contains(t)));
+                .Where(m => tags.Length == 0 || tags.All(t => m.tags.Contains(t)));
         }
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace ValdaNo.Services
 
             // computed a slope from days in theaters.
             float x = 1f-((now - movie.releaseDate).TotalHours / new Duration(0, (int)cfg["spread-slope-end"] - (int)cfg["spread-slope-start"], 0, 0, 0f).TotalHours);
-            float spread = Mathf.Max((float)cfg["spread-floor"], x * ((int)cfg["spread-slope-start-val"] - (int)cfg["spread-floor"]));
+            float spread = Mathf.Max((float)cfg["spread-floor"], x * ((int)cfg["spread-slope-start-val"] - (float)cfg["spread-floor"]));
             physicalDom *= spread;
             physicalItl *= spread;
             digitalDom *= spread;

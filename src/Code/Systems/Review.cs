@@ -75,7 +75,7 @@ namespace ValdaNo.Services
                     blurbKey = scores[i]
                 });
             }
-            reviews.Sort((x, y) => Random.value > 0.5f ? 1 : -1);
+            reviews.Shuffle();
 
             return reviews;
         }
@@ -97,12 +97,12 @@ namespace ValdaNo.Services
             int spread = (int)DB.critics["mag-score-spread"];
             int entropy = (int)DB.critics["mag-score-entropy"];
 
-            int playerScore = (int)Mathf.Round((int)(movie.criticsScore * 10f) / 10f);
-            int playerScorePoints = playerScore*5*2;
+            float playerScore = (int)(movie.criticsScore * 10f) / 10f;
+            int playerScorePoints = (int)Mathf.Round(playerScore*5*2);
 
-            int baseline = playerScorePoints - 5 * (spread*2/2);
+            int baseline = Mathf.Max(0, playerScorePoints - 5 * (spread*2/2));
             int toDistribute = playerScorePoints - baseline;
-            int maxScore = Mathf.Min(20, 20 - (int)playerScore + (spread*2/2));
+            int maxScore = Mathf.Min(20, (int)(playerScore * 2) + (spread*2/2));
 
             for (var i = 0; i < baseline; i++)
             {
@@ -129,7 +129,7 @@ namespace ValdaNo.Services
                     blurbKey = scores[i]
                 });
             }
-            reviews.Sort((x, y) => Random.value > 0.5f ? 1 : -1);
+            reviews.Shuffle();
 
             return reviews;
         }

@@ -68,7 +68,7 @@ namespace ValdaNo.Services
 
         private void WriteFile(string file, string data)
         {
-            if (SteamSvc.I != null)
+            if (SteamSvc.I != null && SteamSvc.I.isRunning)
                 SteamSvc.I.CloudWrite(file, data);
             else
                 System.IO.File.WriteAllText(file, data);
@@ -85,7 +85,7 @@ namespace ValdaNo.Services
 
         private string ReadFile(string file)
         {
-            if (SteamSvc.I != null)
+            if (SteamSvc.I != null && SteamSvc.I.isRunning)
                 return SteamSvc.I.CloudRead(file);
             else
                 return System.IO.File.ReadAllText(file);
@@ -157,7 +157,7 @@ namespace ValdaNo.Services
 
         private string GetSaveDir()
         {
-            if (SteamSvc.I != null)
+            if (SteamSvc.I != null && SteamSvc.I.isRunning)
                 return "";
             else
             {

@@ -154,17 +154,17 @@ namespace WelraNix.Quests
 			var indexes = path.Split(SEP, StringSplitOptions.None);
 			foreach (var index in indexes)
 			{
-				GetChildStages(template, nodeBufferArray);
-				template = nodeBufferArray[int.Parse(index)];
+				GetFirstChild(template, CHILD_NODE_KEYS, out var children, out _);
+				template = children[int.Parse(index)];
 			}
 
 			return template;
 		}
 
 
-		public (int, int) GetProgress(Stage part) => (part.quest.progress[part.selfPath], part.template.Get<int>(TAG_COUNT, 0));
+		public (int, int) GetProgress(Stage part) => (part.quest.progress.ForceGet(part.selfPath), part.template.Get<int>(TAG_COUNT, 0));
 
-		public (int current, int maximum) GetProgress(IQuest quest, string path) => (quest.progress[path], GetTemplate(quest, path).Get<int>(TAG_COUNT, 0));
+		public (int current, int maximum) GetProgress(IQuest quest, string path) => (quest.progress.ForceGet(path), GetTemplate(quest, path).Get<int>(TAG_COUNT, 0));
 
 
 		public void SetContext(IQuest quest, string key, string value)
@@ -219,7 +219,7 @@ namespace WelraNix.Quests
 		{
 
 			if(!template.Contains(tag))
-				return true;
+				return defaultValue;
 
 			staticWrapper.context.Clear();
 
@@ -410,7 +410,7 @@ namespace WelraNix.Quests
 		private QuestStates Process(Stage stage)
 		{
 
-			var state = stage.quest.states[stage.selfPath];
+			var state = stage.quest.states.ForceGet(stage.selfPath, QuestStates.WAITING);
 			if(state == QuestStates.STOPPED || state == QuestStates.FAILURE || state == QuestStates.SUCCESS)
 				return state;
 
@@ -457,7 +457,7 @@ namespace WelraNix.Quests
 
 				// if there's no RUNNING tag and the index for objective(1)/choices(2) is configured to do so
 				// then the state of the objective is set to RUNNING.
-				if(!child.template.Contains(TRG_RUNNING) && CHILD_NODE_AUTO[index] && stage.quest.states[child.selfPath] == QuestStates.WAITING)
+				if(!child.template.Contains(TRG_RUNNING) && CHILD_NODE_AUTO[index] && stage.quest.states.ForceGet(child.selfPath, QuestStates.WAITING) == QuestStates.WAITING)
 					SetState(child, QuestStates.RUNNING);
 
 				var childState = Process(child);

@@ -50,6 +50,7 @@ namespace ValdaNo.Services
         public void FireStaff(string staffId)
         {
             GetTask(staffId, true)?.staffIds.Remove(staffId);
+            GetTask(staffId, false)?.staffIds.Remove(staffId);
             Game.studio.staffIds.Remove(staffId);
             OfficeSvc.I.RemoveStaff(staffId);
             CoreLoopBus.I.Publish(new CoreLoopMsg(CoreLoopEvents.STAFF_FIRE, staffId));

@@ -94,6 +94,8 @@ namespace ValdaNo.Services
                     .Where(id => !staffBusy.Contains(id))
                     .Random();
 
+                staffBusy.Add(staffId);
+
                 RunIdle(staffId, OfficeSvc.I.level.destroyCancellationToken).Forget();
             }
         }
@@ -202,7 +204,7 @@ namespace ValdaNo.Services
                 await Awaitable.NextFrameAsync(cToken);
             }
 
-            model.animator.SetBool(ANIM_IS_WALKING, true);
+            model.animator.SetBool(ANIM_IS_WALKING, false);
         }
 
         async Task PlayInteract(HumanModel model, HotPoint hotPoint, CancellationToken cToken)

@@ -469,7 +469,7 @@ namespace ValdaNo.Tools
 
         private static int SelectVal<TE>(OptRange<TE> field, int minCap, int maxCap) where TE : Enum
         {
-            return Categorize(field, -1, () => UnityEngine.Random.Range(minCap, maxCap),
+            return Categorize(field, -1, () => UnityEngine.Random.Range(minCap, maxCap + 1),
                 () => UnityEngine.Random.Range(field.value.x, field.value.y + 1));
         }
     }

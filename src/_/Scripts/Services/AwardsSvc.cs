@@ -111,7 +111,7 @@ namespace ValdaNo.Services
 
             // add one player movie if possible
             var index         = Random.Range(0, Mathf.Min(award.nominationCount, candidates.Count));
-            for (var i = Mathf.Min(award.nominationCount, candidates.Count) - 1; i < candidates.Count; i++)
+            for (var i = 0; i < candidates.Count; i++)
             {
                 if (MoviesSvc.I[candidates[i].id] is not PlayerMovie) continue;
 
@@ -156,7 +156,7 @@ namespace ValdaNo.Services
             {
                 var id = candidates[i].id;
                 RulesUtils.OpenLog("ceremony-score", id);
-                var score = RulesUtils.Compute(DB.awards, "ceremony-score", id);
+                var score = RulesUtils.Compute(DB.awards[track.awardId], "ceremony-score", id);
                 RulesUtils.CloseLog(score);
                 candidates[i] = (id, score);
             }

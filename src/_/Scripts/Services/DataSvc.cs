@@ -74,7 +74,10 @@ namespace ValdaNo.Services
         private static Texture2D ParseImage(byte[] bytes)
         {
             var tex = new Texture2D(2, 2);
-            return tex.LoadImage(bytes) ? tex : null;
+            if (tex.LoadImage(bytes))
+                return tex;
+            Destroy(tex);
+            return null;
         }
 
         public void Clear()

@@ -65,7 +65,7 @@ namespace ValdaNo.Services
         
         public float ComputeLiabilities(Studio studio)
         {
-            return Game.studio.loans.Keys.Sum(id =>
+            return studio.loans.Keys.Sum(id =>
                 FinanceSvc.I.ComputeLoanLeftover(id, studio.loans[id]));
         }
 

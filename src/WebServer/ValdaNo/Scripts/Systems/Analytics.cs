@@ -34,9 +34,9 @@ public static class DC
         public const string P_CASH = "TE_CASH";
 
         public const string P_MOVIE_COUNT_S  = "TE_MOVIE_COUNT_S";
-        public const string P_MOVIE_COUNT_M  = P_TIME_SPENT;
-        public const string P_MOVIE_COUNT_L  = P_TIME_SPENT;
-        public const string P_MOVIE_COUNT_B  = P_TIME_SPENT;
+        public const string P_MOVIE_COUNT_M  = "TE_MOVIE_COUNT_M";
+        public const string P_MOVIE_COUNT_L  = "TE_MOVIE_COUNT_L";
+        public const string P_MOVIE_COUNT_B  = "TE_MOVIE_COUNT_B";
 
         #endregion
 

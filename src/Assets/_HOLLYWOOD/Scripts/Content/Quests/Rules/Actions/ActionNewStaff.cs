@@ -18,7 +18,8 @@ namespace WelraNix.Quests {
 				seniority = DB.staff["seniority"].keys.Random();
 			else seniority = seniorityData;
 
-			StaffSvc.I.AddCandidate(role, seniority);
+			for (int i = 0; i < (int)node["value"]; i++)
+				StaffSvc.I.AddCandidate(role, seniority);
 		}
 
 		public string Tooltip(IQuest quest, JsonNode node) {
