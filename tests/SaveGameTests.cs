@@ -38,6 +38,22 @@ namespace ValdaNo.Tests
         }
 
         [Fact]
+        public void WithoutSteamRunningTheSavesGoToTheLocalFolder()
+        {
+            using var host = new HostRun();
+            // A file where Steam's storage folder would go: Steam fails to start.
+            System.IO.Directory.CreateDirectory(host.persistentPath);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(host.persistentPath, "steam_remote"), "");
+            var output = host.Run(Commands(newGame, openSaveWindow, new[]
+            {
+                "call SaveSlotWindow Trigger MainMenuUiManager/saveWindow/slot1", "wait 30", "show MainMenuUiManager/saveWindow",
+            }));
+            Assert.Contains("Steam API: Failed to initialize", output);
+            Assert.Contains("\"Acme Pictures\"   <MainMenuUiManager/saveWindow/slot1/studioName/field>", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void LoadListsTheSavesAndContinueRestoresTheLatestOneInTheNextRun()
         {
             using var host = new HostRun();

@@ -127,6 +127,20 @@ namespace ValdaNo.Tests
         }
 
         [Fact]
+        public void FiringSomeoneAtWorkTakesThemOffTheirTask()
+        {
+            using var host = new HostRun();
+            // The producer (the staff list's second row) works on the movie's pre-production when fired.
+            var form = PreProductionTests.preProductionForm.Select(c => c.Replace("staff/selector/content/prefab(Clone)/", "staff/selector/content/prefab(Clone)[1]/"));
+            var output = host.Run(Then(hiredProducer.Concat(form).Concat(PreProductionTests.preProductionNext).ToArray(),
+                "call InGameUiManager OpenStaffing STAFF staff-00001", "wait 10", "show " + staffPanel + "/staffSelector/display/status",
+                "click " + staffPanel + "/fireStaff", "wait 10", "call StaffSvc GetStatus staff-00001"));
+
+            Assert.Contains($"\"Working\"   <{staffPanel}/staffSelector/display/status/field>", output);
+            Assert.Contains("[HOST] GetStatus = IDLE", output);
+        }
+
+        [Fact]
         public void OnTheirCrisisDayAPromotedPersonAsksForARaiseAndAQuitterWhoIsRefusedLeaves()
         {
             const string raise = "InGameUiManager/staffRaise";
