@@ -31,8 +31,7 @@ namespace WelraNix.UI
                 return current;
             }
 
-            current = WelraNix.UI.RectTransformUtils.Encapsulate(current, c.GetRootSpaceRect());
-            return current;
+            return WelraNix.UI.RectTransformUtils.Encapsulate(current, c.GetRootSpaceRect());
         }
 
         private Rect GetContentRect()
@@ -66,14 +65,12 @@ namespace WelraNix.UI
 
         public void CalculateLayoutInputHorizontal()
         {
-            var contentRect = GetContentRect();
-            minWidth = contentRect.width;
+            minWidth = GetContentRect().width;
         }
 
         public void CalculateLayoutInputVertical()
         {
-            var contentRect = GetContentRect();
-            minHeight = contentRect.height;
+            minHeight = GetContentRect().height;
         }
     }
 }

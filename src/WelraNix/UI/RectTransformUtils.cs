@@ -83,7 +83,7 @@ namespace WelraNix.UI
                 return element.position;
             }
 
-            return (Vector3)root.InverseTransformPoint(element.position) + new Vector3(root.rect.width * 0.5f, root.rect.height * 0.5f, 0);
+            return root.InverseTransformPoint(element.position) + new Vector3(root.rect.width * 0.5f, root.rect.height * 0.5f, 0);
         }
 
         public static void SetRootSpacePosition(this RectTransform element, Vector3 position)
@@ -239,9 +239,9 @@ namespace WelraNix.UI
                 _ => new Vector2(0.5f, 0.5f)
             };
 
-            var rect = new Vector2(anchor.x, anchor.y);
+            var anchor2D = new Vector2(anchor.x, anchor.y);
             var direction2D = new Vector2(0.5f, 0.5f) - pivot;
-            var position2D = rect + direction2D.normalized * offset;
+            var position2D = anchor2D + direction2D.normalized * offset;
 
             element.pivot = pivot;
             element.SetRootSpacePosition(position2D);
@@ -264,9 +264,9 @@ namespace WelraNix.UI
                 _ => new Vector2(0.5f, 0.5f)
             };
 
-            var rect = r.min + (Vector2.one - pivot) * r.size;
+            var anchor2D = r.min + (Vector2.one - pivot) * r.size;
             var direction2D = new Vector2(0.5f, 0.5f) - pivot;
-            var position2D = rect + direction2D.normalized * offset;
+            var position2D = anchor2D + direction2D.normalized * offset;
 
             element.pivot = pivot;
             element.SetRootSpacePosition(position2D);
