@@ -12,7 +12,7 @@ public class TestPersistence : MonoBehaviour
     public TextAsset json;
 
     [ContextMenu("AAA")]
-    public void AAA() => DebugCommands.UnlockInsightsAll();
+    public void UnlockInsightsAll() => DebugCommands.UnlockInsightsAll();
 
     [ContextMenu("CONVERT")]
     public void Convert()

@@ -19,8 +19,8 @@ namespace WelraNix.GameFlow {
 		async Awaitable UnloadScene(string scene) {
 			Debug.Log($"[LOADER] Unloading scene: '{scene}'");
 
-			var op = SceneManager.GetSceneByName(scene);
-			if (op.isLoaded) {
+			var target = SceneManager.GetSceneByName(scene);
+			if (target.isLoaded) {
 				await SceneManager.UnloadSceneAsync(scene);
 			}
 
