@@ -10,10 +10,10 @@ namespace ValdaNo.Rules
         public float Compute(JsonNode cfg, IMovie movie, string registerId)
         {
             float actorAudienceScore = movie.actorLead.audienceScore;
-            float actorlAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.actorLead,
+            float actorAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.actorLead,
                 movie.genre01, movie.genre02, movie.theme);
             
-            float total = actorAudienceScore * actorlAffinityMod * (movie.actorSuppId.IsFilled() ? .6666f : 1); //.6666 = 2 / 3
+            float total = actorAudienceScore * actorAffinityMod * (movie.actorSuppId.IsFilled() ? .6666f : 1); //.6666 = 2 / 3
             //if there is a supporting
             if (movie.actorSuppId.IsFilled())
             {

@@ -9,9 +9,9 @@ namespace ValdaNo.Rules
         public float Compute(JsonNode cfg, IMovie movie, string registerId)
         {
             float actorCriticsScore = movie.actorLead.criticsScore;
-            float actorlAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.actorLead,
+            float actorAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.actorLead,
                 movie.genre01, movie.genre02, movie.theme);
-            float total = actorCriticsScore * actorlAffinityMod * (movie.actorSuppId.IsFilled() ? .6666f : 1); //.6666 = 2 / 3
+            float total = actorCriticsScore * actorAffinityMod * (movie.actorSuppId.IsFilled() ? .6666f : 1); //.6666 = 2 / 3
             //if there is a supporting
             if (movie.actorSuppId.IsFilled())
             {

@@ -70,8 +70,8 @@ namespace ValdaNo.Rules
             if (!cfg.Contains("discount"))
                 return value;
             int months = (int)(GameTimeSvc.I.current - from).TotalMonths;
-            float divider = Mathf.Pow((float)cfg["discount"], Mathf.Max(0, months / 12f));
-            return value * divider;
+            float factor = Mathf.Pow((float)cfg["discount"], Mathf.Max(0, months / 12f));
+            return value * factor;
         }
 
         public static float FinalMult(this JsonNode cfg, float value, IMovie movie, string registerId)

@@ -202,13 +202,13 @@ namespace ValdaNo.Rules
             }
             
             shuffled.Shuffle();
-            int i1 = 0;
+            int shuffledIndex = 0;
 
-            int target1 = Mathf.Max(0, entropy - maxEntropy);
+            int excessEntropy = Mathf.Max(0, entropy - maxEntropy);
             
-            while (target1 != 0 && i1 < shuffled.Count)
+            while (excessEntropy != 0 && shuffledIndex < shuffled.Count)
             {
-                string id = ids[shuffled[i1++]];
+                string id = ids[shuffled[shuffledIndex++]];
                 AffinityLevels previous = Game.world.GetTrend(id, period);
                 int direction = previous switch
                 {
@@ -217,13 +217,13 @@ namespace ValdaNo.Rules
                     AffinityLevels.Excellent => -1,
                     _ => 0
                 };
-                AffinityLevels target2 = previous + direction;
-                if (direction != 0 && target2 >= AffinityLevels.Bad && target2 <= AffinityLevels.Excellent)
+                AffinityLevels target = previous + direction;
+                if (direction != 0 && target >= AffinityLevels.Bad && target <= AffinityLevels.Excellent)
                 {
-                    if ((period <= 0 || Mathf.Abs(Game.world.GetTrend(id, period-1) - target2) <= 1))
+                    if ((period <= 0 || Mathf.Abs(Game.world.GetTrend(id, period-1) - target) <= 1))
                     {
-                        Game.world.SetTrend(id, period, target2);
-                        target1--;
+                        Game.world.SetTrend(id, period, target);
+                        excessEntropy--;
                     }
                 }
             }

@@ -15,7 +15,7 @@ namespace WelraNix.Incidents
 	public class IncidentManager : MonoBehaviour, IMessageSubscriber<CoreLoopMsg>
 	{
 
-		#region pkg_art_id interface
+		#region Fields
 
 
 		private readonly List<string> idBuffers = new List<string>();

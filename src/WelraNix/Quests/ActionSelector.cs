@@ -18,16 +18,16 @@ namespace WelraNix.Quests
 		public void Execute(IQuest quest, JsonNode node)
 		{
 
-			var weigths = node["weights"];
+			var weights = node["weights"];
 			var candidates = node["candidates"];
 
-			var limit = weigths.Sum(x => (float) x);
+			var limit = weights.Sum(x => (float) x);
 			var current = UnityEngine.Random.Range(0f, limit);
 			var accum = 0f;
 
 			for (int i = 0; i < candidates.Count; i++)
 			{
-				accum += (float) weigths[i];
+				accum += (float) weights[i];
 				if(current <= accum)
 				{
 					QuestSvc.I.engine.RunAction(quest, candidates[i]);

@@ -7,7 +7,7 @@ namespace ValdaNo.Rules.Quests
 {
     public abstract class TriggerMovieStat : IQuestTriggerRule
     {
-        protected abstract bool Evaluate(IQuest quest, JsonNode node, PlayerMovie movieI);
+        protected abstract bool Evaluate(IQuest quest, JsonNode node, PlayerMovie movie);
 
         public bool Evaluate(IQuest quest, JsonNode node)
         {
