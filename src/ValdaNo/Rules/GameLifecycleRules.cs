@@ -176,7 +176,7 @@ namespace ValdaNo.Rules
                 .BucketStep(Game.studio.prestige, "header", "default");
             dailyLoss += DB.prestige["monthly-decay-mod-office"]
                 .BucketStep(officeSize, "header", "default");
-            dailyLoss /= 28;
+            dailyLoss /= Date.DaysPerMonth;
             
             
             Game.studio.prestige -= dailyLoss;

@@ -7,7 +7,7 @@ namespace WelraNix.Quests {
 	[Rule("unlock-tech")]
 	public class ActionUnlockTech : IQuestActionRule {
 		public void Execute(IQuest quest, JsonNode node) {
-			TechSvc.I.UnlockRandom((int)node.Get("value", 1), true, node.TryAsArray<string>("scope"));
+			TechSvc.I.UnlockRandom(node.Get("value", 1), true, node.TryAsArray<string>("scope"));
 		}
 
 		public string Tooltip(IQuest quest, JsonNode node) {

@@ -7,7 +7,7 @@ namespace WelraNix.Quests {
 	[Rule("unlock-theme")]
 	public class ActionUnlockTheme : IQuestActionRule {
 		public void Execute(IQuest quest, JsonNode node) {
-			TechSvc.I.UnlockRandom((int)node.Get("value", 1), true, new[] { "themes" });
+			TechSvc.I.UnlockRandom(node.Get("value", 1), true, new[] { "themes" });
 		}
 
 		public string Tooltip(IQuest quest, JsonNode node) {

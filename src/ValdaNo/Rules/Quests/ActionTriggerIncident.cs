@@ -10,7 +10,7 @@ namespace ValdaNo.Rules.Quests
     {
         public void Execute(IQuest quest, JsonNode node)
         {
-            JsonNode delayed = node.Get("delayed", false);
+            bool delayed = node.Get("delayed", false);
 
             IncidentSvc.I.StartIncident(node["id"], delayed, quest.context);
         }

@@ -9,7 +9,7 @@ namespace ValdaNo.Rules.Quests
     {
         protected override bool Evaluate(WelraNix.Quests.IQuest quest, JsonNode node, PlayerMovie movie)
         {
-            var method = (string)node.Get("method", "any");
+            var method = node.Get("method", "any");
             // ReSharper disable once PossibleNullReferenceException
             List<string> req = node.TryAsList<string>("scope");
 
