@@ -12,8 +12,7 @@ namespace ValdaNo.Rules
             float directorAudienceScore = movie.director.audienceScore;
             float directorAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.director,
                 movie.genre01, movie.genre02, movie.theme);
-            float total =  directorAudienceScore * directorAffinityMod * (float) cfg["mult"] ;
-            return total;
+            return directorAudienceScore * directorAffinityMod * (float) cfg["mult"];
         }
     }
 }

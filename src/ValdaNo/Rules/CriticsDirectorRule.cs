@@ -11,8 +11,7 @@ namespace ValdaNo.Rules
             float directorCriticsScore = movie.director.criticsScore;
             float directorAffinityMod = AffinitySvc.I.GetScriptAffinityMod(movie.director,
                 movie.genre01, movie.genre02, movie.theme);
-            float total =  directorCriticsScore * directorAffinityMod * (float) cfg["mult"] ;
-            return total;
+            return directorCriticsScore * directorAffinityMod * (float) cfg["mult"];
         }
     }
 }

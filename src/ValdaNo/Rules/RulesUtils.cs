@@ -105,8 +105,7 @@ namespace ValdaNo.Rules
                 case "franchise-fatigue":
                     return movie.franchise.IsFilled() ? FranchiseSvc.I[movie.franchise].fatigue : 0f;
                 case "release-decade":
-                    Date releaseDate = movie.releaseDate;
-                    return releaseDate.Decade;
+                    return movie.releaseDate.Decade;
                 case "feature-delta":
                     return movie is PlayerMovie player ? FeatureSvc.I.ComputeDeltaComplexity(player.id) : 0;
                 case "topic-boredom":
