@@ -79,10 +79,10 @@ namespace ValdaNo.UI
     
         private void Update()
         {
-            var temp = Evaluate();
-            if (temp != state)
+            var newState = Evaluate();
+            if (newState != state)
             {
-                state = temp;
+                state = newState;
                 SetColor(state);
             }
         }

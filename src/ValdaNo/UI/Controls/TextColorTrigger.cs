@@ -82,10 +82,10 @@ namespace ValdaNo.UI
 
         private void Update()
         {
-            var upd = Evaluate();
-            if (upd != state)
+            var newState = Evaluate();
+            if (newState != state)
             {
-                state = upd;
+                state = newState;
                 SetColor(state);
             }
         }

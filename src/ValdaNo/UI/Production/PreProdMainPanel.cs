@@ -210,25 +210,25 @@ namespace ValdaNo.UI
 
             entry.Set(movie.entryType);
 
-            if (FranchiseSvc.I.HasReq(movie, EntryReqs.GENRE, out var g))
-                genre01Selector.LockTo(g);
+            if (FranchiseSvc.I.HasReq(movie, EntryReqs.GENRE, out var genreId))
+                genre01Selector.LockTo(genreId);
             else
                 genre01Selector.display.locked = false;
 
-            if (FranchiseSvc.I.HasReq(movie, EntryReqs.THEME, out var t))
-                themeSelector.LockTo(t);
+            if (FranchiseSvc.I.HasReq(movie, EntryReqs.THEME, out var themeId))
+                themeSelector.LockTo(themeId);
             else
                 themeSelector.display.locked = false;
 
-            if (FranchiseSvc.I.HasReq(movie, EntryReqs.RATING, out var r))
-                movieRating.LockTo(r);
+            if (FranchiseSvc.I.HasReq(movie, EntryReqs.RATING, out var ratingId))
+                movieRating.LockTo(ratingId);
             else
                 movieRating.locked = false;
 
-            if (FranchiseSvc.I.HasReq(movie, EntryReqs.LEAD, out var a))
+            if (FranchiseSvc.I.HasReq(movie, EntryReqs.LEAD, out var leadId))
             {
                 leadActorSelector.SetSource(TalentsSvc.I.ActorIds(100, -1));
-                leadActorSelector.LockTo(a);
+                leadActorSelector.LockTo(leadId);
             }
             else
             {

@@ -144,9 +144,9 @@ namespace ValdaNo.UI
 
         private void SignalFeatureSetChange()
         {
-            var fs = featureSets.single;
+            var setId = featureSets.single;
             
-            buffer.ForceFill(FeatureSvc.I.bySets[fs]);
+            buffer.ForceFill(FeatureSvc.I.bySets[setId]);
 
             featureList.SetSource(buffer, true);
 
@@ -180,8 +180,8 @@ namespace ValdaNo.UI
 
         private void RecomputeLocks()
         {
-            var pool = FeatureSvc.I.GetPoolSize(movie.id) <= FeatureSvc.I.GetPoolUse(movie.id, featuresPanel.category);
-            featureList.SetLocked(pool ? featureList.source.Where(id => !movie.featureIds.Contains(id)) : null);
+            var poolFull = FeatureSvc.I.GetPoolSize(movie.id) <= FeatureSvc.I.GetPoolUse(movie.id, featuresPanel.category);
+            featureList.SetLocked(poolFull ? featureList.source.Where(id => !movie.featureIds.Contains(id)) : null);
         }
 
         #endregion

@@ -16,11 +16,11 @@ namespace ValdaNo.UI
 
         public void Refresh()
         {
-            var n = string.IsNullOrEmpty(binding.movie.size)
+            var months = string.IsNullOrEmpty(binding.movie.size)
                 ? 0
                 : Mathf.CeilToInt((binding.movie.endProductionDate - binding.movie.creationDate).TotalMonths);
             
-            value.SetArgs(n);
+            value.SetArgs(months);
         }
     }
 }

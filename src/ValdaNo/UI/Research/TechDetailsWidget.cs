@@ -62,7 +62,7 @@ namespace ValdaNo.UI
 					noFundFrame.gameObject.SetActive(false);
 					return;
 				default:
-					var notifLoc = TechSvc.I[selected]["loc-key"];
+					var locKey = TechSvc.I[selected]["loc-key"];
 					var state = TechSvc.I.GetState(selected);
 			
 					locks.Clear();
@@ -70,7 +70,7 @@ namespace ValdaNo.UI
 
 					var isHidden = locks.FirstOrDefault(l => l is TimeResearchReq) is TimeResearchReq t &&
 					               !t.open;
-					techName?.Set(isHidden ? "Hidden" : (string) notifLoc, TechSvc.I);
+					techName?.Set(isHidden ? "Hidden" : (string) locKey, TechSvc.I);
 					techBkg?.gameObject.SetActive(true);
 					switch (state) {
 						case TechStates.LOCKED:
@@ -84,7 +84,7 @@ namespace ValdaNo.UI
 							break;
 					}
 
-					techDesc?.Set(isHidden ? "Hidden" : (string) notifLoc, TechSvc.I, TechSvc.I["tech-postfix-desc"]);
+					techDesc?.Set(isHidden ? "Hidden" : (string) locKey, TechSvc.I, TechSvc.I["tech-postfix-desc"]);
 
 					cost?.Set(TechSvc.I.GetCost(selected));
 					unlockButton.gameObject.SetActive(TechSvc.I.CanUnlock(selected));

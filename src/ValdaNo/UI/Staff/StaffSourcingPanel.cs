@@ -29,20 +29,20 @@ namespace ValdaNo.UI
         public void Refresh()
         {
             selector.Refresh(fillContent: true);
-            var runningJobs = Mathf.Max(0, Game.studio.staffSourcingJobsCap - TaskSvc.I.GetSetRunningCount("staff-sourcing"));
-            leftoverSlots.Set(runningJobs);
+            var freeSlots = Mathf.Max(0, Game.studio.staffSourcingJobsCap - TaskSvc.I.GetSetRunningCount("staff-sourcing"));
+            leftoverSlots.Set(freeSlots);
             var freeSeats = Mathf.Max(0, (int)OfficeSvc.I.current["seats"] - Game.studio.staffIds.Count);
             leftoverSeats.Set(freeSeats);
             
-            buttonStart.interactable = selector.single != null && runningJobs > 0;
+            buttonStart.interactable = selector.single != null && freeSlots > 0;
         }
 
         public void Submit()
         {
-            var task = selector.single;
-            var cost = TaskSvc.GetCost(task);
+            var templateId = selector.single;
+            var cost = TaskSvc.GetCost(templateId);
             Game.studio.ledger[CompanyAccounts.Misc].Debit(cost);
-            TaskSvc.I.Create(task, null, roles.last);
+            TaskSvc.I.Create(templateId, null, roles.last);
             Refresh();
         }
     }

@@ -68,7 +68,7 @@ namespace ValdaNo.UI
         void Update()
         {
             var thisMonth = GameTimeSvc.I.current;
-            var sp = 0f;
+            var recentRevenue = 0f;
             var he = 0f;
             
             var deal = AncillariesSvc.I.GetCurrentHomeEntDeal();
@@ -80,13 +80,13 @@ namespace ValdaNo.UI
                     he += movie.books[region][RegionAccounts.HomeVideoPhysical].Total(deal.start, thisMonth, Sums.BALANCE);
                     he += movie.books[region][RegionAccounts.HomeVideoDigital].Total(deal.start, thisMonth, Sums.BALANCE);
 
-                    sp += movie.books[region][RegionAccounts.HomeVideoPhysical].Total(thisMonth - new Duration(days: 2), thisMonth, Sums.BALANCE);
-                    sp += movie.books[region][RegionAccounts.HomeVideoDigital].Total(thisMonth - new Duration(days: 2), thisMonth, Sums.BALANCE);
+                    recentRevenue += movie.books[region][RegionAccounts.HomeVideoPhysical].Total(thisMonth - new Duration(days: 2), thisMonth, Sums.BALANCE);
+                    recentRevenue += movie.books[region][RegionAccounts.HomeVideoDigital].Total(thisMonth - new Duration(days: 2), thisMonth, Sums.BALANCE);
                 }
             }
             
             heRevenue?.Set(he);
-            particles?.SetEmissionRate(particlesScale.Transform(sp));
+            particles?.SetEmissionRate(particlesScale.Transform(recentRevenue));
         }
     }
 }

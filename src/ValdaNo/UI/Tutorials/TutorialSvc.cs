@@ -16,7 +16,7 @@ public class TutorialSvc : MonoBehaviour, IMessageSubscriber<Messages>
 
     public bool isInTutorialUi { get; private set; }
 
-    private readonly Dictionary<string, List<TutorialFocus>> focuses2 =
+    private readonly Dictionary<string, List<TutorialFocus>> focuses =
         new Dictionary<string, List<TutorialFocus>>();
 
     [Space]
@@ -49,17 +49,17 @@ public class TutorialSvc : MonoBehaviour, IMessageSubscriber<Messages>
         currentFocus  = null;
         currentWidget = null;
 
-        focuses2.Clear();
+        focuses.Clear();
     }
 
-    public void RegisterFocus(TutorialFocus focus) => focuses2.ForceGet(focus.stepId).AddUnique(focus);
+    public void RegisterFocus(TutorialFocus focus) => focuses.ForceGet(focus.stepId).AddUnique(focus);
 
     public void UnregisterFocus(TutorialFocus focus)
     {
-        if (focuses2.TryGetValue(focus.stepId, out var list))
+        if (focuses.TryGetValue(focus.stepId, out var list))
         {
             list.Remove(focus);
-            if (list.Count == 0) focuses2.Remove(focus.stepId);
+            if (list.Count == 0) focuses.Remove(focus.stepId);
         }
     }
 
@@ -99,7 +99,7 @@ public class TutorialSvc : MonoBehaviour, IMessageSubscriber<Messages>
 
         if (step.type == BlockTypes.GUI)
         {
-            if (!focuses2.TryGetValue(step.stepId, out var list)) return false;
+            if (!focuses.TryGetValue(step.stepId, out var list)) return false;
             focus = list.Where(f => f.window == null || WindowStacker.I.IsIn(f.window))
                         .FirstOrDefault(f => f.interactable);
             return focus != null;

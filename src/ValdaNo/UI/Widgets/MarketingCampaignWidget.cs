@@ -27,7 +27,7 @@ namespace ValdaNo.UI
     {
       if (toggle != null)
       {
-        toggle.onValueChanged.AddListener(td);
+        toggle.onValueChanged.AddListener(OnToggleChanged);
       }
     }
 
@@ -91,7 +91,7 @@ namespace ValdaNo.UI
       toggle.SetIsOnWithoutNotify(state);
     }
 
-    private void td(bool v)
+    private void OnToggleChanged(bool v)
     {
       callback?.Invoke(v);
     }

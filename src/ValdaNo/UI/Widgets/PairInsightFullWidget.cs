@@ -28,14 +28,14 @@ namespace ValdaNo.UI
         return;
       }
 
-      var keyAScop = InsightSvc.I.GetScopes(keyA);
-      var keyBScop = InsightSvc.I.GetScopes(keyB);
+      var keyAScopes = InsightSvc.I.GetScopes(keyA);
+      var keyBScopes = InsightSvc.I.GetScopes(keyB);
 
       var type = AffinitySvc.I.GetType(keyA, keyB);
       insightType?.Set("Analytics." + type.ToString().ToLowerInvariant());
 
-      keyALabel?.Set(keyA, keyAScop.scope2);
-      keyBLabel?.Set(keyB, keyBScop.scope2);
+      keyALabel?.Set(keyA, keyAScopes.scope2);
+      keyBLabel?.Set(keyB, keyBScopes.scope2);
 
       iconWidget?.Set(keyA, keyB);
     }

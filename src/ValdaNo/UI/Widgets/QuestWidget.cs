@@ -171,8 +171,8 @@ namespace ValdaNo.UI
 			{
 				//Need to iterate all encapsulators to build statement.
 				var tt = QuestSvc.I.engine.BuildTooltip( quest, action );
-				string l = tracker.Get( LK.optional, false ) ? optKey : reqKey; //Optional?
-				if( tt != null ) content += LocSvc.I.Get( l, null, null, tt ) + "\n";
+				string lineKey = tracker.Get( LK.optional, false ) ? optKey : reqKey; //Optional?
+				if( tt != null ) content += LocSvc.I.Get( lineKey, null, null, tt ) + "\n";
 			}
 
 			return content;

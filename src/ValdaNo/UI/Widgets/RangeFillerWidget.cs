@@ -102,10 +102,10 @@ namespace ValdaNo.UI
       fxProfile?.SignalValue(this, LcChange.AUTO);
     }
 
-    private bool DetectZeroScale(out bool marker)
+    private bool DetectZeroScale(out bool isZeroScale)
     {
-      marker = transform.lossyScale.x == 0 || transform.lossyScale.y == 0;
-      return marker;
+      isZeroScale = transform.lossyScale.x == 0 || transform.lossyScale.y == 0;
+      return isZeroScale;
     }
 
     public void Set(float? at)

@@ -30,13 +30,13 @@ namespace ValdaNo.UI
         return;
       }
 
-      var keyAScop = InsightSvc.I.GetScopes(keyA);
-      var keyBScop = InsightSvc.I.GetScopes(keyB);
+      var keyAScopes = InsightSvc.I.GetScopes(keyA);
+      var keyBScopes = InsightSvc.I.GetScopes(keyB);
 
-      keyAIcon?.Set(keyA, keyAScop.scope1, keyAScop.scope2);
-      keyALabel?.Set(keyA, keyAScop.scope2);
+      keyAIcon?.Set(keyA, keyAScopes.scope1, keyAScopes.scope2);
+      keyALabel?.Set(keyA, keyAScopes.scope2);
 
-      keyBIcon?.Set(keyB, keyBScop.scope1, keyBScop.scope2);
+      keyBIcon?.Set(keyB, keyBScopes.scope1, keyBScopes.scope2);
 
       previousValue?.Set(previous.x, previous.y);
       currentValue?.Set(current.x, current.y);

@@ -39,17 +39,17 @@ namespace ValdaNo.UI {
          float end   = marker.GetRootSpaceOffset(caps.y, OffsetAxis.HORIZONTAL);
             
 
-         float predecimal = Mathf.Clamp((at - range.x)/(range.y - range.x), 0, 1);
+         float at01 = Mathf.Clamp((at - range.x)/(range.y - range.x), 0, 1);
 
          Rect areaBounds = area.GetRootSpaceRect();
 
          float total = areaBounds.width - start - end;
          float width = total - pad;
          
-         marker.SetRootSpacePosition(new Vector3(areaBounds.x + predecimal * width + start, areaBounds.y +areaBounds.height * .5f));
+         marker.SetRootSpacePosition(new Vector3(areaBounds.x + at01 * width + start, areaBounds.y +areaBounds.height * .5f));
       }
 
-      bool DetectZeroScale(out bool marker) => marker = (transform.lossyScale.x == 0 || transform.lossyScale.y == 0);
+      bool DetectZeroScale(out bool isZeroScale) => isZeroScale = (transform.lossyScale.x == 0 || transform.lossyScale.y == 0);
       public void Set(float at) {
          this.at = at;
          Refresh();

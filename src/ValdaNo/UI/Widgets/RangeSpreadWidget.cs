@@ -76,7 +76,7 @@ namespace ValdaNo.UI {
 
          bar.SetRootSpaceRect(barRoot);
       }
-      bool DetectZeroScale(out bool marker) => marker = (transform.lossyScale.x == 0 || transform.lossyScale.y == 0);
+      bool DetectZeroScale(out bool isZeroScale) => isZeroScale = (transform.lossyScale.x == 0 || transform.lossyScale.y == 0);
       public void Set(float from, float to) {
          this.from = from; this.to = to; Refresh();
       }

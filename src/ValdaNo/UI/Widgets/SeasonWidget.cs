@@ -14,12 +14,12 @@ namespace ValdaNo.UI
 
 		public void Set( string seasonId, string genre1, string genre2, string size )
 		{
-			var t = (Season)DB.seasons[seasonId];
+			var season = (Season)DB.seasons[seasonId];
 
 			var marketTarget = "UNSET";
-			if( t.markets.Count == 2 ) marketTarget = "All";
-			else if( t.markets.Contains( TargetDefs.domestic ) ) marketTarget = "Domestic";
-			else if( t.markets.Contains( TargetDefs.international ) ) marketTarget = "International";
+			if( season.markets.Count == 2 ) marketTarget = "All";
+			else if( season.markets.Contains( TargetDefs.domestic ) ) marketTarget = "Domestic";
+			else if( season.markets.Contains( TargetDefs.international ) ) marketTarget = "International";
 
 			eventIcon?.Set( seasonId, DB.seasons, DB.seasons );
 			marketIcon?.Set( marketTarget, DB.seasons, DB.seasons );
@@ -27,7 +27,7 @@ namespace ValdaNo.UI
 			genre2Icon?.Set( genre2, seasonId );
 
 			var isLarge = size == SizeDefs.large || size == SizeDefs.blockbuster;
-			largeMovieIcon?.SetState( seasonId != null && t.xlFilmBonus == 2 ? isLarge : (bool?)null );
+			largeMovieIcon?.SetState( seasonId != null && season.xlFilmBonus == 2 ? isLarge : (bool?)null );
 		}
 	}
 }

@@ -12,14 +12,14 @@ namespace ValdaNo.UI {
 
       public GameObject selector;        
 
-      ISingleSelector s;
+      ISingleSelector singleSelector;
 
       void OnValidate() {
          if(selectable is null) selectable = GetComponent<Selectable>();
       }
 
       void Awake() {
-         s = selector?.GetComponent<ISingleSelector>();
+         singleSelector = selector?.GetComponent<ISingleSelector>();
       }
 
       void OnEnable() {
@@ -33,7 +33,7 @@ namespace ValdaNo.UI {
       }
 
       public bool Evaluate() {
-         return selector != null && s.hasSelection; 
+         return selector != null && singleSelector.hasSelection; 
       }
    }
 }
