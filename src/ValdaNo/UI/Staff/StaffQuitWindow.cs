@@ -22,20 +22,20 @@ namespace ValdaNo.UI
 
         void OnEnable()
         {
-            var s        = StaffSvc.I[staffId];
+            var staffer  = StaffSvc.I[staffId];
             var canRaise = StaffSvc.I.CanGetRaise(staffId);
             
             descWithRaise?.gameObject.SetActive(canRaise);
             descForceQuit?.gameObject.SetActive(!canRaise);
 
-            descWithRaise?.SetArgs(s.name);
-            descForceQuit?.SetArgs(s.name);
+            descWithRaise?.SetArgs(staffer.name);
+            descForceQuit?.SetArgs(staffer.name);
 
             staff?.Set(staffId);
 
             raiseBlock.gameObject.SetActive(canRaise);
-            currentSalary?.Set(s.salary);
-            var newSalary = StaffSvc.I.ComputeSalary(staffId, StaffSvc.I.GetNextMarketRate(s.marketRate));
+            currentSalary?.Set(staffer.salary);
+            var newSalary = StaffSvc.I.ComputeSalary(staffId, StaffSvc.I.GetNextMarketRate(staffer.marketRate));
             raiseSalary?.Set(newSalary);
         }
 

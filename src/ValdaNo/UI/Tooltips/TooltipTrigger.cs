@@ -25,10 +25,10 @@ public class TooltipTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 
     public (string header, string content) GetContents()
     {
-        ITooltipSource ds = GetSource(dynamicSource);
-        string         h  = dynamicHeader ? ds.GetHeader() : LocSvc.I.Get(key, null, ".Header", data01, data02, data03);
-        string         c  = dynamicContent ? ds.GetContent() : LocSvc.I.Get(key, null, ".Content", data01, data02, data03);
-        return (h, c);
+        ITooltipSource source  = GetSource(dynamicSource);
+        string         header  = dynamicHeader ? source.GetHeader() : LocSvc.I.Get(key, null, ".Header", data01, data02, data03);
+        string         content = dynamicContent ? source.GetContent() : LocSvc.I.Get(key, null, ".Content", data01, data02, data03);
+        return (header, content);
     }
 
     public void SetData(string data01, string data02 = null, string data03 = null)
@@ -40,8 +40,8 @@ public class TooltipTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 
     public bool GetActive()
     {
-        ITooltipSource ds = GetSource(dynamicSource);
-        return (!dynamicHeader && !dynamicContent) || ds.isActive;
+        ITooltipSource source = GetSource(dynamicSource);
+        return (!dynamicHeader && !dynamicContent) || source.isActive;
     }
 
     private void OnDisable() => TooltipManager.instance.Cancel(this);
