@@ -44,15 +44,15 @@ namespace ValdaNo.UI
             desc = LocSvc.I.Get(descKey);
             if (countMax == 0)
             {
-                runningDescription?.Set("Quests.Objective.Wrapper.NoCount", (string)null, null, desc);
-                successDescription?.Set("Quests.Objective.Wrapper.NoCount", (string)null, null, desc);
-                failureDescription?.Set("Quests.Objective.Wrapper.NoCount", (string)null, null, desc);
+                runningDescription?.Set("Quests.Objective.Wrapper.NoCount", null, null, desc);
+                successDescription?.Set("Quests.Objective.Wrapper.NoCount", null, null, desc);
+                failureDescription?.Set("Quests.Objective.Wrapper.NoCount", null, null, desc);
             }
             else
             {
-                runningDescription?.Set("Quests.Objective.Wrapper.Count", (string)null, null, desc, countCurrent, countMax);
-                successDescription?.Set("Quests.Objective.Wrapper.Count", (string)null, null, desc, countCurrent, countMax);
-                failureDescription?.Set("Quests.Objective.Wrapper.Count", (string)null, null, desc, countCurrent, countMax);
+                runningDescription?.Set("Quests.Objective.Wrapper.Count", null, null, desc, countCurrent, countMax);
+                successDescription?.Set("Quests.Objective.Wrapper.Count", null, null, desc, countCurrent, countMax);
+                failureDescription?.Set("Quests.Objective.Wrapper.Count", null, null, desc, countCurrent, countMax);
             }
         }
 

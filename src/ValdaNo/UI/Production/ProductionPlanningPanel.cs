@@ -72,7 +72,7 @@ namespace ValdaNo.UI
         private readonly PlanningTypes[] post = new[]
             { PlanningTypes.SpecialEffect, PlanningTypes.Sound, PlanningTypes.Editing };
 
-        private PlanningTypes[] types => steps == 0 ? prod : post;
+        private PlanningTypes[] types => steps == PlanningSteps.Production ? prod : post;
 
         private readonly float[] current = new float[3];
 

@@ -142,7 +142,7 @@ namespace ValdaNo.UI
 			{
 				var dur = timeoutBy - Game.time.current;
 				var mo = Mathf.FloorToInt( dur.TotalMonths );
-				var daysSinceLastMonth = dur.Week * 7 + dur.Day;
+				var daysSinceLastMonth = dur.Week * Date.DaysPerWeek + dur.Day;
 
 				content += LocSvc.I.Get( "TT.Quests.Duration", null, null, mo, daysSinceLastMonth ) + "\n\n";
 			}

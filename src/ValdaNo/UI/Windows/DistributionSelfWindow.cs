@@ -37,7 +37,7 @@ namespace ValdaNo.UI
 
             var d = Game.time.current;
             months.Clear();
-            months.AddRange(Game.calendar.Get(d, 12));
+            months.AddRange(Game.calendar.Get(d, Date.MonthsPerYear));
 
             monthSelector.contextBinder.Bind(movie);
             monthSelector.SetSource(months, true);

@@ -45,8 +45,8 @@ public class IncidentChoicePanel : MonoBehaviour
 
         toggle.group = group;
 
-        desc?  .Set(descKey, (string) null, (string) null, arg01, arg02, arg03, arg04, arg05, arg06);
-        effect?.Set(effectKey, (string) null, (string) null, arg01, arg02, arg03, arg04, arg05, arg06);
+        desc?  .Set(descKey, null, null, arg01, arg02, arg03, arg04, arg05, arg06);
+        effect?.Set(effectKey, null, null, arg01, arg02, arg03, arg04, arg05, arg06);
     }
 }
 }

@@ -83,8 +83,8 @@ var directorName = movie != null ? TalentsSvc.I.DirectorName(movie.directorId) :
 var actorName = movie != null ? TalentsSvc.I.ActorName(movie.actorLeadId) : null;
 
         image.Set(IncidentSvc.I.GetImageKey(stage.quest), ImgDB.ui);
-        title.Set(IncidentSvc.I.GetTitleKey(stage.quest), (ILocalizationScope) DB.incidents, (string) null, studioName, ceoName, movieTitle, producerName, directorName, actorName);
-        desc.Set(IncidentSvc.I.GetDescKey(stage.quest), (ILocalizationScope) DB.incidents, (string) null, studioName, ceoName, movieTitle, producerName, directorName, actorName);
+        title.Set(IncidentSvc.I.GetTitleKey(stage.quest), DB.incidents, null, studioName, ceoName, movieTitle, producerName, directorName, actorName);
+        desc.Set(IncidentSvc.I.GetDescKey(stage.quest), DB.incidents, null, studioName, ceoName, movieTitle, producerName, directorName, actorName);
 
         // Create all the choices
         choices.DestroyChildren();
