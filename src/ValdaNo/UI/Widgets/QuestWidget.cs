@@ -142,7 +142,7 @@ namespace ValdaNo.UI
 			{
 				var dur = timeoutBy - Game.time.current;
 				var mo = Mathf.FloorToInt( dur.TotalMonths );
-				var daysSinceLastMonth = dur.Week * 7 + dur.Day;
+				var daysSinceLastMonth = dur.Week * Date.DaysPerWeek + dur.Day;
 
 				content += LocSvc.I.Get( "TT.Quests.Duration", null, null, mo, daysSinceLastMonth ) + "\n\n";
 			}
@@ -171,8 +171,8 @@ namespace ValdaNo.UI
 			{
 				//Need to iterate all encapsulators to build statement.
 				var tt = QuestSvc.I.engine.BuildTooltip( quest, action );
-				string l = tracker.Get( LK.optional, false ) ? optKey : reqKey; //Optional?
-				if( tt != null ) content += LocSvc.I.Get( l, null, null, tt ) + "\n";
+				string lineKey = tracker.Get( LK.optional, false ) ? optKey : reqKey; //Optional?
+				if( tt != null ) content += LocSvc.I.Get( lineKey, null, null, tt ) + "\n";
 			}
 
 			return content;
