@@ -254,11 +254,11 @@ namespace ValdaNo.Services
                 .Where(a => (string)GetHEAttribute(a.id)["effect"] == effect) // first filter all attrs for the matching mod category
                 .Where(a => (string)GetHEAttribute(a.id)["filter"] == filter || filter == null) // then filter again for the matching target 
                 .Where(a => CheckHEAttribute(a.id, movieId))
-                .Select(a => (float)(float)MapHEAttribute(a.id, a.level))
+                .Select(a => (float)MapHEAttribute(a.id, a.level))
                 ?? System.Array.Empty<float>();
         }
 
-        public string GetHomeEntDealEAttributeName(string id)
+        public string GetHomeEntDealAttributeName(string id)
         {
             return (string)DB.ancillaries[HE_DEALS][ATTRIBUTES][id][NAME_KEY];
         }
@@ -336,11 +336,11 @@ namespace ValdaNo.Services
                     if (ComputeTagChance(tag, tags, m.id) >= UnityEngine.Random.value)
                     {
                         m.tags.Add(tag);
-                        m.mods["he-base-revenue"] += (float)(cfg = DB.ancillaries)["legendary-revenue-mod"];
+                        m.mods["he-base-revenue"] += (float)DB.ancillaries["legendary-revenue-mod"];
                         CoreLoopBus.I.Publish(new CoreLoopMsg(CoreLoopEvents.MOVIE_LEGENDARY, m.id));
-                        if (TaskSvc.I.IsRunning((string)(cfg = DB.ancillaries)["home-ent-task"]))
+                        if (TaskSvc.I.IsRunning((string)DB.ancillaries["home-ent-task"]))
                         {
-                            string msg = LocSvc.I.Get((string)(cfg = DB.ancillaries)["notif-legendary-msg-key"], (ILocalizationScope)DB.ancillaries, null, m.title, LocSvc.I.Get((string)(cfg = tags[tag])["desc-key"], (ILocalizationScope)DB.ancillaries));
+                            string msg = LocSvc.I.Get((string)DB.ancillaries["notif-legendary-msg-key"], (ILocalizationScope)DB.ancillaries, null, m.title, LocSvc.I.Get((string)tags[tag]["desc-key"], (ILocalizationScope)DB.ancillaries));
                             NotificationSvc.I.Show(msg);
                         }
                     }
@@ -545,11 +545,11 @@ namespace ValdaNo.Services
             movie.books["domestic"][RegionAccounts.HomeVideoDigital].Credit(digitalDom);
             movie.books["international"][RegionAccounts.HomeVideoDigital].Credit(digitalItl);
 
-            float physResiduals = RuleOps.Pmo(cfg, (physicalDom + digitalDom), "residuals-pmo");
-            float digResiduals = RuleOps.Pmo(cfg, (physicalItl + digitalItl), "residuals-pmo");
+            float domResiduals = RuleOps.Pmo(cfg, (physicalDom + digitalDom), "residuals-pmo");
+            float itlResiduals = RuleOps.Pmo(cfg, (physicalItl + digitalItl), "residuals-pmo");
             
-            movie.books["domestic"][RegionAccounts.HomeVideoResiduals].Credit(physResiduals);
-            movie.books["international"][RegionAccounts.HomeVideoResiduals].Credit(digResiduals);
+            movie.books["domestic"][RegionAccounts.HomeVideoResiduals].Credit(domResiduals);
+            movie.books["international"][RegionAccounts.HomeVideoResiduals].Credit(itlResiduals);
         }
 
         public bool IsSpecialEdition(string movieId)

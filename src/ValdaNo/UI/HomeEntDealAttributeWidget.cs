@@ -47,13 +47,13 @@ namespace ValdaNo.UI {
         public void Set(HomeEntDeal.Attribute attribute) {
             if (nullable && nullable.CheckForNull(attribute)) return;
 
-            attributeName?.Set(AncillariesSvc.I.GetHomeEntDealEAttributeName(attribute?.id), DB.ancillaries);
+            attributeName?.Set(AncillariesSvc.I.GetHomeEntDealAttributeName(attribute?.id), DB.ancillaries);
             level?.Set(attribute?.level ?? 0);
         }
         public void Set(string attrId, float revenue, int score = -1) {
             if (nullable && nullable.CheckForNull(attrId)) return;
 
-            attributeName?.Set(AncillariesSvc.I.GetHomeEntDealEAttributeName(attrId), DB.ancillaries);
+            attributeName?.Set(AncillariesSvc.I.GetHomeEntDealAttributeName(attrId), DB.ancillaries);
             this.revenue?.Set(revenue);
             if (background != null) {
                 background.gameObject.SetActive(score != -1);
