@@ -87,27 +87,27 @@ namespace ValdaNo
 		/// <summary>
 		/// Total days since the epoch.
 		/// </summary>
-		public float TotalDays => ((float)timestamp / (HoursPerDay));
+		public float TotalDays => (timestamp / (HoursPerDay));
 		
 		/// <summary>
 		/// Total weeks since the epoch.
 		/// </summary>
-		public float TotalWeeks => ((float)timestamp / (HoursPerDay * DaysPerWeek));
+		public float TotalWeeks => (timestamp / (HoursPerDay * DaysPerWeek));
 		
 		/// <summary>
 		/// Total months since the epoch.
 		/// </summary>
-		public float TotalMonths => ((float)timestamp / (HoursPerDay * DaysPerWeek * WeeksPerMonth));
+		public float TotalMonths => (timestamp / (HoursPerDay * DaysPerWeek * WeeksPerMonth));
 		
 		/// <summary>
 		/// Total quarters since the epoch.
 		/// </summary>
-		public float TotalQuarters => ((float)timestamp / (HoursPerDay * DaysPerWeek * WeeksPerMonth * MonthsPerQuarter));
+		public float TotalQuarters => (timestamp / (HoursPerDay * DaysPerWeek * WeeksPerMonth * MonthsPerQuarter));
 		
 		/// <summary>
 		/// Total years since the epoch.
 		/// </summary>
-		public float TotalYears => ((float)timestamp / (HoursPerDay * DaysPerWeek * WeeksPerMonth * MonthsPerYear));
+		public float TotalYears => (timestamp / (HoursPerDay * DaysPerWeek * WeeksPerMonth * MonthsPerYear));
 
 		/// <summary>
 		/// Day within the year, starting at 0.
@@ -137,8 +137,8 @@ namespace ValdaNo
 		public Date(int year, int month, int week = 1, int day = 1, int hour = 0)
 			{
 			month += (year - 1) * MonthsPerYear;
-			week += (month - 1) * 4;
-			day += (week - 1) * 7;
+			week += (month - 1) * WeeksPerMonth;
+			day += (week - 1) * DaysPerWeek;
 			timestamp = hour + (day - 1) * HoursPerDay;
 			}
 		
@@ -222,8 +222,8 @@ namespace ValdaNo
 			{
 			if (obj == null) return 1;
 			if (!(obj is Date)) throw new ArgumentException("Object is not a Date");
-			Date timestamp = (Date)obj;
-			return this.timestamp.CompareTo(timestamp.timestamp);
+			Date other = (Date)obj;
+			return this.timestamp.CompareTo(other.timestamp);
 			}
 
 		public string ToString(DateFormat format)
@@ -233,7 +233,7 @@ namespace ValdaNo
 				DateFormat.Base => $"{this.Year}/{this.Month}/{this.Week}/{this.Day}/{this.Hour}",
 				DateFormat.Full => $"Y{this.Year}/M{this.Month}/W{this.Week}/D{this.Day}/H{this.Hour}",
 				DateFormat.Readable => $"Y{this.Year} M{this.Month} W{this.Week}",
-				DateFormat.Iso => $"{this.Year}-{this.Month:D2}-{(this.Week - 1) * 7 + this.Day:D2}T{(int)this.Hour:D2}",
+				DateFormat.Iso => $"{this.Year}-{this.Month:D2}-{(this.Week - 1) * DaysPerWeek + this.Day:D2}T{(int)this.Hour:D2}",
 				_ => timestamp.ToString(CultureInfo.InvariantCulture)
 				};
 			}
