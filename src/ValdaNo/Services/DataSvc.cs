@@ -55,9 +55,7 @@ namespace ValdaNo.Services
             {
                 string text = System.IO.File.ReadAllText(file.absolutePath);
                 CsvCell[,] parsed = CsvParser.Parse(text, CsvDelimiter.Comma);
-                bool appended = LocDB.Append(parsed);
-            
-                return appended;
+                return LocDB.Append(parsed);
             }
 
         static string[] imgExt = { ".jpg", ".png" };
