@@ -62,13 +62,13 @@ namespace ValdaNo.Research {
 		}
 
 		private bool ActiveDirectorFilter(string id, int year) {
-			var dir = (Talent)DB.directors[id];
-			return !dir.isNull && dir.selectable && IsDirectorActive(id, year);
+			var director = (Talent)DB.directors[id];
+			return !director.isNull && director.selectable && IsDirectorActive(id, year);
 		}
 
 		private bool ActiveActorFilter(string id, int year) {
-			var act = (Talent)DB.actors[id];
-			return !act.isNull && act.selectable && IsActorActive(id, year);
+			var actor = (Talent)DB.actors[id];
+			return !actor.isNull && actor.selectable && IsActorActive(id, year);
 		}
 
 		private uint GetTimeHash(int month) {
@@ -103,7 +103,7 @@ namespace ValdaNo.Research {
 		public bool IsActorAvailable(string actorId) { return ActorAvailability(actorId) <= (uint)(availability * uint.MaxValue); }
 		public uint ActorAvailability(string actorId) { return actorHashes[actorId] ^ GetTimeHash((int)GameTimeSvc.I.current.TotalMonths); }
 		public bool IsDirectorAvailable(string directorId) { return DirectorAvailability(directorId) <= (uint)(availability * uint.MaxValue); }
-		public uint DirectorAvailability(string actorId) { return directorHashes[actorId] ^ GetTimeHash((int)GameTimeSvc.I.current.TotalMonths); }
+		public uint DirectorAvailability(string directorId) { return directorHashes[directorId] ^ GetTimeHash((int)GameTimeSvc.I.current.TotalMonths); }
 
 		public string DirectorName(string id) { return LocSvc.I.Get(id, DB.directors); }
 		public bool IsDirectorAlive(string id, int year) { return ((Talent)DB.directors[id]).deathDate == Date.MinValue || ((Talent)DB.directors[id]).deathDate.Year > year; }

@@ -78,9 +78,9 @@ namespace ValdaNo.Research{
 
 			foreach(var rawKey in keys) {
 				var key = (string)node["prefix"] + rawKey.ToLowerInvariant();
-				var res = root["records"].Add(key);
-				res.Add(COST, node[COST]);
-				res.Add("group", node["group"]);
+				var record = root["records"].Add(key);
+				record.Add(COST, node[COST]);
+				record.Add("group", node["group"]);
 			}
 
 			return (true, null, node);
@@ -172,15 +172,15 @@ namespace ValdaNo.Research{
 		}
 
 		private static string BuildKey(ITechScope scope, params string[] elements) {
-			var rtn = scope == null || scope.prefix == null ? "" : scope.prefix.ToLowerInvariant().Trim('-') + "-";
+			var key = scope == null || scope.prefix == null ? "" : scope.prefix.ToLowerInvariant().Trim('-') + "-";
 			foreach(var element in elements) {
 				if(element.IsFilled()) {
-					if(rtn != "" && !rtn.EndsWith("-"))
-						rtn += "-";
-					rtn += element.ToLowerInvariant().Trim('-');
+					if(key != "" && !key.EndsWith("-"))
+						key += "-";
+					key += element.ToLowerInvariant().Trim('-');
 				}
 			}
-			return rtn;
+			return key;
 		}
 
 		public void Process(Messages message) {

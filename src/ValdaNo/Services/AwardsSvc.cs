@@ -79,14 +79,14 @@ namespace ValdaNo.Services
             foreach(var id in release.movieIds)
                 candidates.Add((id, 0));
 
-            var studio = Game.studio
+            var studioMovieIds = Game.studio
                 .Movies(MovieStates.POST_RELEASE)
                 .Where(m => m.releaseDate >= start && m.releaseDate < end)
                 .Where(m => award.eligibleSizes.Contains(m.size))
                 .Where(m => award.eligibleCriticsScore <= m.criticsScore)
                 .Select(m => m.id);
 
-            foreach (var id in studio) candidates.Add((id, 0));
+            foreach (var id in studioMovieIds) candidates.Add((id, 0));
 
             for (var i = 0; i < candidates.Count; i++)
             {

@@ -133,26 +133,26 @@ namespace ValdaNo.Services
         public string Clone(string franchiseId, string franchiseTitle = null)
         {
             var franchise = this[franchiseId];
-            var clonee = new Franchise();
+            var clone = new Franchise();
 
-            clonee.id = GetNextId();
-            clonee.ipLicense = franchise.ipLicense;
-            clonee.title = franchiseTitle ?? franchise.title;
-            clonee.popularity = franchise.popularity;
-            clonee.fatigue = franchise.fatigue;
-            clonee.size = franchise.size;
-            clonee.leadActor = franchise.leadActor;
-            clonee.suppActor = franchise.suppActor;
+            clone.id = GetNextId();
+            clone.ipLicense = franchise.ipLicense;
+            clone.title = franchiseTitle ?? franchise.title;
+            clone.popularity = franchise.popularity;
+            clone.fatigue = franchise.fatigue;
+            clone.size = franchise.size;
+            clone.leadActor = franchise.leadActor;
+            clone.suppActor = franchise.suppActor;
 
-            clonee.ratings.AddRange(franchise.ratings);
-            clonee.themes.AddRange(franchise.themes);
-            clonee.genres.AddRange(franchise.genres);
+            clone.ratings.AddRange(franchise.ratings);
+            clone.themes.AddRange(franchise.themes);
+            clone.genres.AddRange(franchise.genres);
 
-            Game.studio.franchises.Add(clonee);
+            Game.studio.franchises.Add(clone);
 
-            CoreLoopBus.I.Publish(new CoreLoopMsg(CoreLoopEvents.FRANCHISE_CREATED, clonee.id));
+            CoreLoopBus.I.Publish(new CoreLoopMsg(CoreLoopEvents.FRANCHISE_CREATED, clone.id));
 
-            return clonee.id;
+            return clone.id;
         }
 
         public bool CheckEntryReqs(string entryTypeId, string candidateId)
@@ -173,7 +173,7 @@ namespace ValdaNo.Services
             return valid;
         }
 
-        public (string value, bool useIpTitle, string, bool useFranchiseTitle) ComputeNames(string candidateId, string entryId)
+        public (string ipTitle, bool useIpTitle, string franchiseTitle, bool useFranchiseTitle) ComputeNames(string candidateId, string entryId)
         {
             if(!candidateId.IsFilled() || !entryId.IsFilled()) return ("", true, "", true);
 

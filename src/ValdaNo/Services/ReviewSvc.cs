@@ -61,10 +61,10 @@ namespace ValdaNo.Services
         {
             var magnitudes = GenerateReviewScores(movie.criticsScore);
 
-            var scores = new System.Collections.Generic.List<string>();
+            var blurbKeys = new System.Collections.Generic.List<string>();
             foreach (var mag in magnitudes)
             {
-                scores.Add(FindReviewBlurb(movie, mag, scores));
+                blurbKeys.Add(FindReviewBlurb(movie, mag, blurbKeys));
             }
 
             var reviews = new System.Collections.Generic.List<ReviewRecord>();
@@ -72,7 +72,7 @@ namespace ValdaNo.Services
             {
                 reviews.Add(new ReviewRecord{
                     score = magnitudes[i],
-                    blurbKey = scores[i]
+                    blurbKey = blurbKeys[i]
                 });
             }
             reviews.Shuffle();
@@ -115,10 +115,10 @@ namespace ValdaNo.Services
                 magnitudes[i] = ratings[i] * 0.5f;
             }
 
-            var scores = new System.Collections.Generic.List<string>();
+            var blurbKeys = new System.Collections.Generic.List<string>();
             foreach (var mag in magnitudes)
             {
-                scores.Add(FindReviewBlurb(movie, mag, scores));
+                blurbKeys.Add(FindReviewBlurb(movie, mag, blurbKeys));
             }
 
             var reviews = new System.Collections.Generic.List<ReviewRecord>();
@@ -126,7 +126,7 @@ namespace ValdaNo.Services
             {
                 reviews.Add(new ReviewRecord{
                     score = magnitudes[i],
-                    blurbKey = scores[i]
+                    blurbKey = blurbKeys[i]
                 });
             }
             reviews.Shuffle();
@@ -147,15 +147,15 @@ namespace ValdaNo.Services
             }
 
             // Try to avoid duplicates
-            var f = keysBuffer.Except(avoid).Random();
+            var blurbKey = keysBuffer.Except(avoid).Random();
 
             // Or do not care if out of options
-            if (f == null)
+            if (blurbKey == null)
             {
-                   f = keysBuffer.Random();
+                   blurbKey = keysBuffer.Random();
             }
 
-            return f;
+            return blurbKey;
         }
     }
 

@@ -209,19 +209,19 @@ namespace ValdaNo.Services
         public float ComputeHappiness(string staffId)
         {
             var happiness = (float)DB.staff["happiness-baseline"];
-            var a = I[staffId];
-            var personalityType = DB.staff["personality-types"][a.personality];
-            foreach(var b_id in Game.studio.staffIds)
+            var staff = I[staffId];
+            var personalityType = DB.staff["personality-types"][staff.personality];
+            foreach(var otherId in Game.studio.staffIds)
             {
-                if (staffId == b_id)
+                if (staffId == otherId)
                     continue;
 
-                var b = I[b_id];
-                happiness += a.personality == b.personality ? (float)DB.staff["happiness-same-mod"] : 0;
-                happiness += personalityType["likes"].Contains(b.personality) ? (float)DB.staff["happiness-like-mod"] : 0;
-                happiness += personalityType["dislikes"].Contains(b.personality) ? (float)DB.staff["happiness-dislike-mod"] : 0;
+                var other = I[otherId];
+                happiness += staff.personality == other.personality ? (float)DB.staff["happiness-same-mod"] : 0;
+                happiness += personalityType["likes"].Contains(other.personality) ? (float)DB.staff["happiness-like-mod"] : 0;
+                happiness += personalityType["dislikes"].Contains(other.personality) ? (float)DB.staff["happiness-dislike-mod"] : 0;
             }
-            happiness += a.happinessMod;
+            happiness += staff.happinessMod;
             return Mathf.Clamp(happiness, 0, DB.staff["happiness"].Count - 1);
         }
 
