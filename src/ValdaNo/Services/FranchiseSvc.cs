@@ -354,7 +354,7 @@ namespace ValdaNo.Services
         public void DecayFranchiseFatigue(string franchiseId)
         {
             var franchise = this[franchiseId];
-            var delta = (float)DB.ipLicenses["fatigue-monthly-decay"] / 28f;
+            var delta = (float)DB.ipLicenses["fatigue-monthly-decay"] / Date.DaysPerMonth;
 
             franchise.fatigue = Mathf.Clamp01(franchise.fatigue - delta);
         }

@@ -38,7 +38,7 @@ namespace ValdaNo.Services
             RulesUtils.CloseLog(total);
         }
 
-        public int Score(PlayerMovie movie, string factor) => Mathf.Clamp(Mathf.RoundToInt(movie.GetRegister(REGISTER).ForceGet(factor)), 0, 3);
+        public int Score(PlayerMovie movie, string factor) => Mathf.Clamp(Mathf.RoundToInt(movie.GetRegister(REGISTER).ForceGet(factor)), (int)AffinityLevels.Bad, (int)AffinityLevels.Excellent);
 
         public string ScoreKey(PlayerMovie movie, string factor) => ((AffinityLevels)Score(movie, factor)).ToString();
     }

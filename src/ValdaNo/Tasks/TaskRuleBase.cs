@@ -17,7 +17,7 @@ namespace ValdaNo.Tasks
         {
         }
 
-        public virtual void Preview(string templateId, IEnumerable<string> staffIds, string data01)
+        public virtual void Preview(string templateId, IEnumerable<string> staffIds, string movieId)
         {
         }
 
@@ -36,12 +36,12 @@ namespace ValdaNo.Tasks
             foreach (string staffId in staffIds)
             {
                 //Apply XP: this is update per day and not full value
-                float staffXp = TaskSvc.GetStaffXp(task.templateId, movie) / 28f;
-                string staffCat = (string)template.Get<string>("xp-spread", "any");
-                StaffSvc.I.AddXp(staffId, staffCat, staffXp);
+                float staffXp = TaskSvc.GetStaffXp(task.templateId, movie) / Date.DaysPerMonth;
+                string targetSkill = template.Get<string>("xp-spread", "any");
+                StaffSvc.I.AddXp(staffId, targetSkill, staffXp);
 
                 //Apply RP: this is update per day and not full value
-                float researchRp = TaskSvc.GetStaffRp(task.templateId, staffId) / 28f;
+                float researchRp = TaskSvc.GetStaffRp(task.templateId, staffId) / Date.DaysPerMonth;
                 Game.studio.AddResearchPoints(researchRp);
             }
         }
@@ -58,8 +58,8 @@ namespace ValdaNo.Tasks
             foreach (string staffId in staffIds)
             {
                 float staffXp = TaskSvc.GetTaskXp(task.templateId, movie);
-                string staffCat = (string)template.Get<string>("xp-spread", "any");
-                StaffSvc.I.AddXp(staffId, staffCat, staffXp);
+                string targetSkill = template.Get<string>("xp-spread", "any");
+                StaffSvc.I.AddXp(staffId, targetSkill, staffXp);
             }
 
             //Apply group RP

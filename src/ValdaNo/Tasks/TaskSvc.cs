@@ -151,7 +151,7 @@ namespace ValdaNo.Tasks
                 base.UpdateDay(task, interactive);
                 (JsonNode template, PlayerMovie movie, IEnumerable<string> staffIds) = GetContext(task);
                 foreach (string staffId in staffIds)
-                    StaffSvc.I.AddXp(staffId, template.Get<string>("xp-spread", "any"), GetTrainingXp(task.templateId, movie) / 28f);
+                    StaffSvc.I.AddXp(staffId, template.Get<string>("xp-spread", "any"), GetTrainingXp(task.templateId, movie) / Date.DaysPerMonth);
             }
         }
     }
