@@ -98,9 +98,9 @@ namespace ValdaNo.Tools
 
         private static IEnumerable<string> CollectKeys(string prefix, params JsonNode[] rulesets)
         {
-            foreach (var ruleSet in rulesets)
+            foreach (var rules in rulesets)
             {
-                var ruleset = ruleSet["ruleset"];
+                var ruleset = rules["ruleset"];
                 foreach (JsonNode rule in ruleset)
                 {
                     yield return prefix + "." + ((string)rule["name"]);

@@ -73,10 +73,10 @@ namespace ValdaNo.Tools
                 portrait.Apply();
 
                 RenderTexture.active = activeRenderTexture;
-                var savedAs = portrait.EncodeToPNG();
+                var pngBytes = portrait.EncodeToPNG();
                 await File.WriteAllBytesAsync(Application.dataPath + "/Portraits-Gen/" + avatar.name + "-" +
                                    renderTexture.width + "x" +
-                                   renderTexture.height + ".png", savedAs);
+                                   renderTexture.height + ".png", pngBytes);
                 Destroy(portrait);
 
                 photoCamera.Render();
