@@ -209,20 +209,20 @@ namespace ValdaNo.Services
             foreach(var movie in Game.studio.Movies(MovieStates.ANCILLARY))
             {
                 Duration age = GameTimeSvc.I.current - movie.releaseDate;
-                bool toBack = age > (Duration)root["live-catalog-cutoff"] && age <= (Duration)root["back-catalog-cutoff"];
-                bool toDead = age > (Duration)root["back-catalog-cutoff"] && age <= GetDeadCatalogCutoff(movie.id);
-                bool toOld = age > GetDeadCatalogCutoff(movie.id);
-                if (toBack && !movie.tags.Contains(TAG_LIVE_CATALOG))
+                bool toLive = age > (Duration)root["live-catalog-cutoff"] && age <= (Duration)root["back-catalog-cutoff"];
+                bool toBack = age > (Duration)root["back-catalog-cutoff"] && age <= GetDeadCatalogCutoff(movie.id);
+                bool toDead = age > GetDeadCatalogCutoff(movie.id);
+                if (toLive && !movie.tags.Contains(TAG_LIVE_CATALOG))
                 {
                     ChangeCatalogs(TAG_LIVE_CATALOG, notifKey: null, movie);
                 }
 
-                if (toDead && !movie.tags.Contains(TAG_BACK_CATALOG))
+                if (toBack && !movie.tags.Contains(TAG_BACK_CATALOG))
                 {
                     ChangeCatalogs(TAG_BACK_CATALOG, taskRunning ? "notif-back-catalog-enter-msg-key" : null, movie);
                 }
 
-                if (toOld && !movie.tags.Contains(TAG_DEAD_CATALOG))
+                if (toDead && !movie.tags.Contains(TAG_DEAD_CATALOG))
                 {
                     ChangeCatalogs(TAG_DEAD_CATALOG, notifKey: null, movie);
                 }
@@ -327,8 +327,7 @@ namespace ValdaNo.Services
         {
             JsonNode tags;
             var nonLegends = GetBackCatalog().Where(m => !IsLegendary(m.id));
-            JsonNode cfg = root;
-            tags = cfg["legendary-tags"];
+            tags = root["legendary-tags"];
             foreach (PlayerMovie m in nonLegends)
             {
                 foreach (string tag in tags.keys)
@@ -529,15 +528,15 @@ namespace ValdaNo.Services
             digitalItl *= spread;
             
             // modifiers to apply.
-            float reductionMods = 0f;
-            reductionMods += movie.mods["he-base-revenue"];
-            reductionMods += GetHomeEntDealMods("revenue-mod", movieId).Sum();
-            reductionMods += movie.tags.Sum(movieTag => movie.mods["tag-revenue-" + movieTag]);
+            float revenueMods = 0f;
+            revenueMods += movie.mods["he-base-revenue"];
+            revenueMods += GetHomeEntDealMods("revenue-mod", movieId).Sum();
+            revenueMods += movie.tags.Sum(movieTag => movie.mods["tag-revenue-" + movieTag]);
 
-            physicalDom *= (1f + reductionMods);
-            physicalItl *= (1f + reductionMods);
-            digitalDom  *= (1f + reductionMods);
-            digitalItl  *= (1f + reductionMods);
+            physicalDom *= (1f + revenueMods);
+            physicalItl *= (1f + revenueMods);
+            digitalDom  *= (1f + revenueMods);
+            digitalItl  *= (1f + revenueMods);
 
             // book all the revenue.
             movie.books["domestic"][RegionAccounts.HomeVideoPhysical].Credit(physicalDom);
