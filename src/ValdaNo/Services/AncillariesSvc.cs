@@ -209,20 +209,20 @@ namespace ValdaNo.Services
             foreach(var movie in Game.studio.Movies(MovieStates.ANCILLARY))
             {
                 Duration age = GameTimeSvc.I.current - movie.releaseDate;
-                bool toBack = age > (Duration)root["live-catalog-cutoff"] && age <= (Duration)root["back-catalog-cutoff"];
-                bool toDead = age > (Duration)root["back-catalog-cutoff"] && age <= GetDeadCatalogCutoff(movie.id);
-                bool toOld = age > GetDeadCatalogCutoff(movie.id);
-                if (toBack && !movie.tags.Contains(TAG_LIVE_CATALOG))
+                bool toLive = age > (Duration)root["live-catalog-cutoff"] && age <= (Duration)root["back-catalog-cutoff"];
+                bool toBack = age > (Duration)root["back-catalog-cutoff"] && age <= GetDeadCatalogCutoff(movie.id);
+                bool toDead = age > GetDeadCatalogCutoff(movie.id);
+                if (toLive && !movie.tags.Contains(TAG_LIVE_CATALOG))
                 {
                     ChangeCatalogs(TAG_LIVE_CATALOG, notifKey: null, movie);
                 }
 
-                if (toDead && !movie.tags.Contains(TAG_BACK_CATALOG))
+                if (toBack && !movie.tags.Contains(TAG_BACK_CATALOG))
                 {
                     ChangeCatalogs(TAG_BACK_CATALOG, taskRunning ? "notif-back-catalog-enter-msg-key" : null, movie);
                 }
 
-                if (toOld && !movie.tags.Contains(TAG_DEAD_CATALOG))
+                if (toDead && !movie.tags.Contains(TAG_DEAD_CATALOG))
                 {
                     ChangeCatalogs(TAG_DEAD_CATALOG, notifKey: null, movie);
                 }
@@ -254,11 +254,11 @@ namespace ValdaNo.Services
                 .Where(a => (string)GetHEAttribute(a.id)["effect"] == effect) // first filter all attrs for the matching mod category
                 .Where(a => (string)GetHEAttribute(a.id)["filter"] == filter || filter == null) // then filter again for the matching target 
                 .Where(a => CheckHEAttribute(a.id, movieId))
-                .Select(a => (float)(float)MapHEAttribute(a.id, a.level))
+                .Select(a => (float)MapHEAttribute(a.id, a.level))
                 ?? System.Array.Empty<float>();
         }
 
-        public string GetHomeEntDealEAttributeName(string id)
+        public string GetHomeEntDealAttributeName(string id)
         {
             return (string)DB.ancillaries[HE_DEALS][ATTRIBUTES][id][NAME_KEY];
         }
@@ -327,8 +327,7 @@ namespace ValdaNo.Services
         {
             JsonNode tags;
             var nonLegends = GetBackCatalog().Where(m => !IsLegendary(m.id));
-            JsonNode cfg = root;
-            tags = cfg["legendary-tags"];
+            tags = root["legendary-tags"];
             foreach (PlayerMovie m in nonLegends)
             {
                 foreach (string tag in tags.keys)
@@ -336,11 +335,11 @@ namespace ValdaNo.Services
                     if (ComputeTagChance(tag, tags, m.id) >= UnityEngine.Random.value)
                     {
                         m.tags.Add(tag);
-                        m.mods["he-base-revenue"] += (float)(cfg = DB.ancillaries)["legendary-revenue-mod"];
+                        m.mods["he-base-revenue"] += (float)DB.ancillaries["legendary-revenue-mod"];
                         CoreLoopBus.I.Publish(new CoreLoopMsg(CoreLoopEvents.MOVIE_LEGENDARY, m.id));
-                        if (TaskSvc.I.IsRunning((string)(cfg = DB.ancillaries)["home-ent-task"]))
+                        if (TaskSvc.I.IsRunning((string)DB.ancillaries["home-ent-task"]))
                         {
-                            string msg = LocSvc.I.Get((string)(cfg = DB.ancillaries)["notif-legendary-msg-key"], (ILocalizationScope)DB.ancillaries, null, m.title, LocSvc.I.Get((string)(cfg = tags[tag])["desc-key"], (ILocalizationScope)DB.ancillaries));
+                            string msg = LocSvc.I.Get((string)DB.ancillaries["notif-legendary-msg-key"], (ILocalizationScope)DB.ancillaries, null, m.title, LocSvc.I.Get((string)tags[tag]["desc-key"], (ILocalizationScope)DB.ancillaries));
                             NotificationSvc.I.Show(msg);
                         }
                     }
@@ -529,15 +528,15 @@ namespace ValdaNo.Services
             digitalItl *= spread;
             
             // modifiers to apply.
-            float reductionMods = 0f;
-            reductionMods += movie.mods["he-base-revenue"];
-            reductionMods += GetHomeEntDealMods("revenue-mod", movieId).Sum();
-            reductionMods += movie.tags.Sum(movieTag => movie.mods["tag-revenue-" + movieTag]);
+            float revenueMods = 0f;
+            revenueMods += movie.mods["he-base-revenue"];
+            revenueMods += GetHomeEntDealMods("revenue-mod", movieId).Sum();
+            revenueMods += movie.tags.Sum(movieTag => movie.mods["tag-revenue-" + movieTag]);
 
-            physicalDom *= (1f + reductionMods);
-            physicalItl *= (1f + reductionMods);
-            digitalDom  *= (1f + reductionMods);
-            digitalItl  *= (1f + reductionMods);
+            physicalDom *= (1f + revenueMods);
+            physicalItl *= (1f + revenueMods);
+            digitalDom  *= (1f + revenueMods);
+            digitalItl  *= (1f + revenueMods);
 
             // book all the revenue.
             movie.books["domestic"][RegionAccounts.HomeVideoPhysical].Credit(physicalDom);
@@ -545,11 +544,11 @@ namespace ValdaNo.Services
             movie.books["domestic"][RegionAccounts.HomeVideoDigital].Credit(digitalDom);
             movie.books["international"][RegionAccounts.HomeVideoDigital].Credit(digitalItl);
 
-            float physResiduals = RuleOps.Pmo(cfg, (physicalDom + digitalDom), "residuals-pmo");
-            float digResiduals = RuleOps.Pmo(cfg, (physicalItl + digitalItl), "residuals-pmo");
+            float domResiduals = RuleOps.Pmo(cfg, (physicalDom + digitalDom), "residuals-pmo");
+            float itlResiduals = RuleOps.Pmo(cfg, (physicalItl + digitalItl), "residuals-pmo");
             
-            movie.books["domestic"][RegionAccounts.HomeVideoResiduals].Credit(physResiduals);
-            movie.books["international"][RegionAccounts.HomeVideoResiduals].Credit(digResiduals);
+            movie.books["domestic"][RegionAccounts.HomeVideoResiduals].Credit(domResiduals);
+            movie.books["international"][RegionAccounts.HomeVideoResiduals].Credit(itlResiduals);
         }
 
         public bool IsSpecialEdition(string movieId)
