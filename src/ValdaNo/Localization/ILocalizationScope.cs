@@ -1,5 +1,4 @@
-namespace ValdaNo.Localization {     // Stands for “Inversion of Control”
-	//! Interface Class Relations
+namespace ValdaNo.Localization {
 	public interface ILocalizationScope {
 		string prefix {get;}
 	}
