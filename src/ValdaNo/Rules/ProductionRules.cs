@@ -17,7 +17,7 @@ namespace ValdaNo.Rules
     {
         private static readonly StringBuilder log = new StringBuilder();
         
-        #region Restful 
+        #region Daily
         
         public static void ProcessMovieReleases()
         {
