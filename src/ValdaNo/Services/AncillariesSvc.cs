@@ -55,7 +55,7 @@ namespace ValdaNo.Services
         public const string DESCRIPTORS = "descriptors";
         #endregion
 
-        #region IML
+        #region INTERFACE
         static JsonNode root => DB.ancillaries;
         string ILocalizationScope.prefix => (string)root["loc-prefix"];
         string IIconsScope.prefix => (string)root["icon-prefix"];
