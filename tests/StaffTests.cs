@@ -124,6 +124,7 @@ namespace ValdaNo.Tests
             Assert.Single(Regex.Matches(left, "/role/field>"));
             Assert.Contains("\"CEO\"", left);
             Assert.Contains("[HOST] IsOccupied = False", left);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

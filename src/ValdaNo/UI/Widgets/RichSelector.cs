@@ -223,7 +223,7 @@ namespace ValdaNo.UI
         {
             if (IsDefault(data))
             {
-                Clear(notify);
+                Clear(false);
                 return;
             }
 
